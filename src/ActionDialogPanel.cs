@@ -139,7 +139,7 @@ public class ActionDialogPanel : MonoBehaviour {
 							MinusCosts();
 							// The story save point is advanced only on success.
 							// correctInitDecorElement is reset either way.
-							IslandWorld.SavePointStoryLine = 32; // 31st lines -> 32th lines
+							IslandWorld.SavePoint = 32; // 31st lines -> 32th lines
 							sWin.showStory = 8;
 							sWin.ActivatedPanel(36);
 							BrameroSpeak.ShowMessage(LangXML.Label(522, "Парус отремонтирован"));
@@ -154,7 +154,7 @@ public class ActionDialogPanel : MonoBehaviour {
 							DragCamera.GoToTravel();
 							Destroy(InputControl.elementDecor);
 							MinusCosts();
-							IslandWorld.SavePointStoryLine = 33; // 32th lines -> 33th lines 
+							IslandWorld.SavePoint = 33; // 32th lines -> 33th lines 
 						}
 						InputControl.correctInitDecorElement = false;
 					}

@@ -26,15 +26,15 @@ public class Clouds3d : MonoBehaviour
 			Vector3 _NewPosCam = tCam.position;
 			for(int i = lstTCloudes.Count, k = 0; k < i; k++)
 			{
-				// Destroyed clouds are removed here; k is decremented to revisit the shifted
-				// index, but the loop bound i is not reduced.
+				// Destroyed clouds are removed here; k and the bound i step back to revisit the
+				// shifted index.
 				if (lstTCloudes[k] != null)
 					lstTCloudes[k].myTrans.Translate(
 					(OldPosCam - _NewPosCam) * (1f / lstTCloudes[k].BrameroScale * 40f) * -AllSpeed, Space.World);
 				else
 				{
 					lstTCloudes.Remove(lstTCloudes[k]);
-					k--;
+					k--; i--;
 					continue;
 				}
 			}

@@ -801,7 +801,7 @@ public class ClsBox {
                         if (lstThree[i][j].scrBox.myAnim != null) {
                             lstThree[i][j].scrBox.SetAnim(1);
                         } else {
-                            lstThree[i][j].scrBox.StartRoot(40);
+                            lstThree[i][j].scrBox.StartRoot(40, true, 70);
                         }
                     }
                 }

@@ -116,7 +116,7 @@ public class EnemiesCave : ActiveBattleObject {
 	
 		
 	public void updatePath(MotionMap value, int targetIndex){
-		if(value != null) pathTargetToStart = value.PathFindA(targetIndex, startIndex);
+		if(value != null) pathTargetToStart = value.PathFindA(targetIndex, startIndex, false);
 	}
 	
 	public void RunWave(){

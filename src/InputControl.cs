@@ -97,7 +97,7 @@ public class InputControl : MonoBehaviour
     public enum TypeWindowCurrent
     {
         Shop = 0, Storage = 1, Kitchen = 2, ManCommands = 3, CarCommands = 4,
-        ActiveAction = 5, None = -1
+        ActiveAction = 5, Story = 6, None = -1
     }  // Тип открытого окна
 
     public static TypeWindowCurrent myWindow = TypeWindowCurrent.None;

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 /// and game and handles pausing.
 /// </summary>
 public class Manager : MonoBehaviour {
+	public static class STORAGE { public const int SKILLS = 4; }
 	// текущий айди билда игры
 	[HideInInspector]
 	public string IdBuild="SQ002";

@@ -67,8 +67,8 @@ public static class Player
             Save(5);
         }
         // Labels and level info refresh on both paths.
-        resourcesPlayer.updateLabels(-1);
-        mLevelInfo.updateInfo(1);
+        resourcesPlayer.updateLabels(-1, 0);
+        mLevelInfo.updateInfo(1, 0, 0);
     }
 
     /// <summary>

@@ -339,7 +339,7 @@ public class ScrBox : MonoBehaviour {
 	    Bonus = null;
 	}
 
-	public void ChangePlaceBoxes(Vector3 _NextPos, bool _bGoodReverse, float _speed, bool _EndOrder) {
+	public void ChangePlaceBoxes(Vector3 _NextPos, bool _bGoodReverse, float _speed = -1, bool _EndOrder = false) {
 		// Once a move has ended the order, later swap or fall requests are ignored.
 		if (!EndOrder) {
 			EndOrder = _EndOrder;

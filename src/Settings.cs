@@ -828,7 +828,7 @@ public struct damageInfo{
 	/// <summary>
 	/// Stores the value and flag as given, with no roll.
 	/// </summary>
-	public damageInfo(float damage, bool  iscritical)
+	public damageInfo(float damage, bool  iscritical = false)
 	{
 		value = damage;
 		critical = iscritical;

@@ -84,7 +84,7 @@ public class mHelpPromt : MonoBehaviour {
             use.currentPromtHelp = helpobj;
             
             // Only the border-aware position modes clamp the tooltip into the visible area.
-            bool posShowedCorrect = typeSetPos == mTooltip.typeControlSetPosition.BorderArea || typeSetPos == mTooltip.typeControlSetPosition.BorderAreaOffsetUpY;
+            bool posShowedCorrect = typeSetPos == mTooltip.typeControlSetPosition.BorderAreaScreen || typeSetPos == mTooltip.typeControlSetPosition.BorderAreaOffsetUpY;
             helpobj.Init(currentPos, pos, posShowedCorrect, typeSetPos, title, description, p1, p2, p3, paramVal1, paramVal2, paramVal3, changeColor, col1, col2, col3);
             return;
         }

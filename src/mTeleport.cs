@@ -92,7 +92,7 @@ public class mTeleport : MonoBehaviour
 		}
 		// Stars earned on this battle mark the difficulties already cleared: 1 star ticks Easy, 2
 		// ticks Medium, 3 ticks Hard.
-		int lastScore = mFinishBattle.Stars[selectBattleIndex];
+		int lastScore = mFinishBattle.Stars[selectBattleIndex - 1];
 
 		localizeTxtSDragon[2].text = (0 < lastScore) ? levelBattle[0] + "[00FF00]  V[-]" : levelBattle[0];
 		localizeTxtSDragon[3].text = (1 < lastScore) ? levelBattle[1] + "[00FF00] V[-]" : levelBattle[1];

@@ -33,6 +33,8 @@ public class sWin : MonoBehaviour
     [SerializeField] private float maxRatioRadialMenu = 0.75f;
 
     public static sWin use;
+    public enum Win { Sale = 8 }
+    public static class type { public const int STAR = 1; }
     private static int CountPanel;
 
     [SerializeField] private mAlmanach almanach;
