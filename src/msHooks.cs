@@ -1,0 +1,17 @@
+// Stand-in for the game's keyboard and system hooks of the desktop window, which these machines lack:
+// it logs what it would do.
+using UnityEngine;
+
+public static class msHooks {
+	public static void Set() {
+		Debug.Log("msHooks: would set the keyboard hooks");
+	}
+
+	public static void Unhook() {
+		Debug.Log("msHooks: would remove the keyboard hooks");
+	}
+
+	public static void AttentionSystemMessage() {
+		Debug.Log("msHooks: would show the system message: the desktop is taller than wide");
+	}
+}
