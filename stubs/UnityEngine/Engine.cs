@@ -146,7 +146,7 @@ namespace UnityEngine
 			{
 				if (c.done) continue;
 				if (!c.owner.isLive || !c.owner.gameObject.active) { c.done = true; continue; }
-				if (frame < c.resumeFrame || time < c.waitUntil || (c.waitFor != null && !c.waitFor.done)) continue;
+				if (frame < c.resumeFrame || time + 1E-4 < c.waitUntil || (c.waitFor != null && !c.waitFor.done)) continue;
 				Step(c);
 			}
 			coroutines.RemoveAll(c => c.done);
@@ -155,7 +155,7 @@ namespace UnityEngine
 		{
 			foreach (var i in invokes.ToArray())
 			{
-				if (i.at > time || !invokes.Contains(i)) continue;
+				if (i.at > time + 1E-4 || !invokes.Contains(i)) continue;
 				if (i.target.destroyed) { invokes.Remove(i); continue; }
 				if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
 				if (!Call(i.target, i.method, null)) Debug.LogError("Trying to Invoke method: " + i.target.GetType().Name + "." + i.method + " couldn't be called.");
@@ -181,8 +181,9 @@ namespace UnityEngine
 			RunInvokes();
 			Phase("LateUpdate");
 			Phase("OnGUI");
-			foreach (var p in pendingDestroy.ToArray())
-				if (p.at <= time) { pendingDestroy.Remove(p); if (p.obj) DestroyNow(p.obj); }
+			var due = pendingDestroy.FindAll(p => p.at <= time + 1E-4);
+			pendingDestroy.RemoveAll(p => p.at <= time + 1E-4);
+			foreach (var p in due) if (p.obj) DestroyNow(p.obj);
 			objects.RemoveAll(g => g.destroyed || g.isAsset);
 			behaviours.RemoveAll(b => b.destroyed || !b.isLive);
 			time += deltaTime;
@@ -246,8 +247,8 @@ namespace UnityEngine
 				invokes.RemoveAll(i => i.target == (object)b);
 				if (b.awoken && !c.gameObject.isAsset) Call(b, "OnDestroy");
 			}
-			c.destroyed = true;
 			c.gameObject.components.Remove(c);
+			c.destroyed = true;
 		}
 
 		// instantiate

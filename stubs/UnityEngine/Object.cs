@@ -134,8 +134,8 @@ namespace UnityEngine
 		}
 		static void Collect<T>(GameObject g, bool inactive, List<T> l)
 		{
-			if (!inactive && !g.active) return;
-			foreach (var c in g.components) if (!c.destroyed && c is T t) l.Add(t);
+			if (inactive || g.active)
+				foreach (var c in g.components) if (!c.destroyed && c is T t) l.Add(t);
 			foreach (var ch in g.transform.children) Collect(ch.gameObject, inactive, l);
 		}
 
