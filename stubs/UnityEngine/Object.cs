@@ -33,7 +33,6 @@ namespace UnityEngine
 			World.pendingDestroy.Add((obj, World.time + Math.Max(t, 0)));
 		}
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) World.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object obj) { }
 		public static Object Instantiate(Object original) => World.Instantiate(original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => World.Instantiate(original, position, rotation);
 		internal virtual Object CloneAsset() => (Object)MemberwiseClone();
@@ -51,7 +50,6 @@ namespace UnityEngine
 		[NonSerialized] internal string tagName = "Untagged";
 		[NonSerialized] int lay;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
 		internal GameObject(string name, bool asset)
 		{
@@ -64,7 +62,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform => (Transform)components[0];
-		public GameObject gameObject => this;
 		public int layer { get => lay; set => lay = value; }
 		public string tag { get => tagName; set => tagName = value; }
 		internal bool isLive => !isAsset && !destroyed;
@@ -106,11 +103,6 @@ namespace UnityEngine
 			foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (var c in components) if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public T[] GetComponents<T>()
 		{
@@ -118,13 +110,6 @@ namespace UnityEngine
 			foreach (var c in components) if (!c.destroyed && c is T t) l.Add(t);
 			return l.ToArray();
 		}
-		public Component[] GetComponents(Type type)
-		{
-			var l = new List<Component>();
-			foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) l.Add(c);
-			return l.ToArray();
-		}
-		public T GetComponentInChildren<T>() { var a = GetComponentsInChildren<T>(); return a.Length > 0 ? a[0] : default; }
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
@@ -144,20 +129,14 @@ namespace UnityEngine
 		public Animation animation => GetComponent<Animation>();
 		public Camera camera => GetComponent<Camera>();
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
-		public AudioSource audio => GetComponent<AudioSource>();
-		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!World.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-		public void BroadcastMessage(string methodName, object value) => BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool any = false;
@@ -182,11 +161,6 @@ namespace UnityEngine
 			foreach (var g in World.objects) if (g.isLive && g.active && g.name == name) return g;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag)
-		{
-			var a = FindGameObjectsWithTag(tag);
-			return a.Length > 0 ? a[0] : null;
-		}
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			var l = new List<GameObject>();
@@ -202,12 +176,8 @@ namespace UnityEngine
 		public Transform transform => go?.transform;
 		public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
 		public string tag { get => go.tag; set => go.tag = value; }
-		public bool CompareTag(string tag) => go.tag == tag;
 		public Component GetComponent(Type type) => go.GetComponent(type);
-		public Component GetComponent(string type) => go.GetComponent(type);
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
 		public Renderer renderer => go.renderer;
@@ -215,14 +185,8 @@ namespace UnityEngine
 		public Animation animation => go.animation;
 		public Camera camera => go.camera;
 		public Rigidbody rigidbody => go.rigidbody;
-		public AudioSource audio => go.audio;
-		public ParticleSystem particleSystem => go.particleSystem;
-		public void SendMessage(string methodName) => go.SendMessage(methodName);
 		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName) => go.BroadcastMessage(methodName);
-		public void BroadcastMessage(string methodName, object value) => go.BroadcastMessage(methodName, value);
 		public void BroadcastMessage(string methodName, SendMessageOptions options) => go.BroadcastMessage(methodName, options);
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) => go.BroadcastMessage(methodName, value, options);
 	}
@@ -275,14 +239,10 @@ namespace UnityEngine
 			var e = m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null) as IEnumerator;
 			return e == null ? null : World.StartCoroutine(this, e, methodName);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 		public void StopCoroutine(string methodName) => World.StopCoroutines(this, methodName);
-		public void StopAllCoroutines() => World.StopCoroutines(this, null);
 		public void Invoke(string methodName, float time) => World.invokes.Add(new World.Invocation { target = this, method = methodName, at = World.time + Math.Max(time, 0), repeat = -1 });
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => World.invokes.Add(new World.Invocation { target = this, method = methodName, at = World.time + Math.Max(time, 0), repeat = repeatRate });
 		public void CancelInvoke() => World.invokes.RemoveAll(i => i.target == (object)this);
 		public void CancelInvoke(string methodName) => World.invokes.RemoveAll(i => i.target == (object)this && i.method == methodName);
-		public bool IsInvoking(string methodName) => World.invokes.Exists(i => i.target == (object)this && i.method == methodName);
 	}
 
 	public class YieldInstruction { }
@@ -291,7 +251,6 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
@@ -306,7 +265,4 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 }

@@ -12,17 +12,12 @@ namespace UnityEngine
 		public static float smoothDeltaTime => World.smoothDeltaTime;
 		public static float realtimeSinceStartup => (float)World.realtime;
 		public static float timeScale { get => World.timeScale; set => World.timeScale = value; }
-		public static int frameCount => World.frame;
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+		None = 0, Return = 13, Escape = 27, Space = 32, Alpha1 = 49, Alpha2, Alpha3,
+		A = 97, D = 100, F = 102, G = 103, Q = 113, S = 115, W = 119, RightShift = 303, LeftShift = 304,
 		Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6
 	}
 
@@ -43,8 +38,6 @@ namespace UnityEngine
 			mouseDelta = mouse - lastMouse; lastMouse = mouse;
 		}
 		public static Vector3 mousePosition => mouse;
-		public static bool anyKey => held.Count > 0;
-		public static bool anyKeyDown => down.Count > 0;
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
@@ -103,7 +96,7 @@ namespace UnityEngine
 			}
 		}
 		static Dictionary<string, int> Values { get { if (values == null) Reload(); return values; } }
-		public static void Save()
+		static void Save()
 		{
 			var lines = new List<string>();
 			foreach (var kv in Values) lines.Add(kv.Key + "\t" + kv.Value);
@@ -135,16 +128,12 @@ namespace UnityEngine
 		public static void Log(object message) => Console.WriteLine(message);
 		public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
 		public static void LogError(object message) => Console.WriteLine("Error: " + message);
-		public static void LogException(Exception exception) => World.LogException(exception);
 	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
-		public static bool Raycast(Ray ray) => Cast(ray, float.PositiveInfinity, DefaultRaycastLayers, out _);
-		public static bool Raycast(Ray ray, float distance) => Cast(ray, distance, DefaultRaycastLayers, out _);
+		const int DefaultRaycastLayers = -5;
 		public static bool Raycast(Ray ray, float distance, int layerMask) => Cast(ray, distance, layerMask, out _);
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Cast(ray, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) => Cast(ray, distance, DefaultRaycastLayers, out hitInfo);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) => Cast(ray, distance, layerMask, out hitInfo);
 		internal static bool Cast(Ray ray, float max, int mask, out RaycastHit hit)
@@ -158,7 +147,7 @@ namespace UnityEngine
 					if (c is Collider col && col.enabled && !col.destroyed && col.Raycast(ray, out var d, out var p) && d <= max && (!found || d < hit.distance))
 					{
 						found = true;
-						hit = new RaycastHit { collider = col, point = p, distance = d, normal = -ray.direction };
+						hit = new RaycastHit { collider = col, point = p, distance = d };
 					}
 			}
 			return found;
@@ -224,9 +213,7 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		static int level = 1;
-		public static int GetQualityLevel() => level;
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
 	}
 
 	public static class SystemInfo
