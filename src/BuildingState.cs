@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum BuildingState
+{
+	Build,
+	Building,
+	Stay,
+	Upgrade
+}

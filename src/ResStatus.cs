@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum ResStatus
+{
+	UpStrong,
+	UpMelee,
+	UpDown,
+	DownMelee,
+	DownStrong
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum TypeImpactInBattle
+{
+	magical,
+	none,
+	physical
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum eGroup
+{
+	BonusPoint,
+	Default,
+	Kombo,
+	Shop,
+	WaterCount
+}

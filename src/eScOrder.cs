@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public enum eScOrder
+{
+	Cast,
+	Reagent,
+	Hint,
+	PlaneDownScale,
+	PlaneUpScale,
+	Colba,
+	Gold,
+	ShopIco,
+	CurPoint
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum eStatusWindow
+{
+	Game,
+	Shop,
+	FinishWindow,
+	Question
+}

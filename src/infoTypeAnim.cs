@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class infoTypeAnim
+{
+	public string nameTypePlayAnim;
+	public string anim;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class neighborsInfo
+{
+	public int index;
+	public float distance;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum typeDragon
+{
+	Hunter,
+	Lightning,
+	Boulder
+}
