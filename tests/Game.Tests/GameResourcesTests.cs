@@ -7,22 +7,12 @@ public class GameResourcesTests
 	[Fact]
 	public void CreateEnumWritesTheCommittedInfoData()
 	{
-		EngineDriver.Reset();
-		string assets = EngineDriver.DataPath;
-		string tmp = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-		Directory.CreateDirectory(tmp + "/Resources/XML");
-		File.Copy(assets + "/Resources/XML/InfoResources.xml", tmp + "/Resources/XML/InfoResources.xml");
-		EngineDriver.DataPath = tmp;
-		try
-		{
-			mXMLResources.CreateEnum();
-			Assert.Equal(File.ReadAllText(assets + "/Scripts/Caldevex/Info/InfoData.cs"),
-				File.ReadAllText(tmp + "/Scripts/Caldevex/Info/InfoData.cs"));
-		}
-		finally
-		{
-			EngineDriver.DataPath = assets;
-			Directory.Delete(tmp, true);
-		}
+		string data = TestWorld.Begin();
+		string assets = Path.GetDirectoryName(EngineDriver.ResourcesPath);
+		Directory.CreateDirectory(data + "/Resources/XML");
+		File.Copy(assets + "/Resources/XML/InfoResources.xml", data + "/Resources/XML/InfoResources.xml");
+		mXMLResources.CreateEnum();
+		Assert.Equal(File.ReadAllText(assets + "/Scripts/Caldevex/Info/InfoData.cs"),
+			File.ReadAllText(data + "/Scripts/Caldevex/Info/InfoData.cs"));
 	}
 }
