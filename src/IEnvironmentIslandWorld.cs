@@ -1,0 +1,7 @@
+/// <summary>
+/// Island object clicked through InputControl (layer 19).
+/// </summary>
+public interface IEnvironmentIslandWorld
+{
+	void Click();
+}
