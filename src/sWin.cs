@@ -501,7 +501,7 @@ public class sWin : MonoBehaviour
             if (!value)
             {
                 Stopped = false;
-                myCam.enabled = true;
+                msCamera.world.enabled = true;
             }
         }
     }
