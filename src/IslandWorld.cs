@@ -42,7 +42,7 @@ public static class IslandWorld
 	}
 	public static UnitMan AddUnit { set { if (!units.Contains(value)) units.Add(value); } }
 	public static EnvironmentIslandWorld AddEnvironment { set { environment.Add(value); } }
-	// Objects born in the world (dragons); a profile applied later removes them.
+	// The world's dragons, removed when a profile whose egg has not hatched is applied.
 	public static GameObject AddDelete { set { deleted.Add(value); } }
 
 	public static Island Find(string name)
@@ -112,12 +112,16 @@ public static class IslandWorld
 		set
 		{
 			SavePoint = value;
-			foreach (GameObject g in deleted) if (g) Object.Destroy(g);
-			deleted.Clear();
+			// Before the egg quest is done the world has no dragon yet: the egg gives it.
 			if (listQuests.Get(listQuests.listIdQuest.EggDragon).isFinish)
 			{
 				DragonEgg.Delete();
-				DragonEgg.Birth();
+				if (!AirDragon.main) DragonEgg.Birth();
+			}
+			else
+			{
+				foreach (GameObject g in deleted) Object.Destroy(g);
+				deleted.Clear();
 			}
 			FogOfWar.Save = MySaveData.DataGame.GetString("Fog", false);
 			Save = MySaveData.DataGame.GetString("ConnectedIslands", false);
