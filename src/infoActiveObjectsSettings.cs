@@ -1601,11 +1601,6 @@ public class infoActiveObjectsSettings
         public string nameLevel = string.Empty;
         [XmlAttribute("Уровень_скилла")]
         public int levelSkill = 1;
-        /// <summary>
-        /// XmlEnum is meant for enum members, so on this field it does not rename anything; the
-        /// field is serialized as an element named skill.
-        /// </summary>
-        [XmlEnum("Открытие_скилла")]
         public listSkillsDragon skill;
     }
 
