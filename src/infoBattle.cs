@@ -508,8 +508,17 @@ public class infoBattle : MonoBehaviour
 	{
 		S.skillInfo s = skillsDragon;
 		S.consumablesInfo c = consumables;
-		return new float[] { 0f, 0f, 0f, 0f, c.ElementalScroll.timePeriod, c.FireballScroll.timePeriod, c.HealthPotion.timePeriod, c.EnergyPotion.timePeriod, c.SoulShots.timePeriod,
-			s.SummonHunterMinion.timePeriod, s.Vortex.timePeriod, s.RockToss.timePeriod, s.FrostMine.timePeriod, s.Decay.timePeriod, s.CallToArms.timePeriod }[slot < 3 ? 6 + slot * 3 + mTeleport.selectDragonIndex : slot];
+		int d = mTeleport.selectDragonIndex;
+		switch (slot)
+		{
+			case 1: return new float[] { s.SummonHunterMinion.timePeriod, s.Vortex.timePeriod, s.RockToss.timePeriod }[d];
+			case 2: return new float[] { s.FrostMine.timePeriod, s.Decay.timePeriod, s.CallToArms.timePeriod }[d];
+			case 4: return c.ElementalScroll.timePeriod;
+			case 5: return c.FireballScroll.timePeriod;
+			case 6: return c.HealthPotion.timePeriod;
+			case 7: return c.EnergyPotion.timePeriod;
+		}
+		return 0f;
 	}
 
 	public static void InputDownSelectTurret(int index)

@@ -71,7 +71,8 @@ public class BattleTests
 		Blank(info, ("prefabs", 59), ("numbers", 10), ("coolDowns", 9), ("skillFills", 3), ("dragonBars", 2), ("radialCosts", 6), ("panels", 3), ("elements", 10), ("effectsGUI", 2));
 		info.StartInit();
 
-		typeof(mAlmanach).GetField("isAllDiscoveredMonster", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
+		FieldInfo discovered = typeof(mAlmanach).GetField("isAllDiscoveredMonster", BindingFlags.Static | BindingFlags.NonPublic);
+		discovered.SetValue(null, true);
 		mTeleport.selectBattleIndex = 1;
 		infoBattle.ToBattle(1);
 		Assert.True(level.active && Battle.current == battle && Battle.isPlay);
@@ -86,5 +87,7 @@ public class BattleTests
 		Assert.True(EngineDriver.RunUntil(() => !level.active, 100));
 		Assert.Null(Battle.current);
 		Assert.False(Battle.monstr[0]);
+		discovered.SetValue(null, false);
+		Battle.Starting = false;
 	}
 }
