@@ -233,7 +233,7 @@ public class infoBattle : MonoBehaviour
 	public static bool breakCoroutine;
 
 	/// <summary>
-	/// 0 leaves the battle for the world; from 1 on enters that battle level, leaving a running one.
+	/// -1 leaves the battle for the world; from 1 on enters that battle level, leaving a running one.
 	/// </summary>
 	public static void ToBattle(int indexBattle)
 	{
@@ -272,7 +272,6 @@ public class infoBattle : MonoBehaviour
 			b.setWaveInfo = s.Waves;
 			b.startCountEnergy = s.startEnergy;
 			b._maxHealthFTE = s.startHealthPrincess;
-			b.sizeCamera = s.sizeCamera;
 			b.isShowActiveSkillDragon = s.enabledPanelActiveSkill;
 			b.isShowPanelSelectTurret = s.enabledPanelSelectTurret;
 			b.isShowPanelConsumables = s.enabledPanelConsumables;
