@@ -1,0 +1,252 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class MineTests
+{
+	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+	static readonly Dictionary<string, int> lengths = new Dictionary<string, int> {
+		{ "arLabels", 39 }, { "arPodklLabel", 39 }, { "arTrans", 3 }, { "effects", 7 }, { "cells", 32 }, { "arSprites", 5 },
+		{ "arFinishWindow", 5 }, { "arCostShop", 5 }, { "arBtParentsShop", 5 }, { "arBtnShop", 5 }, { "arIcons", 5 } };
+
+	// Fills the empty references of c with blank inactive objects under it (arrays: the lengths above), to depth 3.
+	internal static T Blank<T>(T c, int depth = 0) where T : Component
+	{
+		for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(All))
+			{
+				Type e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+				if (!f.IsPublic && !f.IsDefined(typeof(SerializeField)) || e != typeof(GameObject) && e != typeof(UnityEngine.Object) && !typeof(Component).IsAssignableFrom(e) || e.IsAbstract) continue;
+				Array a = f.GetValue(c) as Array;
+				if (f.FieldType.IsArray && a == null) f.SetValue(c, a = Array.CreateInstance(e, lengths.GetValueOrDefault(f.Name)));
+				if (!f.FieldType.IsArray && (UnityEngine.Object)f.GetValue(c) != null) continue;
+				for (int i = 0; i < (a?.Length ?? 1); i++)
+				{
+					if (a != null && (UnityEngine.Object)a.GetValue(i) != null) continue;
+					object v = e == typeof(Transform) && (f.Name == "myTrans" || f.Name == "trans") ? c.transform : Child(c.transform, f.Name, e, depth);
+					if (a != null) a.SetValue(v, i); else f.SetValue(c, v);
+				}
+			}
+		return c;
+	}
+
+	static object Child(Transform parent, string name, Type e, int depth)
+	{
+		GameObject g = new GameObject(name);
+		g.active = false;
+		g.transform.parent = parent;
+		if (e == typeof(GameObject) || e == typeof(UnityEngine.Object)) return g;
+		if (e == typeof(Transform)) return g.transform;
+		Component k = g.AddComponent(e);
+		if (depth < 3 && k is MonoBehaviour) Blank(k, depth + 1);
+		return k;
+	}
+
+	static void Set(object o, string field, object value)
+	{
+		(o as Type ?? o.GetType()).GetField(field, All | BindingFlags.Static).SetValue(o is Type ? null : o, value);
+	}
+
+	static GameObject Asset(string name, params Type[] scripts)
+	{
+		GameObject g = EngineDriver.NewPrefab("Test/Mine/" + name, name);
+		foreach (Type s in scripts) g.AddComponent(s);
+		return g;
+	}
+
+	static GameObject Part(GameObject parent, string name)
+	{
+		GameObject g = new GameObject(name);
+		g.transform.parent = parent.transform;
+		return g;
+	}
+
+	static GameObject Button(Transform parent, string name, Vector3 pos)
+	{
+		GameObject b = Part(parent.gameObject, name);
+		b.transform.position = pos;
+		b.layer = 15;
+		b.AddComponent<BoxCollider>();
+		return b;
+	}
+
+	static Camera gui, board;
+	static int x;
+
+	// The island world around the mine and the Mine prefab that StaticMethods.ActivateShopMine loads, with its GUI buttons
+	// on layer 15 before the GUI camera and the tiles on layer 23 under the board camera.
+	internal static void Open()
+	{
+		TestWorld.Begin(); Console.SetOut(new System.IO.StreamWriter("/tmp/minelog.txt", true) { AutoFlush = true });
+		// Time starts again at 0 while the mine's statics keep the "next time" of the last test.
+		EngineDriver.DeltaTime = 10000;
+		EngineDriver.Frame();
+		EngineDriver.DeltaTime = 0.02f;
+		StaticMethods.BrameroGameOn = false;
+		msCamera.world = new GameObject("World").AddComponent<Camera>();
+		GameObject g = new GameObject("MainGUI");
+		msCamera.SetGameGUI(g.AddComponent<Camera>(), g.AddComponent<UICamera>());
+		g.active = false;
+		sWin.use = Blank(g.AddComponent<sWin>());
+		BrameroSpeak speak = Blank(g.AddComponent<BrameroSpeak>());
+		speak.StartInit();
+		g.AddComponent<listQuests>().StartInit();
+		Blank(g.AddComponent<mSkills>()).StartInit();
+		mAwards awards = Blank(g.AddComponent<mAwards>());
+		foreach (mCellAward c in awards.cells) Set(Blank(c), "requiredAmount", 100);
+		awards.StartInit();
+
+		GameObject box = Asset("Box", typeof(BoxCollider), typeof(ScrBox), typeof(Animation));
+		box.layer = 23;
+		box.transform.localScale = Vector3.one * 7.5f;
+		ScrBox sb = box.GetComponent<ScrBox>();
+		sb.myTrans = box.transform;
+		GameObject cube = new GameObject("Cube");
+		cube.transform.parent = box.transform;
+		sb.childRen = cube.AddComponent<Renderer>();
+		sb.myAnim = box.GetComponent<Animation>();
+		sb.myAnim.AddClip(new AnimationClip(), "On_mouse_over");
+		sb.myAnim.AddClip(new AnimationClip(), "action1");
+		ScrPlane plane = Asset("Plane", typeof(ScrPlane)).GetComponent<ScrPlane>();
+		plane.myTrans = plane.transform;
+		plane.renChild = plane.gameObject.AddComponent<Renderer>();
+		ScrBonus bonus = Asset("Bonus", typeof(ScrBonus)).GetComponent<ScrBonus>();
+		bonus.myTrans = bonus.transform;
+		bonus.tag = "Bonus";
+		ScrAuraCursor aura = Asset("Aura", typeof(ScrAuraCursor), typeof(Renderer)).GetComponent<ScrAuraCursor>();
+		aura.myTrans = aura.transform;
+		aura.myRend = aura.GetComponent<Renderer>();
+
+		GameObject mine = EngineDriver.NewPrefab("Prefabs/InGame/Mine", "Mine");
+		mine.AddComponent<DDBalanceParameters>().TimeBase = 15;
+		ScrMainBox main = mine.AddComponent<ScrMainBox>();
+		main.uoBox = box;
+		main.scrPlane = plane;
+		main.scBonus = bonus;
+		main.uoAuraCurs = aura.gameObject;
+		main.uoBonus7 = Asset("Bird", typeof(Bonus7));
+		main.arMaterials = new Material[6];
+		main.arUoBonuses = Enumerable.Range(0, 11).Select(i => Asset("Effect" + i).transform).ToArray();
+		main.myCamera = board = Part(mine, "BoardCamera").AddComponent<Camera>();
+		board.transform.position = new Vector3(-996.25f, 200, 0.75f);
+		board.transform.rotation = Quaternion.Euler(90, 0, 0);
+		board.orthographic = true;
+		board.orthographicSize = 40;
+
+		BrameroGui bg = mine.AddComponent<BrameroGui>();
+		bg.enabled = false;
+		bg.CamGui = gui = Part(mine, "GuiCamera").AddComponent<Camera>();
+		gui.transform.position = new Vector3(500, 0, -50);
+		gui.orthographic = true;
+		gui.orthographicSize = 20;
+		gui.enabled = false;
+		bg.uoBonusScore = Blank(Asset("Score", typeof(BrameroScores)).GetComponent<BrameroScores>()).gameObject;
+		bg.scrGold = Asset("Gold", typeof(ScrGold), typeof(UISlicedSprite)).GetComponent<ScrGold>();
+		StaticMethods sm = mine.AddComponent<StaticMethods>();
+		sm.scrMainGui = bg;
+		sm.goShop = bg.goShop = Part(mine, "Shop");
+		x = 0;
+		foreach (string n in new[] { "Enter", "Exit" }) Button(bg.goShop.transform, n, new Vector3(500 + x++ * 2, 0, 0));
+		bg.arCostShop = new UILabel[5];
+		bg.arBtnShop = new UISlicedSprite[5];
+		for (int i = 0; i < 5; i++)
+		{
+			GameObject it = Button(bg.goShop.transform, "It" + (i + 1), new Vector3(500 + x++ * 2, 0, 0));
+			bg.arBtnShop[i] = Part(it, "Button").AddComponent<UISlicedSprite>();
+			bg.arCostShop[i] = it.AddComponent<UILabel>();
+			bg.arCostShop[i].text = "" + (i + 1) * 10;
+		}
+		Blank(bg.goShop.AddComponent<BrameroLab>());
+		bg.goGuiGame = Part(mine, "Game");
+		foreach (string n in new[] { "btn_hint", "btn_Tur", "btn_Exit", "btn_Help" }) Button(bg.goGuiGame.transform, n, new Vector3(500 + x++ * 2, 0, 0));
+		bg.scrButton_hint = bg.goGuiGame.transform.Find("btn_hint").gameObject.AddComponent<UIButton>();
+		bg.scrButton_Tur = bg.goGuiGame.transform.Find("btn_Tur").gameObject.AddComponent<UIButton>();
+		bg.goFinishWindow = Part(mine, "Finish");
+		Button(bg.goFinishWindow.transform, "Finish_Button", new Vector3(500 + x++ * 2, 0, 0));
+		bg.goQuestion = Part(mine, "Question");
+		foreach (string n in new[] { "Yes", "No" }) Button(bg.goQuestion.transform, n, new Vector3(500 + x++ * 2, 0, 0));
+		Blank(bg);
+		bg.slTime.foreground = Part(bg.slTime.gameObject, "Water").AddComponent<UISprite>().transform;
+		bg.SrmainCamera = null;
+		Blank(sm);
+	}
+
+	// Clicks where a world point is seen by cam: pressed for one frame, released the next.
+	internal static void Click(Camera cam, Vector3 world)
+	{
+		EngineDriver.SetMousePosition(cam.WorldToScreenPoint(world));
+		EngineDriver.PressMouse(0);
+		EngineDriver.Frame();
+		EngineDriver.ReleaseMouse(0);
+		EngineDriver.Frame();
+	}
+
+	internal static void Press(string button)
+	{
+		Click(gui, BrameroGui.use.GetComponentsInChildren<Transform>(true).First(t => t.name == button).position);
+	}
+
+	static bool Settled()
+	{
+		return !ClsBox.ChangeLevel && ClsBox.arClsBoxes.All(c => c != null && c.scrBox != null && !c.scrBox.bReverse && !c.scrBox.WalkOn && !c.scrBox.NeedDie);
+	}
+
+	// Opens the mine from the island world, enters a round and waits until its tiles have landed.
+	internal static void Round()
+	{
+		Open();
+		StaticMethods.ActivateShopMine();
+		Press("Enter");
+		Assert.True(EngineDriver.RunUntil(Settled, 1000));
+	}
+
+	static int Group(int i)
+	{
+		return (int)ClsBox.arClsBoxes[i].scrBox.MyGroup;
+	}
+
+	// True when cell k lies in a line of three or more of one plain group in g.
+	static bool InLine(int[] g, int k)
+	{
+		foreach (int step in new[] { 1, 8 })
+		{
+			int n = 1;
+			for (int j = k - step; j >= 0 && (step == 8 || j / 8 == k / 8) && g[j] == g[k]; j -= step) n++;
+			for (int j = k + step; j < 64 && (step == 8 || j / 8 == k / 8) && g[j] == g[k]; j += step) n++;
+			if (n > 2 && g[k] < 10) return true;
+		}
+		return false;
+	}
+
+	[Fact]
+	public void RoundSwapsTilesIntoALineThatIsClearedAndEndsWhenTheWaterRunsOut()
+	{
+		Round();
+		Assert.True(StaticMethods.BrameroGameOn);
+		Assert.Equal(eStatusWindow.Game, BrameroGui.use.Status);
+		Assert.Equal("1", BrameroGui.use.uiLevel.text);
+		int[] g = Enumerable.Range(0, 64).Select(Group).ToArray();
+		(int a, int b) = Enumerable.Range(0, 64).SelectMany(i => new[] { (i, i + 1), (i, i + 8) })
+			.Where(p => p.Item2 < 64 && (p.Item2 == p.i + 8 || p.Item2 % 8 != 0)).First(p =>
+			{
+				int[] s = (int[])g.Clone();
+				(s[p.i], s[p.Item2]) = (s[p.Item2], s[p.i]);
+				return InLine(s, p.i) || InLine(s, p.Item2);
+			});
+		ScrBox first = ClsBox.arClsBoxes[a].scrBox, second = ClsBox.arClsBoxes[b].scrBox;
+		Click(board, ClsBox.arClsBoxes[a].myPos);
+		Click(board, ClsBox.arClsBoxes[b].myPos);
+		Assert.True(EngineDriver.RunUntil(() => !first || !second, 100));
+		Assert.True(ClsBox.CurPoint >= 3);
+		Assert.True(EngineDriver.RunUntil(Settled, 500));
+		float water = ClsBox.WaterCount;
+		Assert.True(water < ClsBox.StartWaterCount && water > 0);
+		Assert.True(EngineDriver.RunUntil(() => BrameroGui.use.Status == eStatusWindow.FinishWindow, 1000));
+		Assert.True(ClsBox.WaterCount < 0);
+		Assert.True(BrameroGui.use.goFinishWindow.active);
+		Assert.False(BrameroGui.use.goGuiGame.active);
+	}
+}
