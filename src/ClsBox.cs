@@ -717,7 +717,7 @@ public class ClsBox {
             CurGroup = eGroupBoxes.BoxZero;
             for (int iIndex = stolb; iIndex < arClsBoxes.Length; iIndex += 8) {
                 ScrBox checkScrBox = arClsBoxes[iIndex].scrBox;
-                if (checkScrBox == null || checkScrBox.MyGroup != CurGroup ||
+                if (checkScrBox == null || checkScrBox.MyGroup != CurGroup || iIndex == stolb ||
                      checkScrBox.NeedDie || checkScrBox.MyGroup > eGroupBoxes.Snow) {
                     if (checkScrBox.isRun() && lstVertical.Count < 3) {
                         lstVertical.Clear();

@@ -229,6 +229,7 @@ public class ScrBox : MonoBehaviour {
 			if (WalkOn || bReverse) {
 				WalkOn = false;
 				bReverse = false;
+				ClsBox.iCountBoxesInFly--;
 			}
 			ScrMainBox.use.DestrPlane(myTrans.position);
 			// The slot is flagged for refill before the column shift so BoxGoDown sees the gap.
@@ -265,6 +266,7 @@ public class ScrBox : MonoBehaviour {
 					FirstDown = false;
 				}
 				WalkOn = false;
+				ClsBox.iCountBoxesInFly--;
 				myTrans.position = NextPos;
 				SetScale();
 			}
@@ -283,6 +285,7 @@ public class ScrBox : MonoBehaviour {
 			if (Vector3.Distance(myTrans.position, NextPos) < 0.2) {
 				if (bGoodReverse) {
 					bReverse = false;
+					ClsBox.iCountBoxesInFly--;
 					myTrans.position = NextPos;
 					SetScale();
 				} else {
@@ -424,6 +427,7 @@ public class ScrBox : MonoBehaviour {
 			if (WalkOn || bReverse) {
 				WalkOn = false;
 				bReverse = false;
+				ClsBox.iCountBoxesInFly--;
 			}
 			PowerOn = _PowerOn;			
 			Bonus = _Bonus;

@@ -33,6 +33,7 @@ public class ScrMainBox : MonoBehaviour
     public void StartLevel()
     {
         myCamera.enabled = true;
+        ClsBox.ChangeLevel = true;
         ClsBox.CurPoint = 0;
         ClsBox.AllPoint1 = 0;
         ClsBox.CountReactive1 = 0;

@@ -5,8 +5,19 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class MineTests
+public class MineTests : IDisposable
 {
+	// Each test leaves the player's resources and pending save as it found them.
+	static readonly FieldInfo resources = typeof(Player).GetField("resourcesPlayer", BindingFlags.Static | BindingFlags.NonPublic);
+	readonly object kept = resources.GetValue(null);
+	readonly bool waiting = Player.isWaitingSave;
+
+	public void Dispose()
+	{
+		resources.SetValue(null, kept);
+		Player.isWaitingSave = waiting;
+	}
+
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 	static readonly Dictionary<string, int> lengths = new Dictionary<string, int> {
 		{ "arLabels", 39 }, { "arPodklLabel", 39 }, { "arTrans", 3 }, { "effects", 7 }, { "cells", 32 }, { "arSprites", 5 },
@@ -80,18 +91,25 @@ public class MineTests
 	// on layer 15 before the GUI camera and the tiles on layer 23 under the board camera.
 	internal static void Open()
 	{
-		TestWorld.Begin(); Console.SetOut(new System.IO.StreamWriter("/tmp/minelog.txt", true) { AutoFlush = true });
-		// Time starts again at 0 while the mine's statics keep the "next time" of the last test.
-		EngineDriver.DeltaTime = 10000;
-		EngineDriver.Frame();
-		EngineDriver.DeltaTime = 0.02f;
+		TestWorld.Begin();
+		// Time starts again at 0: the mine's "next time" statics go back to their start values.
+		ClsBox.TimeSearch = -1;
+		Set(typeof(ClsBox), "TimeLastHit", 0f);
+		Set(typeof(ScrMainBox), "TimeNextSteepMinusWater", 0f);
+		Set(typeof(ScrMainBox), "TineLastLighting", 0f);
 		StaticMethods.BrameroGameOn = false;
+		Player.Clear();
 		msCamera.world = new GameObject("World").AddComponent<Camera>();
 		GameObject g = new GameObject("MainGUI");
 		msCamera.SetGameGUI(g.AddComponent<Camera>(), g.AddComponent<UICamera>());
 		g.active = false;
 		sWin.use = Blank(g.AddComponent<sWin>());
-		BrameroSpeak speak = Blank(g.AddComponent<BrameroSpeak>());
+		Set(sWin.use, "levelNewRank", new[] { 0f, 1000f });
+		Type panel = typeof(sWin).GetNestedType("StructSystems", BindingFlags.NonPublic);
+		Array panels = Array.CreateInstance(panel, 28);
+		for (int i = 0; i < 28; i++) panels.SetValue(Activator.CreateInstance(panel, true), i);
+		Set(sWin.use, "myWindowGameProcessing", panels);
+		BrameroSpeak speak = Blank(new GameObject("Speak").AddComponent<BrameroSpeak>());
 		speak.StartInit();
 		g.AddComponent<listQuests>().StartInit();
 		Blank(g.AddComponent<mSkills>()).StartInit();
@@ -171,6 +189,7 @@ public class MineTests
 		Blank(bg);
 		bg.slTime.foreground = Part(bg.slTime.gameObject, "Water").AddComponent<UISprite>().transform;
 		bg.SrmainCamera = null;
+		bg.scrNumbers.transform.parent = bg.lblTextKombo.transform.parent = bg.goKombo.transform;
 		Blank(sm);
 	}
 
@@ -208,17 +227,16 @@ public class MineTests
 		return (int)ClsBox.arClsBoxes[i].scrBox.MyGroup;
 	}
 
-	// True when cell k lies in a line of three or more of one plain group in g.
-	static bool InLine(int[] g, int k)
+	// Lengths of the runs of one plain group through cell k in g, along its row and along its column.
+	static int[] Runs(int[] g, int k)
 	{
-		foreach (int step in new[] { 1, 8 })
+		return new[] { 1, 8 }.Select(step =>
 		{
 			int n = 1;
 			for (int j = k - step; j >= 0 && (step == 8 || j / 8 == k / 8) && g[j] == g[k]; j -= step) n++;
 			for (int j = k + step; j < 64 && (step == 8 || j / 8 == k / 8) && g[j] == g[k]; j += step) n++;
-			if (n > 2 && g[k] < 10) return true;
-		}
-		return false;
+			return g[k] < 10 ? n : 1;
+		}).ToArray();
 	}
 
 	[Fact]
@@ -234,7 +252,8 @@ public class MineTests
 			{
 				int[] s = (int[])g.Clone();
 				(s[p.i], s[p.Item2]) = (s[p.Item2], s[p.i]);
-				return InLine(s, p.i) || InLine(s, p.Item2);
+				int[] r = Runs(s, p.i).Concat(Runs(s, p.Item2)).ToArray();
+				return r.Max() == 3 && r.Count(n => n == 3) == 1;
 			});
 		ScrBox first = ClsBox.arClsBoxes[a].scrBox, second = ClsBox.arClsBoxes[b].scrBox;
 		Click(board, ClsBox.arClsBoxes[a].myPos);
@@ -248,5 +267,126 @@ public class MineTests
 		Assert.True(ClsBox.WaterCount < 0);
 		Assert.True(BrameroGui.use.goFinishWindow.active);
 		Assert.False(BrameroGui.use.goGuiGame.active);
+
+		Press("Finish_Button");
+		Assert.Equal(eStatusWindow.Shop, BrameroGui.use.Status);
+		Assert.False(second);
+		Press("Enter");
+		Assert.True(EngineDriver.RunUntil(Settled, 1000));
+		Assert.Equal("1", BrameroGui.use.uiLevel.text);
+	}
+
+	[Fact]
+	public void BombClearsItsNeighboursAndHintMarksATileThatCanMove()
+	{
+		Round();
+		ScrBox bomb = ClsBox.arClsBoxes[27].scrBox;
+		ScrBox[] around = new[] { 18, 19, 20, 26, 28, 34, 35, 36 }.Select(i => ClsBox.arClsBoxes[i].scrBox).ToArray();
+		bomb.CrBonus(false, eGroupBoxes.BoxActive0);
+		Assert.Equal(eGroupBoxes.Bomb, bomb.MyGroup);
+		Click(board, ClsBox.arClsBoxes[27].myPos);
+		Assert.False(bomb);
+		Assert.All(around, b => Assert.False(b));
+		Assert.True(EngineDriver.RunUntil(Settled, 500));
+
+		GameObject hint = BrameroGui.use.scrButton_hint.gameObject;
+		// The hint answers at most once in 4 s, counted from the start.
+		Assert.True(EngineDriver.RunUntil(() => hint.layer == 15 && Time.time > 4, 300));
+		Press("btn_hint");
+		ScrBox marked = ClsBox.arClsBoxes.Select(c => c.scrBox).Single(b => b.gameObject.GetComponents<ChangeScale>().Any(c => c.curOrder == eScOrder.Hint));
+		int[] g = Enumerable.Range(0, 64).Select(Group).ToArray();
+		int k = marked.MyNum;
+		Assert.Contains(new[] { k - 1, k + 1, k - 8, k + 8 }.Where(j => j >= 0 && j < 64 && (j / 8 == k / 8 || j % 8 == k % 8)), j =>
+		{
+			int[] s = (int[])g.Clone();
+			(s[k], s[j]) = (s[j], s[k]);
+			return Runs(s, j).Max() > 2;
+		});
+		Assert.Equal(2, hint.layer);
+	}
+
+	[Fact]
+	public void BoardWithoutAMoveIsReshuffled()
+	{
+		Round();
+		for (int i = 0; i < 64; i++) ClsBox.arClsBoxes[i].scrBox.MyGroup = (eGroupBoxes)((i % 8 + i / 8) % 3);
+		Assert.Null(ClsBox.GetScrBoxHint(null));
+		Assert.True(EngineDriver.RunUntil(() => ClsBox.arClsBoxes.Any(c => c.scrBox.bReverse), 50));
+		Assert.True(EngineDriver.RunUntil(Settled, 500));
+		Assert.Contains(Enumerable.Range(0, 64), i => Group(i) != (i % 8 + i / 8) % 3);
+	}
+
+	[Fact]
+	public void TwoLikeTilesAtTheTopOfAColumnMakeNoLineWithTheFootOfTheColumnBefore()
+	{
+		Round();
+		// No line anywhere, a move at 17/25; group 0 at the top two cells of column 1, group 1 at the foot of column 0.
+		for (int i = 0; i < 64; i++) ClsBox.arClsBoxes[i].scrBox.MyGroup = (eGroupBoxes)(i == 1 || i == 9 || i == 25 ? 0 : (i % 8 + i / 8) % 6);
+		ScrBox[] pair = { ClsBox.arClsBoxes[56].scrBox, ClsBox.arClsBoxes[1].scrBox, ClsBox.arClsBoxes[9].scrBox };
+		EngineDriver.Frames(50);
+		Assert.All(pair, b => Assert.True(b && !b.NeedDie));
+	}
+
+	[Fact]
+	public void ShopSellsAScrollThatTheRoundSpendsOnAReagentWhichTheFinishTallyCreditsAndExitClosesTheMine()
+	{
+		Open();
+		Player.Reagent = 25;
+		int scrolls = Player.Fireball;
+		StaticMethods.ActivateShopMine();
+		Assert.True(StaticMethods.BrameroGameOn && BrameroGui.use.CamGui.enabled && sWin.Stopped);
+		Assert.Equal(eStatusWindow.Shop, BrameroGui.use.Status);
+		Assert.Equal("25", BrameroGui.use.lblCountReactiveInShop.text);
+		Assert.Equal(2, BrameroGui.use.arBtnShop[2].transform.parent.gameObject.layer);
+		Press("It3");
+		Assert.Equal(25, Player.Reagent);
+		Press("It2");
+		Assert.Equal(5, Player.Reagent);
+		Assert.Equal(scrolls + 1, Player.Fireball);
+		Assert.Equal(2, BrameroGui.use.arBtnShop[0].transform.parent.gameObject.layer);
+
+		Press("Enter");
+		Assert.Equal("" + (scrolls + 1), BrameroGui.use.lblCountFlameScroll.text);
+		GameObject tur = BrameroGui.use.scrButton_Tur.gameObject;
+		Assert.True(EngineDriver.RunUntil(() => Settled() && tur.layer == 15, 1000));
+		Press("btn_Tur");
+		Assert.Equal(scrolls, Player.Fireball);
+		Assert.Equal("" + scrolls, BrameroGui.use.lblCountFlameScroll.text);
+		Assert.True(EngineDriver.RunUntil(() => ClsBox.CountReactive1 == 1, 300));
+		Assert.Equal("1", BrameroGui.use.lblCountReactive.text);
+
+		Assert.True(EngineDriver.RunUntil(() => BrameroGui.use.Status == eStatusWindow.FinishWindow, 1000));
+		Assert.Equal(6, Player.Reagent);
+		Assert.Equal("1", BrameroGui.use.arFinishWindow[2].text);
+		Assert.True(EngineDriver.RunUntil(() => !BrameroGui.use.bRunValues && BrameroGui.use.arFinishWindow[4].text == "6", 300));
+		Press("Finish_Button");
+		Press("Exit");
+		Assert.False(StaticMethods.BrameroGameOn || BrameroGui.use.CamGui.enabled || sWin.Stopped);
+		Assert.False(StaticMethods.use.Minigame_GUI.active);
+	}
+
+	[Fact]
+	public void TurretShootsAFlyingStoneInReachAndPullsItInForItsResources()
+	{
+		Open();
+		BrameroBullit bullet = Asset("Bullet", typeof(BrameroBullit)).GetComponent<BrameroBullit>();
+		bullet.Speed = 20;
+		GameObject g = new GameObject("Turret");
+		g.active = false;
+		g.transform.position = new Vector3(7000, 0, 0);
+		BrameroTurret turret = g.AddComponent<BrameroTurret>();
+		turret.scrBullit = bullet;
+		Set(turret, "FirePoint", g.transform);
+		GameObject stone = new GameObject("Stone");
+		stone.transform.position = new Vector3(7000, 0, 6);
+		Envir envir = stone.AddComponent<Envir>();
+		envir.type = listTypeEnvir.StoneFly;
+		Set(envir, "resources", new[] { new mInfoResource { resource = GameResources.Reagent, count = 2 } });
+		g.active = true;
+
+		Assert.True(EngineDriver.RunUntil(() => GameObject.Find("Bullet(Clone)"), 5));
+		Assert.True(EngineDriver.RunUntil(() => !stone, 300));
+		Assert.Equal(2, Player.Reagent);
+		Assert.Null(GameObject.Find("Bullet(Clone)"));
 	}
 }
