@@ -242,7 +242,7 @@ public class BrameroGui : MonoBehaviour {
 	#region Окно банусов комбо
 	/// <summary>
 	/// Combo banner shows only above 30 points; size and colour rise at 50 and 100. Closing throws
-	/// the last combo value out as gold when the combo exceeded 30.
+	/// the combo's points, as Score weighted them, out as gold when the combo exceeded 30.
 	/// </summary>
 	public void SetKomboWindow(bool _setOpen, int _countpoint){
 		if (!_setOpen) {
@@ -250,7 +250,7 @@ public class BrameroGui : MonoBehaviour {
 				//Заключительный показ нужно показать окно и выбросить на него очки
 				StaticMethods.use.Volume (eVolume.KomboEnd);
 				ScrGold scrgold = (ScrGold)Instantiate (scrGold, scrGold.transform.position, Quaternion.identity);
-				scrgold.Init (scrNumbers.OldNum, goKombo.transform.parent, true);
+				scrgold.Init (_countpoint, goKombo.transform.parent, true);
 				goKombo.SetActiveRecursively (false);
 			}
 		} else {

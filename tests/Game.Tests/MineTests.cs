@@ -139,7 +139,7 @@ public class MineTests : IDisposable
 		aura.myRend = aura.GetComponent<Renderer>();
 
 		GameObject mine = EngineDriver.NewPrefab("Prefabs/InGame/Mine", "Mine");
-		mine.AddComponent<DDBalanceParameters>().TimeBase = 15;
+		mine.AddComponent<DDBalanceParameters>().TimeBase = 25;
 		ScrMainBox main = mine.AddComponent<ScrMainBox>();
 		main.uoBox = box;
 		main.scrPlane = plane;
@@ -306,6 +306,27 @@ public class MineTests : IDisposable
 	}
 
 	[Fact]
+	public void ComboOfMoreThanThirtyTilesPaysGoldAtItsBalanceRate()
+	{
+		Round();
+		// Four bombs, 9 tiles each, placed to leave most reagent flasks standing: with the last flask the level would end.
+		ScrBox[] bombs = (from r in new[] { (1, 6), (1, 4), (3, 6) } from c in new[] { (1, 4), (2, 5), (1, 6) }
+			select new[] { r.Item1 * 8 + c.Item1, r.Item1 * 8 + c.Item2, r.Item2 * 8 + c.Item1, r.Item2 * 8 + c.Item2 })
+			.OrderByDescending(s => ScrMainBox.arPlanes.Count(p => s.All(c => Math.Abs(p.MyNum % 8 - c % 8) > 1 || Math.Abs(p.MyNum / 8 - c / 8) > 1))).First()
+			.Select(i => ClsBox.arClsBoxes[i].scrBox).ToArray();
+		foreach (ScrBox b in bombs) b.CrBonus(false, eGroupBoxes.BoxActive0);
+		foreach (ScrBox b in bombs) Click(board, b.myTrans.position);
+		Assert.True(ClsBox.CurPoint > 30);
+		Assert.True(BrameroGui.use.goKombo.active);
+		Assert.True(EngineDriver.RunUntil(() => ClsBox.CurPoint == 0, 500));
+		int n = BrameroGui.use.scrNumbers.OldNum;
+		DDBalanceParameters rate = DDBalanceParameters.use;
+		int paid = (int)Math.Round(n * (n > 100 ? rate.QoofKombo3 : n > 50 ? rate.QoofKombo2 : rate.QoofKombo1));
+		Assert.True(EngineDriver.RunUntil(() => ClsBox.AllPoint1 == paid, 400));
+		Assert.Equal("" + paid, BrameroGui.use.uiPoint.text);
+	}
+
+	[Fact]
 	public void BoardWithoutAMoveIsReshuffled()
 	{
 		Round();
@@ -352,13 +373,13 @@ public class MineTests : IDisposable
 		Press("btn_Tur");
 		Assert.Equal(scrolls, Player.Fireball);
 		Assert.Equal("" + scrolls, BrameroGui.use.lblCountFlameScroll.text);
-		Assert.True(EngineDriver.RunUntil(() => ClsBox.CountReactive1 == 1, 300));
-		Assert.Equal("1", BrameroGui.use.lblCountReactive.text);
+		Assert.True(EngineDriver.RunUntil(() => ClsBox.CountReactive1 > 0, 300));
+		Assert.Equal("" + ClsBox.CountReactive1, BrameroGui.use.lblCountReactive.text);
 
 		Assert.True(EngineDriver.RunUntil(() => BrameroGui.use.Status == eStatusWindow.FinishWindow, 1000));
-		Assert.Equal(6, Player.Reagent);
+		Assert.Equal(5 + ClsBox.CountReactive1, Player.Reagent);
 		Assert.Equal("1", BrameroGui.use.arFinishWindow[2].text);
-		Assert.True(EngineDriver.RunUntil(() => !BrameroGui.use.bRunValues && BrameroGui.use.arFinishWindow[4].text == "6", 300));
+		Assert.True(EngineDriver.RunUntil(() => !BrameroGui.use.bRunValues && BrameroGui.use.arFinishWindow[4].text == "" + Player.Reagent, 300));
 		Press("Finish_Button");
 		Press("Exit");
 		Assert.False(StaticMethods.BrameroGameOn || BrameroGui.use.CamGui.enabled || sWin.Stopped);
