@@ -1,0 +1,47 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TowerTests
+{
+	// Enters Battle0 with one turret spot at pos and drags a Lookout out with the hotkey.
+	static PointBattleObject Enter(Vector3 pos)
+	{
+		TestWorld.Begin();
+		PointBattleObject spot = new GameObject("Spot").AddComponent<PointBattleObject>();
+		spot.transform.position = pos;
+		spot.gameObject.AddComponent<BoxCollider>();
+		BattleWorld.Build(spot);
+		BattleWorld.Enter();
+		EngineDriver.PressKey(KeyCode.Alpha1);
+		EngineDriver.ReleaseKey(KeyCode.Alpha1);
+		EngineDriver.Frame();
+		return spot;
+	}
+
+	[Fact]
+	public void HotkeyDragsALookoutThatSnapsToTheSpotUnderTheMouseAndAClickBuildsIt()
+	{
+		PointBattleObject spot = Enter(new Vector3(0, 0, 10));
+		EngineDriver.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+		EngineDriver.Frame();
+		Lookout tower = (Lookout)Turret.selected;
+		Assert.True(spot.gameObject.active && infoBattle.turretSet);
+		Assert.Equal(spot.transform.position, tower.transform.position);
+
+		spot.Click();
+		Assert.False(spot.Free || infoBattle.turretSet || spot.gameObject.active);
+		Assert.Equal(300 - 70, infoBattle.energy);
+		Assert.True(tower.isStartUpdate);
+		Assert.Equal(1, Battle.countActiveTurret);
+		BattleWorld.End();
+	}
+
+	[Fact]
+	public void BuiltLookoutShootsArrowsThatHurtTheMinionsWalkingPast()
+	{
+		Enter(new Vector3(2, 0, 2)).Click();
+		Assert.True(EngineDriver.RunUntil(() => Battle.monstr != null && Battle.monstr.Any(m => m.health < m.maxHealth), 600));
+		BattleWorld.End();
+	}
+}
