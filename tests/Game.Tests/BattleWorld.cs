@@ -100,6 +100,8 @@ static class BattleWorld
 		Set(info, "turrets", new Turret[] { lookout, Prefab<Turret>("ArcanePillar"), Prefab<Turret>("Cannon") });
 		Set(info, "tips", new infoBattle.Tip[0]);
 		Blank(info, ("prefabs", 59), ("numbers", 10), ("coolDowns", 9), ("skillFills", 3), ("dragonBars", 2), ("radialCosts", 6), ("panels", 3), ("elements", 10), ("effectsGUI", 2));
+		GameObject[] prefabs = Get<GameObject[]>(info, "prefabs");
+		Blank(prefabs[50].AddComponent<pLabelNumber>(), ("icons", 5));
 		info.StartInit();
 		return battle;
 	}
