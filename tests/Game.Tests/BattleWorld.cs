@@ -55,7 +55,7 @@ static class BattleWorld
 	public static Battle battle;
 	public static infoBattle info;
 
-	// After TestWorld.Begin: Battle0 (inactive) on a two-point path from x=0 to x=4 under a camera at the origin looking along z; points are the
+	// After TestWorld.Begin: Battle0 (inactive) on a two-point path from x=0 to x=4 under a camera at (2, 0, -10) looking along z; points are the
 	// level's turret spots; the dragon and turret prefabs come with settings.
 	public static Battle Build(params PointBattleObject[] points)
 	{
@@ -81,6 +81,7 @@ static class BattleWorld
 			map.listPoint[i] = new InfoPointMap { pos = new Vector3(i * 4, 0, 0), count = 1, isVisible = true, neighbors = new[] { new neighborsInfo { index = 1 - i, distance = 4 } } };
 		battle = level.AddComponent<Battle>();
 		Set(battle, "mapMotion", map);
+		battle.positionCamera = new Vector3(2, 0, -10);
 		Set(battle, "points", points);
 		foreach (PointBattleObject p in points) p.transform.parent = level.transform;
 		Blank(battle, ("finishEffect", 4));
@@ -101,6 +102,7 @@ static class BattleWorld
 		Set(info, "tips", new infoBattle.Tip[0]);
 		Blank(info, ("prefabs", 59), ("numbers", 10), ("coolDowns", 9), ("skillFills", 3), ("dragonBars", 2), ("radialCosts", 6), ("panels", 3), ("elements", 10), ("effectsGUI", 2));
 		GameObject[] prefabs = Get<GameObject[]>(info, "prefabs");
+		foreach (GameObject p in prefabs) p.active = true;
 		Blank(prefabs[50].AddComponent<pLabelNumber>(), ("icons", 5));
 		info.StartInit();
 		return battle;

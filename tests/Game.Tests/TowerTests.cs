@@ -22,7 +22,7 @@ public class TowerTests
 	[Fact]
 	public void HotkeyDragsALookoutThatSnapsToTheSpotUnderTheMouseAndAClickBuildsIt()
 	{
-		PointBattleObject spot = Enter(new Vector3(0, 0, 10));
+		PointBattleObject spot = Enter(new Vector3(2, 0, 5));
 		EngineDriver.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
 		EngineDriver.Frame();
 		Lookout tower = (Lookout)Turret.selected;
