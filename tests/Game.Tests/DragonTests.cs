@@ -41,4 +41,24 @@ public class DragonTests
 		mTeleport.selectDragonIndex = 0;
 		BattleWorld.End();
 	}
+
+	[Fact]
+	public void DragonShootsANearbyResourceToPiecesForItsEnergyAndARestartBringsItBack()
+	{
+		TestWorld.Begin();
+		ResourceBattle res = new GameObject("Crystal").AddComponent<ResourceBattle>();
+		BattleWorld.Blank(BattleWorld.Get<HealthBar>(BattleWorld.Blank(res), "healthBar"), ("rendHealthBar", 2));
+		res.transform.position = new Vector3(0, 4, 1);
+		res.health = 20;
+		BattleWorld.Set(BattleWorld.Build(), "resourceobject", new[] { res });
+		EngineDriver.DeltaTime = 0.02f;
+		BattleWorld.Enter();
+		Assert.True(EngineDriver.RunUntil(() => !res.isVisible, 500));
+		Assert.Equal(300 + 50, infoBattle.energy);
+
+		infoBattle.Restart();
+		Assert.True(res.isVisible && res.gameObject.active);
+		Assert.Equal(300, infoBattle.energy);
+		BattleWorld.End();
+	}
 }
