@@ -1,0 +1,19 @@
+using UnityEngine;
+using Xunit;
+
+public class BootTests
+{
+	[Fact]
+	public void FirstRunBootsToTheMainMenuWithTheNewProfileDialog()
+	{
+		TestWorld.Begin();
+		BootScene.Open();
+		Assert.True(EngineDriver.RunUntil(() => Manager.isLoadingGame, 3000));
+		Assert.False(EngineDriver.QuitRequested);
+		Assert.True(Manager.MainMenuGUI.enabled && Manager.MainMenuGUI.gameObject.active);
+		Assert.Equal(ScrMainMenu_GUI.eWindow.Enter_name, ScrMainMenu_GUI.curWindow);
+		Assert.True(MySaveData.MainDataGame.isFirstRun);
+		Assert.Equal(0, PlayerPrefs.GetInt("LightQuality1", -1));
+		Assert.Equal(listCursor.Main, mControl.cursor);
+	}
+}
