@@ -42,6 +42,7 @@ public class BattleObjectTests
 		speak.arTrans = new[] { speak.arLabels[0].transform };
 		speak.StartInit();
 		infoBattle.energy = 0;
+		infoBattle.breakCoroutine = false;
 
 		GameObject g = new GameObject("Well");
 		g.AddComponent<MeshFilter>().sharedMesh = new Mesh();
