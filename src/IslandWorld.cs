@@ -42,7 +42,7 @@ public static class IslandWorld
 	}
 	public static UnitMan AddUnit { set { if (!units.Contains(value)) units.Add(value); } }
 	public static EnvironmentIslandWorld AddEnvironment { set { environment.Add(value); } }
-	// The world's dragons, removed when a profile whose egg has not hatched is applied.
+	// The world's dragons, removed when another profile is applied.
 	public static GameObject AddDelete { set { deleted.Add(value); } }
 
 	public static Island Find(string name)
@@ -112,16 +112,14 @@ public static class IslandWorld
 		set
 		{
 			SavePoint = value;
-			// Before the egg quest is done the world has no dragon yet: the egg gives it.
+			// The last profile's dragons go; an egg hatched in this one gives its dragon again, whose
+			// Start then flies it to an island restored as docking.
+			foreach (GameObject g in deleted) Object.Destroy(g);
+			deleted.Clear();
 			if (listQuests.Get(listQuests.listIdQuest.EggDragon).isFinish)
 			{
 				DragonEgg.Delete();
-				if (!AirDragon.main) DragonEgg.Birth();
-			}
-			else
-			{
-				foreach (GameObject g in deleted) Object.Destroy(g);
-				deleted.Clear();
+				DragonEgg.Birth();
 			}
 			FogOfWar.Save = MySaveData.DataGame.GetString("Fog", false);
 			Save = MySaveData.DataGame.GetString("ConnectedIslands", false);
