@@ -28,23 +28,19 @@ static class BattleWorld
 		return c;
 	}
 
-	public static void Set(object o, string field, object value)
+	// A field of o, or a static one when o is a Type.
+	static FieldInfo Field(object o, string field)
 	{
-		for (Type t = o.GetType(); ; t = t.BaseType)
+		for (Type t = o as Type ?? o.GetType(); ; t = t.BaseType)
 		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(o, value); return; }
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+			if (f != null) return f;
 		}
 	}
 
-	public static T Get<T>(object o, string field)
-	{
-		for (Type t = o.GetType(); ; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-			if (f != null) return (T)f.GetValue(o);
-		}
-	}
+	public static void Set(object o, string field, object value) { Field(o, field).SetValue(o is Type ? null : o, value); }
+
+	public static T Get<T>(object o, string field) { return (T)Field(o, field).GetValue(o is Type ? null : o); }
 
 	public static T Prefab<T>(string name, params (string name, int length)[] lengths) where T : Component
 	{
@@ -65,7 +61,7 @@ static class BattleWorld
 		msCamera.transfromWorld = cam.transform;
 		GameObject gui = new GameObject("MainGUI");
 		gui.active = false;
-		sWin.use = Blank(gui.AddComponent<sWin>());
+		sWin.use = Blank(gui.AddComponent<sWin>(), ("effects", 7));
 		GameObject awards = new GameObject("Awards");
 		awards.active = false;
 		mAwards aw = Blank(awards.AddComponent<mAwards>(), ("cells", 32));

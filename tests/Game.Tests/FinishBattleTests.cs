@@ -1,0 +1,54 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using D = mData.gameData;
+
+public class FinishBattleTests
+{
+	[Fact]
+	public void AWinShowsTheStarAndRewardsOfTheLevelAndApplyingItBanksThem()
+	{
+		TestWorld.Begin();
+		BattleWorld.Build();
+		GameObject win = new GameObject("FinishWin");
+		win.active = false;
+		mFinishBattle finish = BattleWorld.Blank(win.AddComponent<mFinishBattle>(), ("awardsIconInfo", 4), ("awardsInfo", 4), ("localizeTxt", 11), ("awardStars", 3), ("shadeStars", 3));
+		BattleWorld.Set(BattleWorld.info, "finishWindow", finish);
+		Type slot = typeof(sWin).GetNestedType("StructSystems", BindingFlags.NonPublic);
+		Array windows = Array.CreateInstance(slot, 5);
+		for (int i = 0; i < 5; i++)
+		{
+			windows.SetValue(Activator.CreateInstance(slot, true), i);
+			BattleWorld.Set(windows.GetValue(i), "myParent", i == 3 ? win : BattleWorld.Get<GameObject>(finish, "losingWin"));
+		}
+		BattleWorld.Set(sWin.use, "myWindowGameProcessing", windows);
+		BattleWorld.Set(sWin.use, "buttonsDownPanel", new MyStructures.useNGUI.listButtons_type0());
+		BrameroSpeak speak = BattleWorld.Get<BrameroSpeak>(sWin.use, "messageControl");
+		BattleWorld.Set(speak, "trans", speak.transform);
+		BattleWorld.Set(typeof(BrameroSpeak), "use", speak);
+		mData data = new GameObject("Data").AddComponent<mData>();
+		BattleWorld.Set(data, "dataIslandWorld", new D { data = new[] { new D.sectionData { description = "AwardApplyWinBattle", dataSection = new[] {
+			new D.sectionData.subData { idName = "1_Battle", id = 0, values = new[] { new mData.valueGet { id = "Money", value = 100 } } } } } } });
+		data.StartInit();
+		data.gameObject.AddComponent<listQuests>().StartInit();
+		Player.Clear();
+		BattleWorld.Enter();
+
+		infoBattle.ExitBattle(true, true);
+		EngineDriver.Frames(2);
+		UISprite[] stars = BattleWorld.Get<UISprite[]>(finish, "awardStars");
+		UILabel[] awards = BattleWorld.Get<UILabel[]>(finish, "awardsInfo");
+		Assert.True(stars[0].enabled && !stars[1].enabled);
+		Assert.Equal("100", awards[0].text);
+		Assert.Equal("2", awards[3].text);
+
+		mFinishBattle.Input = 21;
+		Assert.Equal(1, mFinishBattle.Stars[0]);
+		Assert.Equal(100, Player.CountResource(GameResources.Money));
+		Assert.Equal(2, Player.CountResource(GameResources.FireballScroll));
+		mFinishBattle.Stars[0] = 0;
+		BattleWorld.Set(typeof(Player), "resourcesPlayer", new InfoPlayer());
+		BattleWorld.End();
+	}
+}
