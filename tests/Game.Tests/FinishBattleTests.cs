@@ -6,8 +6,9 @@ using D = mData.gameData;
 
 public class FinishBattleTests
 {
-	[Fact]
-	public void AWinShowsTheStarAndRewardsOfTheLevelAndApplyingItBanksThem()
+	// Battle 1 entered with the result windows in sWin's slots 3 (win) and 4 (loss), a reward of 100 money for its
+	// first level, and a player holding 3 fireball scrolls who casts one on the ground.
+	static mFinishBattle Enter()
 	{
 		TestWorld.Begin();
 		BattleWorld.Build();
@@ -32,23 +33,67 @@ public class FinishBattleTests
 			new D.sectionData.subData { idName = "1_Battle", id = 0, values = new[] { new mData.valueGet { id = "Money", value = 100 } } } } } } });
 		data.StartInit();
 		data.gameObject.AddComponent<listQuests>().StartInit();
+		BattleWorld.Blank(BattleWorld.Get<GameObject[]>(BattleWorld.info, "prefabs")[3].AddComponent<FireballScroll>());
+		GameObject ground = new GameObject("Ground");
+		ground.AddComponent<BoxCollider>();
+		ground.transform.position = new Vector3(2, 0, 0.5f);
+		ground.layer = 30;
 		Player.Clear();
+		Player.AddResource((int)GameResources.FireballScroll, 3);
 		BattleWorld.Enter();
 
+		EngineDriver.PressKey(KeyCode.F);
+		EngineDriver.ReleaseKey(KeyCode.F);
+		EngineDriver.Frame();
+		EngineDriver.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+		EngineDriver.PressMouse(0);
+		EngineDriver.Frames(2);
+		EngineDriver.ReleaseMouse(0);
+		EngineDriver.Frame();
+		return finish;
+	}
+
+	static void End()
+	{
+		mFinishBattle.Stars[0] = 0;
+		BattleWorld.Set(typeof(Player), "resourcesPlayer", new InfoPlayer());
+		BattleWorld.End();
+	}
+
+	[Fact]
+	public void AWinShowsTheStarAndRewardsOfTheLevelAndApplyingItBanksThemLessTheScrollSpent()
+	{
+		mFinishBattle finish = Enter();
 		infoBattle.ExitBattle(true, true);
 		EngineDriver.Frames(2);
 		UISprite[] stars = BattleWorld.Get<UISprite[]>(finish, "awardStars");
 		UILabel[] awards = BattleWorld.Get<UILabel[]>(finish, "awardsInfo");
-		Assert.True(stars[0].enabled && !stars[1].enabled);
+		Assert.True(finish.gameObject.active && stars[0].enabled && !stars[1].enabled);
 		Assert.Equal("100", awards[0].text);
 		Assert.Equal("2", awards[3].text);
 
 		mFinishBattle.Input = 21;
+		Assert.False(finish.gameObject.active || Battle.Starting);
 		Assert.Equal(1, mFinishBattle.Stars[0]);
 		Assert.Equal(100, Player.CountResource(GameResources.Money));
+		Assert.Equal(3 - 1 + 2, Player.CountResource(GameResources.FireballScroll));
+		End();
+	}
+
+	[Fact]
+	public void ALossChargesOnlyTheScrollSpent()
+	{
+		mFinishBattle finish = Enter();
+		infoBattle.ExitBattle(false, true);
+		EngineDriver.Frames(2);
+		GameObject losing = BattleWorld.Get<GameObject>(finish, "losingWin");
+		Assert.True(losing.active && !finish.gameObject.active);
+
+		mFinishBattle.Input = 23;
+		Assert.False(losing.active);
+		Assert.Equal(0, mFinishBattle.Stars[0]);
+		Assert.Equal(0, Player.CountResource(GameResources.Money));
 		Assert.Equal(2, Player.CountResource(GameResources.FireballScroll));
-		mFinishBattle.Stars[0] = 0;
-		BattleWorld.Set(typeof(Player), "resourcesPlayer", new InfoPlayer());
-		BattleWorld.End();
+		End();
 	}
 }
