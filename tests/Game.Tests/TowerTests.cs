@@ -34,6 +34,30 @@ public class TowerTests
 		Assert.Equal(300 - 70, infoBattle.energy);
 		Assert.True(tower.isStartUpdate);
 		Assert.Equal(1, Battle.countActiveTurret);
+		EngineDriver.PressKey(KeyCode.Alpha1);
+		EngineDriver.ReleaseKey(KeyCode.Alpha1);
+		EngineDriver.Frame();
+		Assert.False(infoBattle.turretSet);
+		BattleWorld.End();
+	}
+
+	[Fact]
+	public void RadialUpgradeTakesTheLookoutUpItsLineWhileEnergyLasts()
+	{
+		PointBattleObject spot = Enter(new Vector3(2, 0, 2));
+		GameObject[] details = new GameObject[18];
+		details[1] = BattleWorld.Prefab<InfoFiringTurret>("Watchtower", ("pointFiring", 1)).gameObject;
+		BattleWorld.Set(BattleWorld.info, "details", details);
+		Lookout tower = (Lookout)Turret.selected;
+		spot.Click();
+		Assert.False(infoBattle.TurretUpgrade(tower, 1, true));
+		Assert.True(infoBattle.TurretUpgrade(tower, 0, true));
+		Assert.Equal(Turret.listSubTypeTurret.Watchtower, tower.subtype);
+		Assert.Equal("Watchtower", tower.settings.name);
+		Assert.Equal(230 - 110, infoBattle.energy);
+		Assert.Equal("Watchtower(Clone)", tower.infoFiring.name);
+		Assert.False(infoBattle.TurretUpgrade(tower, 1, true));
+		Assert.Equal(Turret.listSubTypeTurret.Watchtower, tower.subtype);
 		BattleWorld.End();
 	}
 
