@@ -3,7 +3,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-// The battle level Battle0, the DataControl's infoBattle and the HUD, built in code as their prefabs would be.
+// The battle level Battle0, the DataControl's infoBattle and the HUD with its windows (sWin slots 0-10), built in code as their prefabs would be.
 static class BattleWorld
 {
 	// Fills the empty scene references of c with blank objects under it; arrays get the named length or none.
@@ -62,6 +62,22 @@ static class BattleWorld
 		GameObject gui = new GameObject("MainGUI");
 		gui.active = false;
 		sWin.use = Blank(gui.AddComponent<sWin>(), ("effects", 7));
+		Type slot = typeof(sWin).GetNestedType("StructSystems", BindingFlags.NonPublic);
+		Array windows = Array.CreateInstance(slot, 11);
+		for (int i = 0; i < 11; i++)
+		{
+			windows.SetValue(Activator.CreateInstance(slot, true), i);
+			Set(windows.GetValue(i), "myParent", new GameObject("Window" + i));
+			Get<GameObject>(windows.GetValue(i), "myParent").active = false;
+		}
+		Set(sWin.use, "myWindowGameProcessing", windows);
+		Set(sWin.use, "buttonsDownPanel", new MyStructures.useNGUI.listButtons_type0());
+		BrameroSpeak speak = Get<BrameroSpeak>(sWin.use, "messageControl");
+		Set(speak, "trans", speak.transform);
+		Set(typeof(BrameroSpeak), "use", speak);
+		Camera guiCamera = new GameObject("GUICamera").AddComponent<Camera>();
+		guiCamera.enabled = false;
+		msCamera.SetGameGUI(guiCamera, null);
 		GameObject awards = new GameObject("Awards");
 		awards.active = false;
 		mAwards aw = Blank(awards.AddComponent<mAwards>(), ("cells", 32));

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using D = mData.gameData;
@@ -16,18 +15,9 @@ public class FinishBattleTests
 		win.active = false;
 		mFinishBattle finish = BattleWorld.Blank(win.AddComponent<mFinishBattle>(), ("awardsIconInfo", 4), ("awardsInfo", 4), ("localizeTxt", 11), ("awardStars", 3), ("shadeStars", 3));
 		BattleWorld.Set(BattleWorld.info, "finishWindow", finish);
-		Type slot = typeof(sWin).GetNestedType("StructSystems", BindingFlags.NonPublic);
-		Array windows = Array.CreateInstance(slot, 5);
-		for (int i = 0; i < 5; i++)
-		{
-			windows.SetValue(Activator.CreateInstance(slot, true), i);
-			BattleWorld.Set(windows.GetValue(i), "myParent", i == 3 ? win : BattleWorld.Get<GameObject>(finish, "losingWin"));
-		}
-		BattleWorld.Set(sWin.use, "myWindowGameProcessing", windows);
-		BattleWorld.Set(sWin.use, "buttonsDownPanel", new MyStructures.useNGUI.listButtons_type0());
-		BrameroSpeak speak = BattleWorld.Get<BrameroSpeak>(sWin.use, "messageControl");
-		BattleWorld.Set(speak, "trans", speak.transform);
-		BattleWorld.Set(typeof(BrameroSpeak), "use", speak);
+		Array windows = BattleWorld.Get<Array>(sWin.use, "myWindowGameProcessing");
+		BattleWorld.Set(windows.GetValue(3), "myParent", win);
+		BattleWorld.Set(windows.GetValue(4), "myParent", BattleWorld.Get<GameObject>(finish, "losingWin"));
 		mData data = new GameObject("Data").AddComponent<mData>();
 		BattleWorld.Set(data, "dataIslandWorld", new D { data = new[] { new D.sectionData { description = "AwardApplyWinBattle", dataSection = new[] {
 			new D.sectionData.subData { idName = "1_Battle", id = 0, values = new[] { new mData.valueGet { id = "Money", value = 100 } } } } } } });

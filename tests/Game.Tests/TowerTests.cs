@@ -4,18 +4,29 @@ using Xunit;
 
 public class TowerTests
 {
-	// Enters Battle0 with one turret spot at pos and drags a Lookout out with the hotkey.
-	static PointBattleObject Enter(Vector3 pos)
+	static PointBattleObject Spot(Vector3 pos)
 	{
 		TestWorld.Begin();
 		PointBattleObject spot = new GameObject("Spot").AddComponent<PointBattleObject>();
 		spot.transform.position = pos;
 		spot.gameObject.AddComponent<BoxCollider>();
-		BattleWorld.Build(spot);
+		return spot;
+	}
+
+	static void Drag(KeyCode key)
+	{
 		BattleWorld.Enter();
-		EngineDriver.PressKey(KeyCode.Alpha1);
-		EngineDriver.ReleaseKey(KeyCode.Alpha1);
+		EngineDriver.PressKey(key);
+		EngineDriver.ReleaseKey(key);
 		EngineDriver.Frame();
+	}
+
+	// Enters Battle0 with one turret spot at pos and drags a Lookout out with the hotkey.
+	static PointBattleObject Enter(Vector3 pos)
+	{
+		PointBattleObject spot = Spot(pos);
+		BattleWorld.Build(spot);
+		Drag(KeyCode.Alpha1);
 		return spot;
 	}
 
@@ -66,6 +77,52 @@ public class TowerTests
 	{
 		Enter(new Vector3(2, 0, 2)).Click();
 		Assert.True(EngineDriver.RunUntil(() => Battle.monstr != null && Battle.monstr.Any(m => m.health < m.maxHealth), 600));
+		BattleWorld.End();
+	}
+
+	[Fact]
+	public void ArcanePillarSendsItsUnitToARailPointAndARallyPointClickedWhileSelectedRedirectsIt()
+	{
+		PointBattleObject spot = Spot(new Vector3(2, 0, 2));
+		RallyPoint[] rails = new RallyPoint[2];
+		for (int i = 0; i < 2; i++)
+		{
+			rails[i] = BattleWorld.Blank(new GameObject("Rail" + i).AddComponent<RallyPoint>(), ("myRend", 2));
+			rails[i].gameObject.AddComponent<BoxCollider>();
+			rails[i].gameObject.SetActiveRecursively(true);
+			rails[i].transform.position = new Vector3(1 + 2 * i, 0, 1);
+		}
+		BattleWorld.Set(spot, "RailPoints", rails);
+		BattleWorld.Build(spot);
+		Turret[] turrets = BattleWorld.Get<Turret[]>(BattleWorld.info, "turrets");
+		ArcanePillar pillar = BattleWorld.Prefab<ArcanePillar>("Pillar");
+		pillar.type = Turret.listTurret.ArcanePillar;
+		pillar.register = true;
+		pillar.gameObject.AddComponent<BoxCollider>();
+		pillar.updateSettings = turrets[1].settings;
+		turrets[1] = pillar;
+		TurretUnit unit = BattleWorld.Blank(pillar.unit);
+		unit.subtype = TurretUnit.listType.ElementalMk1;
+		unit.gameObject.active = true;
+		unit.gameObject.AddComponent<BoxCollider>();
+		InfoAnimUnitTurret anim = BattleWorld.Blank(BattleWorld.Get<InfoAnimUnitTurret>(unit, "anim"));
+		BattleWorld.Set(anim, "namePlayAnim", new[] { "Walk" });
+		BattleWorld.Get<Animation>(anim, "anim").AddClip(new AnimationClip(), "Walk");
+		EngineDriver.DeltaTime = 0.02f;
+		Drag(KeyCode.Alpha2);
+		ArcanePillar tower = (ArcanePillar)Turret.selected;
+		spot.Click();
+		Assert.Equal(new[] { tower.unit }, Battle.mans);
+		Assert.True(EngineDriver.RunUntil(() => !tower.unit.movedToRailPoint, 500));
+		int at = tower.unit.transform.position.x < 2 ? 0 : 1;
+		Assert.True((tower.unit.currentPosition - rails[at].pos).sqrMagnitude < 0.1f);
+
+		tower.Click();
+		Assert.Same(tower, Turret.selectedArcanePillar);
+		Assert.True(rails[1 - at].gameObject.active && !rails[at].gameObject.active);
+		rails[1 - at].Click();
+		Assert.False(rails[1 - at].gameObject.active);
+		Assert.True(EngineDriver.RunUntil(() => !tower.unit.movedToRailPoint && (tower.unit.currentPosition - rails[1 - at].pos).sqrMagnitude < 0.1f, 1000));
 		BattleWorld.End();
 	}
 }
