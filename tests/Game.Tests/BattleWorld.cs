@@ -62,6 +62,7 @@ static class BattleWorld
 		GameObject gui = new GameObject("MainGUI");
 		gui.active = false;
 		sWin.use = Blank(gui.AddComponent<sWin>(), ("effects", 7));
+		sWin.ShowWindow = false;
 		Type slot = typeof(sWin).GetNestedType("StructSystems", BindingFlags.NonPublic);
 		Array windows = Array.CreateInstance(slot, 11);
 		for (int i = 0; i < 11; i++)
@@ -124,6 +125,7 @@ static class BattleWorld
 	{
 		discovered.SetValue(null, true);
 		mTeleport.selectBattleIndex = 1;
+		mTeleport.selectLevelIndex = 0;
 		infoBattle.ToBattle(1);
 	}
 
@@ -131,6 +133,6 @@ static class BattleWorld
 	public static void End()
 	{
 		discovered.SetValue(null, false);
-		Battle.Starting = false;
+		Battle.Starting = Battle.isPlay = sWin.enabledRadialMenuTurret = sWin.ShowWindow = DragCamera.ShowWindow = false;
 	}
 }

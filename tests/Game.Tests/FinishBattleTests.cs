@@ -29,6 +29,7 @@ public class FinishBattleTests
 		ground.transform.position = new Vector3(2, 0, 0.5f);
 		ground.layer = 30;
 		Player.Clear();
+		mFinishBattle.ApplySave = null;
 		Player.AddResource((int)GameResources.FireballScroll, 3);
 		BattleWorld.Enter();
 
@@ -45,7 +46,7 @@ public class FinishBattleTests
 
 	static void End()
 	{
-		mFinishBattle.Stars[0] = 0;
+		mFinishBattle.ApplySave = null;
 		BattleWorld.Set(typeof(Player), "resourcesPlayer", new InfoPlayer());
 		BattleWorld.End();
 	}
