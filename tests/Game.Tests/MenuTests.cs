@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using MySaveData;
+
+public class MenuTests
+{
+	const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+	static GameObject button;
+
+	// Temp Assets/ with saves in Assets/_Profiles (editor path); menu loaded, in the main menu, profiles as given.
+	internal static void Begin(params string[] profiles)
+	{
+		TestWorld.Begin();
+		EngineDriver.IsEditor = true;
+		typeof(DataGame).GetField("_PathDirectory", All).SetValue(null, "");
+		Manager.isLoadingGame = Manager.isMainMenu = true;
+		Manager.isStartingGame = Manager.isChange = false;
+		Manager.FullScreenResolution = new Resolution { width = 1024, height = 768 };
+		Manager.WindowedModeResolution = new Resolution { width = 800, height = 600 };
+		MainDataGame.Default("SQ002");
+		MainDataGame.Profiles = profiles;
+		MainDataGame.Current = profiles.Length > 0 ? profiles[0] : null;
+		MainDataGame.isFirstRun = profiles.Length == 0;
+		MainDataGame.isCorruptedData = Player.isCorruptedData = false;
+		ScrMainMenu_GUI.curWindow = ScrMainMenu_GUI.eWindow.Main;
+	}
+
+	// The menu as its prefab gives it: blank widgets and windows, a camera, and one button on layer 14 under the mouse.
+	internal static ScrMainMenu_GUI Menu()
+	{
+		ScrMainMenu_GUI menu = new GameObject("MainMenu_GUI").AddComponent<ScrMainMenu_GUI>();
+		foreach (FieldInfo f in typeof(ScrMainMenu_GUI).GetFields(All | BindingFlags.DeclaredOnly))
+		{
+			Type e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+			if (f.IsStatic || e != typeof(GameObject) && !typeof(Component).IsAssignableFrom(e)) continue;
+			Array a = Array.CreateInstance(e, f.FieldType.IsArray ? 23 : 1);
+			for (int i = 0; i < a.Length; i++)
+			{
+				GameObject g = new GameObject(f.Name + i);
+				g.active = false;
+				g.transform.parent = menu.transform;
+				a.SetValue(e == typeof(GameObject) ? g : g.AddComponent(e == typeof(Collider) ? typeof(BoxCollider) : e), i);
+			}
+			f.SetValue(menu, f.FieldType.IsArray ? a : a.GetValue(0));
+		}
+		typeof(ScrMainMenu_GUI).GetField("storyKadr", All).SetValue(menu, new[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) });
+		menu.myInputName.label = menu.uiEnterName;
+		menu.myCamera.gameObject.active = true;
+		button = new GameObject("Button");
+		button.layer = 14;
+		button.AddComponent<BoxCollider>();
+		button.transform.position = new Vector3(0, 0, 10);
+		return menu;
+	}
+
+	internal static void Click(string name)
+	{
+		button.name = name;
+		EngineDriver.SetMousePosition(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+		EngineDriver.PressMouse(0);
+		EngineDriver.Frame();
+		EngineDriver.ReleaseMouse(0);
+		EngineDriver.Frame();
+	}
+
+	// First run: the name dialog opens; OK adds the profile, makes it current and writes Game.dat.
+	[Fact]
+	public void FirstRunNewProfileBecomesCurrentInGameDat()
+	{
+		Begin();
+		ScrMainMenu_GUI menu = Menu();
+		menu.FirstInitialization();
+		Assert.Equal(ScrMainMenu_GUI.eWindow.Enter_name, ScrMainMenu_GUI.curWindow);
+		menu.uiEnterName.text = "Ann";
+		Click("OkEn");
+
+		Assert.Equal("Ann", menu.lblCurPlayer.text);
+		Assert.True(DataGame.Load("Game", false, true).isCorrect);
+		MainDataGame.Update();
+		Assert.Equal(new[] { "Ann" }, MainDataGame.Profiles);
+		Assert.Equal("Ann", MainDataGame.Current);
+	}
+
+	// Deleting a chosen profile removes its file and its Game.dat entry; the last profile cannot go; Exit asks, then quits.
+	[Fact]
+	public void DeleteProfileThenExit()
+	{
+		Begin("Ann", "Bob");
+		DataGame.Save("Bob", false, "Volume:50,50");
+		ScrMainMenu_GUI menu = Menu();
+		menu.FirstInitialization();
+		Click("BtnCurPlayer");
+		Click("Line1");
+		Click("BtnDel");
+		Assert.Equal(ScrMainMenu_GUI.eWindow.Question, ScrMainMenu_GUI.curWindow);
+		Click("OkQ");
+		Assert.False(File.Exists(DataGame.PathFile("Bob")));
+		DataGame.Load("Game", false, true);
+		Assert.Equal(new[] { "Ann" }, DataGame.GetArray<string>("Profiles", true));
+
+		Click("BtnDel");
+		Assert.Equal(ScrMainMenu_GUI.eWindow.Attention, ScrMainMenu_GUI.curWindow);
+		Click("OkAt");
+		Click("BtnChoice");
+		Click("BtnExit");
+		Assert.False(EngineDriver.QuitRequested);
+		Click("OkQ");
+		Assert.True(EngineDriver.QuitRequested);
+	}
+
+	// The intro comic shows four frames, each left with Next; then its window closes and the game GUI exists.
+	[Fact]
+	public void IntroComicRunsFourFramesOnNext()
+	{
+		Begin("Ann");
+		EngineDriver.DeltaTime = 0.1f;
+		EngineDriver.NewPrefab("Prefabs/GUI/MainGUI", "MainGUI");
+		typeof(Manager).GetField("isInstantMainGUI", All).SetValue(null, false);
+		ScrMainMenu_GUI menu = Menu();
+		menu.FirstInitialization();
+		menu.DeActivAll(true);
+		int clicks = 0;
+		while (menu.playStartStory && clicks < 10)
+		{
+			EngineDriver.Frames(40);
+			Click("Next_0");
+			EngineDriver.Frames(5);
+			clicks++;
+		}
+		Assert.Equal(4, clicks);
+		Assert.False(menu.playStartStory || menu.arWindows[6].active);
+		Assert.NotNull(GameObject.Find("MainGUI(Clone)"));
+	}
+}
