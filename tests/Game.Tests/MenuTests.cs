@@ -134,4 +134,27 @@ public class MenuTests
 		Assert.False(menu.playStartStory || menu.arWindows[6].active);
 		Assert.NotNull(GameObject.Find("MainGUI(Clone)"));
 	}
+
+	// Options: the fullscreen and cursor toggles apply at once; OK writes them to Game.dat and the profile file.
+	[Fact]
+	public void OptionsTogglesApplyAndOkSavesThem()
+	{
+		Begin("Ann");
+		ScrMainMenu_GUI menu = Menu();
+		menu.FirstInitialization();
+		Assert.True(Screen.fullScreen);
+		Click("BtnOptions");
+		Click("Ch");
+		Click("ChCur");
+		Assert.False(Screen.fullScreen || menu.togglesOptions[0].enabled || menu.togglesOptions[1].enabled);
+		Assert.True(Screen.showCursor);
+		Click("OkO");
+
+		Assert.Equal(ScrMainMenu_GUI.eWindow.Main, ScrMainMenu_GUI.curWindow);
+		DataGame.Load("Game", false, true);
+		Assert.Equal("False", DataGame.GetString("FullScreen", true));
+		mOptions.isFullScreen = mOptions.isGameCursor = true;
+		Player.Update();
+		Assert.False(mOptions.isFullScreen || mOptions.isGameCursor);
+	}
 }
