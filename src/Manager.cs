@@ -329,7 +329,7 @@ public class Manager : MonoBehaviour {
 		}
 		sWin.GUICamera=!value; if(value) MainMenuGUI.myCamera.enabled=true;
 		SoundManager.Active=true; yield return null;
-		SoundManager.Play (isMainMenu?"MainMenu":"Game");
+		SoundManager.Play (value?"MainMenu":"Game");
 		SoundManager.FadeOut (false, 1f);
 		yield return StartCoroutine(ShadowFon.current.Run(false,true));
 		if(value){ MainMenuGUI.enabled=true; isMainMenu=true; }

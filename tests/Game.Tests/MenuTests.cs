@@ -157,4 +157,35 @@ public class MenuTests
 		Player.Update();
 		Assert.False(mOptions.isFullScreen || mOptions.isGameCursor);
 	}
+
+	// The options' main-menu button in the game: sound and screen fade out, the game stops, the menu comes back with its music.
+	[Fact]
+	public void GameReturnsToMenuWithItsMusic()
+	{
+		Begin("Ann");
+		Manager.isMainMenu = false;
+		AudioSource music = SoundTests.Sounds(out AudioClip menuMusic, out _, out _)[(int)SoundManager.typeAudioSource.Musik];
+		ShadowFon shadow = new GameObject("ShadowFon").AddComponent<ShadowFon>();
+		typeof(ShadowFon).GetField("myRend", All).SetValue(shadow, shadow.gameObject.AddComponent<Renderer>());
+		GameObject gui = new GameObject("MainGUI");
+		gui.active = false;
+		sWin.use = gui.AddComponent<sWin>();
+		typeof(sWin).GetField("nGui", All).SetValue(sWin.use, gui.AddComponent<UICamera>());
+		typeof(sWin).GetField("cGui", All).SetValue(sWin.use, gui.AddComponent<Camera>());
+		sWin.isStarting = true;
+		sWin.Stopped = false;
+		Manager manager = new GameObject("Manager").AddComponent<Manager>();
+		manager.enabled = false;
+		typeof(Manager).GetField("use", All).SetValue(null, manager);
+		Manager.MainMenuGUI = Menu();
+		Manager.MainMenuGUI.FirstInitialization();
+		Manager.MainMenuGUI.enabled = false;
+		EngineDriver.Frame();
+
+		Manager.MainMenu = true;
+		Assert.True(EngineDriver.RunUntil(() => !Manager.isChange, 1000));
+		Assert.True(Manager.isMainMenu && sWin.Stopped && Manager.MainMenuGUI.enabled && Manager.MainMenuGUI.arWindows[5].active);
+		Assert.True(music.clip == menuMusic && music.isPlaying);
+		Assert.Equal(1f, AudioListener.volume);
+	}
 }
