@@ -79,10 +79,7 @@ public class SoundManager : MonoBehaviour
 		AudioSource mSource = use.GetFreeSource(typeSource);
 		mSource.clip = clip;
 
-		if(volumeKef < 1.0f)
-		{
-			SmoothSound.SetVolume(mSource,mOptions.volumeSound * volumeKef);
-		}
+		SmoothSound.SetVolume(mSource,mOptions.volumeSound * volumeKef);
 
 		mSource.Play();
 	}

@@ -77,4 +77,18 @@ public class SoundTests
 		Assert.Equal(SmoothSound.Value(0.25f), second.volume);
 		Assert.Equal(SmoothSound.Value(0.25f), s[(int)SoundManager.typeAudioSource.Sounds].volume);
 	}
+
+	// A quieter one-shot (an enemy's, at volumeKef) does not leave its pooled source quiet for the next full-volume sound.
+	[Fact]
+	public void QuietOneShotDoesNotStayQuiet()
+	{
+		EngineDriver.Reset();
+		mOptions.volumeSound = 0.5f;
+		AudioSource sounds = Sounds(out _, out _, out AudioClip clip)[(int)SoundManager.typeAudioSource.Sounds];
+		SoundManager.PlayOneShot(SoundManager.typeAudioSource.Sounds, clip, UnitEnemy.volumeKef);
+		Assert.Equal(SmoothSound.Value(0.5f * UnitEnemy.volumeKef), sounds.volume);
+		EngineDriver.Frames(20);
+		SoundManager.PlayOneShot(SoundManager.typeAudioSource.Sounds, clip);
+		Assert.Equal(SmoothSound.Value(0.5f), sounds.volume);
+	}
 }
