@@ -188,4 +188,42 @@ public class MenuTests
 		Assert.True(music.clip == menuMusic && music.isPlaying);
 		Assert.Equal(1f, AudioListener.volume);
 	}
+
+	// A seventh, a repeated or an empty name is refused with a notice and nothing is saved.
+	[Fact]
+	public void NewProfileNameRefusals()
+	{
+		Begin("A", "B", "C", "D", "E", "F");
+		ScrMainMenu_GUI menu = Menu();
+		menu.FirstInitialization();
+		Click("BtnCurPlayer");
+		foreach (string name in new[] { "G", "A", "" })
+		{
+			Click("BtnNP");
+			menu.uiEnterName.text = name;
+			Click("OkEn");
+			Assert.Equal(ScrMainMenu_GUI.eWindow.Attention, ScrMainMenu_GUI.curWindow);
+			Click("OkAt");
+			Click("NoEn");
+		}
+		Assert.Equal(ScrMainMenu_GUI.eWindow.ChoisePlayer, ScrMainMenu_GUI.curWindow);
+		Assert.False(File.Exists(DataGame.PathFile("Game")));
+	}
+
+	// Before the main GUI exists a pause only freezes time; a pause before loading ends is ignored.
+	[Fact]
+	public void PauseInMenuFreezesTime()
+	{
+		Begin("Ann");
+		sWin.use = null;
+		new GameObject("Manager").AddComponent<Manager>().enabled = false;
+		EngineDriver.Pause(true);
+		Assert.Equal(0f, Time.timeScale);
+		EngineDriver.Frames(10);
+		EngineDriver.Pause(false);
+		Assert.Equal(1f, Time.timeScale);
+		Manager.isLoadingGame = false;
+		EngineDriver.Pause(true);
+		Assert.Equal(1f, Time.timeScale);
+	}
 }
