@@ -1,14 +1,27 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 using MySaveData;
 
-public class MenuTests
+public class MenuTests : IDisposable
 {
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 	static GameObject button;
+	readonly Action restore = Keep();
+	public void Dispose() { restore(); }
+
+	// The static state of the game types these tests touch, put back after each test so later tests start as alone.
+	internal static Action Keep()
+	{
+		List<(FieldInfo, object)> saved = new List<(FieldInfo, object)>();
+		foreach (Type t in new[] { typeof(Manager), typeof(Player), typeof(DataGame), typeof(MainDataGame), typeof(mOptions), typeof(ScrMainMenu_GUI), typeof(sWin), typeof(SoundManager), typeof(smToggle), typeof(ShadowFon), typeof(mControl), typeof(IslandWorld) })
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!f.IsLiteral && !f.IsInitOnly) saved.Add((f, f.GetValue(null)));
+		return () => { foreach ((FieldInfo f, object v) in saved) f.SetValue(null, v); };
+	}
 
 	// Temp Assets/ with saves in Assets/_Profiles (editor path); menu loaded, in the main menu, profiles as given.
 	internal static void Begin(params string[] profiles)

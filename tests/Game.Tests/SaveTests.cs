@@ -4,8 +4,11 @@ using UnityEngine;
 using Xunit;
 using MySaveData;
 
-public class SaveTests
+public class SaveTests : IDisposable
 {
+	readonly Action restore = MenuTests.Keep();
+	public void Dispose() { restore(); }
+
 	// A profile saved by the game loads back; the same file changed outside the game is reported as damaged by the menu and loads defaults.
 	[Fact]
 	public void ProfileSavesAndLoadsAndAnOutsideEditIsCorrupt()

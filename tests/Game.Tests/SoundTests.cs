@@ -3,8 +3,11 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class SoundTests
+public class SoundTests : IDisposable
 {
+	readonly Action restore = MenuTests.Keep();
+	public void Dispose() { restore(); }
+
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 	static void Set(object o, string field, object value) { o.GetType().GetField(field, All).SetValue(o, value); }
