@@ -670,6 +670,7 @@ public class ScrMainMenu_GUI : MonoBehaviour {
 				saveData = true;
 				
 				Player.Clear();
+				Player.PreviousNameEnterGame = string.Empty;
 				Player.Update();
 			}
 			

@@ -239,4 +239,22 @@ public class MenuTests : IDisposable
 		EngineDriver.Pause(true);
 		Assert.Equal(1f, Time.timeScale);
 	}
+
+	// Back from a game with Ann, choosing Bob and then Ann again clears what was loaded, so the next Play must load Ann again.
+	[Fact]
+	public void ProfileChosenAgainIsLoadedAgain()
+	{
+		Begin("Ann", "Bob");
+		Player.PreviousNameEnterGame = "Ann";
+		ScrMainMenu_GUI menu = Menu();
+		menu.FirstInitialization();
+		foreach (string row in new[] { "Line1", "Line0" })
+		{
+			Click("BtnCurPlayer");
+			Click(row);
+			Click("BtnChoice");
+		}
+		Assert.Equal("Ann", Player.Name);
+		Assert.NotEqual(Player.Name, Player.PreviousNameEnterGame);
+	}
 }
