@@ -171,13 +171,14 @@ public class MenuTests : IDisposable
 		Assert.False(mOptions.isFullScreen || mOptions.isGameCursor);
 	}
 
-	// The options' main-menu button in the game: sound and screen fade out, the game stops, the menu comes back with its music.
+	// Back to the menu from the game (its options' button): fade, the game stops, the menu comes back with its music; Play returns to the same profile's game.
 	[Fact]
-	public void GameReturnsToMenuWithItsMusic()
+	public void GameToMenuAndBack()
 	{
 		Begin("Ann");
 		Manager.isMainMenu = false;
-		AudioSource music = SoundTests.Sounds(out AudioClip menuMusic, out _, out _)[(int)SoundManager.typeAudioSource.Musik];
+		Player.PreviousNameEnterGame = "Ann";
+		AudioSource music = SoundTests.Sounds(out AudioClip menuMusic, out AudioClip gameMusic, out _)[(int)SoundManager.typeAudioSource.Musik];
 		ShadowFon shadow = new GameObject("ShadowFon").AddComponent<ShadowFon>();
 		typeof(ShadowFon).GetField("myRend", All).SetValue(shadow, shadow.gameObject.AddComponent<Renderer>());
 		GameObject gui = new GameObject("MainGUI");
@@ -193,6 +194,7 @@ public class MenuTests : IDisposable
 		Manager.MainMenuGUI = Menu();
 		Manager.MainMenuGUI.FirstInitialization();
 		Manager.MainMenuGUI.enabled = false;
+		IslandWorld.SavePoint = 3;
 		EngineDriver.Frame();
 
 		Manager.MainMenu = true;
@@ -200,6 +202,11 @@ public class MenuTests : IDisposable
 		Assert.True(Manager.isMainMenu && sWin.Stopped && Manager.MainMenuGUI.enabled && Manager.MainMenuGUI.arWindows[5].active);
 		Assert.True(music.clip == menuMusic && music.isPlaying);
 		Assert.Equal(1f, AudioListener.volume);
+
+		Click("BtnPlay");
+		Assert.True(EngineDriver.RunUntil(() => !Manager.isChange, 1000));
+		Assert.False(Manager.isMainMenu || sWin.Stopped || Manager.MainMenuGUI.enabled || Manager.MainMenuGUI.myCamera.enabled);
+		Assert.True(Manager.isStartingGame && music.clip == gameMusic && music.isPlaying);
 	}
 
 	// A seventh, a repeated or an empty name is refused with a notice and nothing is saved.
