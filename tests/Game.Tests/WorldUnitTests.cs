@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class WorldUnitTests
+{
+	const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+	internal static void Set(object o, string field, object value)
+	{
+		o.GetType().GetField(field, All).SetValue(o, value);
+	}
+
+	internal static Animation Anim(GameObject g, params string[] clips)
+	{
+		Animation a = g.AddComponent<Animation>();
+		foreach (string c in clips) a.AddClip(new AnimationClip { length = 0.5f }, c);
+		return a;
+	}
+
+	// Points on a line along x, each linked to its neighbours; open is the list the editor fills with walkable ends.
+	static MotionMap Routes(int n, params int[] open)
+	{
+		GameObject g = new GameObject("MapRoutes");
+		g.active = false;
+		MotionMap map = g.AddComponent<MotionMap>();
+		map.listPoint = new InfoPointMap[n];
+		for (int i = 0; i < n; i++)
+		{
+			List<neighborsInfo> nb = new List<neighborsInfo>();
+			if (i > 0) nb.Add(new neighborsInfo { index = i - 1, distance = 1 });
+			if (i < n - 1) nb.Add(new neighborsInfo { index = i + 1, distance = 1 });
+			map.listPoint[i] = new InfoPointMap { pos = new Vector3(i, 0, 0), nameIsland = "I", neighbors = nb.ToArray(), count = nb.Count };
+		}
+		Set(map, "unlockIndex", new List<int>(open));
+		Set(g.AddComponent<MapRoutes>(), "list", new[] { map });
+		g.active = true;
+		return map;
+	}
+
+	[Fact]
+	public void WorkerWalksToTheBuildingWorksAndWalksOn()
+	{
+		TestWorld.Begin();
+		Routes(4, 1);
+		GameObject man = new GameObject("Worker");
+		man.active = false;
+		UnitMan unit = man.AddComponent<UnitMan>();
+		unit.startIndexPoint = 0;
+		Set(unit, "currentAnim", Anim(man, "Worker Walk", "Worker Idle 1", "Worker Idle 2", "Worker Blink"));
+		Set(unit, "modelAnimUnit", new GameObject("Model").transform);
+		man.active = true;
+		Assert.True(EngineDriver.RunUntil(() => !unit.stopped, 20));
+
+		GameObject house = new GameObject("House");
+		Build build = house.AddComponent<Build>();
+		build.currentState = BuildingState.Building;
+		GameObject icon = new GameObject("Icon");
+		icon.transform.parent = house.transform;
+		build.myOnIcon = icon.AddComponent<ProcessProgress>();
+		build.myOnIcon.indexPoint = 3;
+		Set(build, "initPanelInfoBuild", new initInfoBuild { infoUpgrade = new[] { new initInfoUpgrade { timeprocess = 2f } } });
+		build.StartInit(0, unit);
+
+		Assert.True(EngineDriver.RunUntil(() => (bool)typeof(UnitMan).GetField("process", All).GetValue(unit), 400));
+		Assert.True((man.transform.position - new Vector3(3, 0, 0)).sqrMagnitude < 0.1f);
+		float start = Time.time;
+		Assert.True(EngineDriver.RunUntil(() => build.myOnIcon.StoppedProcess(), 200));
+		Assert.InRange(Time.time - start, 1.9f, 2.2f);
+		float x = man.transform.position.x;
+		EngineDriver.Frames(20);
+		Assert.True(man.transform.position.x < x - 0.05f);
+	}
+
+	[Fact]
+	public void PathSearchTakesTheShortWayAroundLockedPoints()
+	{
+		TestWorld.Begin();
+		MotionMap map = Routes(5, 1, 2);
+		// a ring 0-1-2-3-4-0: the short way from 1 to 4 is through 0
+		map.listPoint[0].neighbors = new[] { new neighborsInfo { index = 1, distance = 1 }, new neighborsInfo { index = 4, distance = 1 } };
+		map.listPoint[0].count = 2;
+		map.listPoint[4].neighbors = new[] { new neighborsInfo { index = 3, distance = 1 }, new neighborsInfo { index = 0, distance = 1 } };
+		map.listPoint[4].count = 2;
+		Assert.Equal(new[] { 1, 0, 4 }, MapRoutes.Path(1, 4, MapRoutes.Location.IslandWorld));
+		MapRoutes.StatePoint(0, true, MapRoutes.Location.IslandWorld);
+		Assert.True(MapRoutes.LockStatePoint(0, MapRoutes.Location.IslandWorld));
+		Assert.Equal(new[] { 1, 2, 3, 4 }, MapRoutes.Path(1, 4, MapRoutes.Location.IslandWorld));
+		Assert.Equal(3f, MapRoutes.Length(new[] { 1, 2, 3, 4 }, 0, MapRoutes.Location.IslandWorld));
+		MapRoutes.StatePoint(3, true, MapRoutes.Location.IslandWorld);
+		Assert.Null(MapRoutes.Path(1, 4, MapRoutes.Location.IslandWorld));
+		// random walks only join the open ends
+		Assert.Equal(new[] { 1, 2 }, MapRoutes.RandPath(MapRoutes.Location.IslandWorld));
+	}
+}
