@@ -74,6 +74,48 @@ public class WorldUnitTests
 	}
 
 	[Fact]
+	public void DragonFliesToTheIslandLandsAndDocks()
+	{
+		TestWorld.Begin();
+		EngineDriver.DeltaTime = 0.05f;
+		GameObject isle = new GameObject("Island");
+		isle.transform.position = new Vector3(10, 0, 0);
+		GameObject point = new GameObject("DragonPoint");
+		point.transform.parent = isle.transform;
+		point.transform.localPosition = new Vector3(0, 1, 0);
+		Island island = isle.AddComponent<Island>();
+		Set(island, "_collider", isle.AddComponent<BoxCollider>());
+		Renderer[] connector = { new GameObject("C0").AddComponent<Renderer>(), new GameObject("C1").AddComponent<Renderer>() };
+		connector[0].enabled = connector[1].enabled = false;
+		Set(island, "rendConnector", connector);
+		Set(island, "cachedTransform", isle.transform);
+
+		GameObject d = new GameObject("Dragon");
+		d.active = false;
+		d.transform.position = new Vector3(-10, 1, 0);
+		d.transform.rotation = Quaternion.Euler(0, 180, 0);
+		AirDragon dragon = d.AddComponent<AirDragon>();
+		dragon.MainDragon = true;
+		dragon.speedLinear = 2;
+		Set(dragon, "myAnim", Anim(d, "fly", "land", "up", "sit0", "sit1", "work"));
+		Set(dragon, "infoAnim", new[] { new infoTypeAnim { nameTypePlayAnim = "Fly", anim = "fly" } });
+		Set(dragon, "flyAnim", new[] { "land", "up" });
+		Set(dragon, "sittingAnim", new[] { "sit0", "sit1", "work" });
+		Set(dragon, "blendAnim", new[] { "", "", "" });
+		Set(dragon, "Dummy", new GameObject("Dummy").transform);
+		Set(dragon, "Shadow", new GameObject("Shadow").transform);
+		d.active = true;
+		EngineDriver.Frame();
+		Assert.Same(dragon, AirDragon.main);
+
+		AirDragon.main.ToPosIsland(island.DragonPoint, island);
+		Assert.True(EngineDriver.RunUntil(() => dragon.StoppedMoved, 1000));
+		Assert.True((d.transform.position - island.DragonPoint).sqrMagnitude < 0.01f);
+		Assert.Same(isle.transform, d.transform.parent);
+		Assert.True(dragon.startoutAnim);
+	}
+
+	[Fact]
 	public void PathSearchTakesTheShortWayAroundLockedPoints()
 	{
 		TestWorld.Begin();
