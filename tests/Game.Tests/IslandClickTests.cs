@@ -1,0 +1,126 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class IslandClickTests
+{
+	static void Set(object o, string field, object value)
+	{
+		for (System.Type t = o.GetType(); ; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f != null) { f.SetValue(o, value); return; }
+		}
+	}
+
+	static void Tap()
+	{
+		EngineDriver.PressMouse(0);
+		EngineDriver.Frame();
+		EngineDriver.ReleaseMouse(0);
+		EngineDriver.Frame();
+	}
+
+	[Fact]
+	public void LeechTakesItsClicksThroughTheWorldInputAndDies()
+	{
+		TestWorld.Begin();
+		Manager.isMainMenu = false;
+		IslandWorld.SavePoint = 0;
+		GameObject gui = new GameObject("GuiCamera");
+		gui.transform.position = new Vector3(0, 100, 0);
+		msCamera.SetGameGUI(gui.AddComponent<Camera>(), null);
+		GameObject cam = new GameObject("WorldCamera");
+		cam.transform.position = new Vector3(0, 0, -10);
+		msCamera.world = cam.AddComponent<Camera>();
+		new GameObject("Input").AddComponent<InputControl>().maskInput = 1 << 19;
+		GameObject g = new GameObject("Leech");
+		g.layer = 19;
+		g.AddComponent<BoxCollider>();
+		LeechIsland leech = g.AddComponent<LeechIsland>();
+		leech.value = 2;
+		Set(leech, "effect", new GameObject("Splash"));
+		Set(leech, "effectDie", new GameObject("Death"));
+		EngineDriver.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+		try
+		{
+			Tap();
+			Assert.Equal(1, leech.value);
+			Assert.NotNull(GameObject.Find("Splash(Clone)"));
+			Assert.Null(GameObject.Find("Death(Clone)"));
+			Tap();
+			EngineDriver.Frame();
+			Assert.False(g);
+			Assert.NotNull(GameObject.Find("Death(Clone)"));
+			Assert.True(EngineDriver.RunUntil(() => GameObject.Find("Death(Clone)") == null, 120));
+		}
+		finally { Manager.isMainMenu = true; }
+	}
+
+	[Fact]
+	public void MushroomsOpenTheArtefactQuestOnlyInTheirOrder()
+	{
+		TestWorld.Begin();
+		new GameObject("DataControl").AddComponent<listQuests>().StartInit();
+		GameObject data = new GameObject("IslandsData");
+		data.active = false;
+		IslandWorld.data = data.AddComponent<IslandsData>();
+		IslandWorld.data.AttentionMushroom = new GameObject("AttentionMushroom");
+		GameObject ring = new GameObject("Mushrooms");
+		MushroomIsland[] m = new MushroomIsland[3];
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject g = new GameObject("Mushroom" + i);
+			g.transform.parent = ring.transform;
+			m[i] = g.AddComponent<MushroomIsland>();
+			m[i].value = i;
+			for (int k = 0; k < 2; k++)
+			{
+				GameObject p = new GameObject("Effect" + k);
+				p.transform.parent = g.transform;
+				m[i].effects[k] = p.AddComponent<ParticleSystem>();
+			}
+			Set(m[i], "effect", new GameObject("Spores"));
+		}
+		MushroomIsland.idCurrent = 0;
+		listQuests.InfoQuest combination = listQuests.Get(listQuests.listIdQuest.CombinationMushrooms);
+		listQuests.InfoQuest artefact = listQuests.Get(listQuests.listIdQuest.PickUpArtefact);
+
+		m[0].Click();
+		Assert.True(m[0].effects[0].isPlaying);
+		m[2].Click();
+		Assert.Equal(0, MushroomIsland.idCurrent);
+		Assert.False(m[0].effects[0].isPlaying);
+		m[0].Click();
+		m[1].Click();
+		Assert.False(combination.isFinish);
+		m[2].Click();
+		Assert.True(combination.isFinish && artefact.isStart);
+		Assert.DoesNotContain(m, x => x.effects[0].isPlaying);
+		Assert.Equal(1.4f, IslandWorld.data.AttentionMushroom.transform.localScale.x, 3);
+		m[0].Click();
+		Assert.False(m[0].effects[0].isPlaying);
+	}
+
+	[Fact]
+	public void EndOfTheEggQuestHatchesTheDragon()
+	{
+		TestWorld.Begin();
+		new GameObject("DataControl").AddComponent<listQuests>().StartInit();
+		EngineDriver.NewPrefab("Prefabs/InGame/Dragon", "Dragon");
+		GameObject egg = new GameObject("Egg");
+		egg.AddComponent<BoxCollider>();
+		egg.AddComponent<DragonEgg>().prefabEffect = new GameObject("Shell");
+		int point = IslandWorld.SavePoint;
+
+		IslandWorld.UpdateStoryLine(IslandWorld.TypeUpdateStoryLine.QuestEnded, listQuests.IndexQuest(listQuests.listIdQuest.EggDragon));
+		Assert.True(listQuests.Get(listQuests.listIdQuest.EggDragon).isFinish);
+		Assert.Equal(point + 1, IslandWorld.SavePoint);
+		Assert.False(egg.collider.enabled);
+		Assert.Null(GameObject.Find("Dragon(Clone)"));
+		Assert.True(EngineDriver.RunUntil(() => GameObject.Find("Dragon(Clone)") != null, 60));
+		Assert.InRange(Time.time, 0.99f, 1.05f);
+		Assert.True(EngineDriver.RunUntil(() => !egg, 10));
+		Assert.NotNull(GameObject.Find("Shell(Clone)"));
+	}
+}
