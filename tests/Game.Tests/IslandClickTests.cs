@@ -21,19 +21,26 @@ public class IslandClickTests
 		EngineDriver.Frame();
 	}
 
+	// The world camera looks at a along +z, the mouse sits mid-screen, world clicks hit the layer.
+	static void WorldInput(int layer, Vector3 at)
+	{
+		GameObject gui = new GameObject("GuiCamera");
+		gui.transform.position = new Vector3(0, 100, 0);
+		msCamera.SetGameGUI(gui.AddComponent<Camera>(), null);
+		GameObject cam = new GameObject("WorldCamera");
+		cam.transform.position = at - new Vector3(0, 0, 10);
+		msCamera.world = cam.AddComponent<Camera>();
+		new GameObject("Input").AddComponent<InputControl>().maskInput = 1 << layer;
+		EngineDriver.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+	}
+
 	[Fact]
 	public void LeechTakesItsClicksThroughTheWorldInputAndDies()
 	{
 		TestWorld.Begin();
 		Manager.isMainMenu = false;
 		IslandWorld.SavePoint = 0;
-		GameObject gui = new GameObject("GuiCamera");
-		gui.transform.position = new Vector3(0, 100, 0);
-		msCamera.SetGameGUI(gui.AddComponent<Camera>(), null);
-		GameObject cam = new GameObject("WorldCamera");
-		cam.transform.position = new Vector3(0, 0, -10);
-		msCamera.world = cam.AddComponent<Camera>();
-		new GameObject("Input").AddComponent<InputControl>().maskInput = 1 << 19;
+		WorldInput(19, Vector3.zero);
 		GameObject g = new GameObject("Leech");
 		g.layer = 19;
 		g.AddComponent<BoxCollider>();
@@ -41,7 +48,6 @@ public class IslandClickTests
 		leech.value = 2;
 		Set(leech, "effect", new GameObject("Splash"));
 		Set(leech, "effectDie", new GameObject("Death"));
-		EngineDriver.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
 		try
 		{
 			Tap();
@@ -53,6 +59,38 @@ public class IslandClickTests
 			Assert.False(g);
 			Assert.NotNull(GameObject.Find("Death(Clone)"));
 			Assert.True(EngineDriver.RunUntil(() => GameObject.Find("Death(Clone)") == null, 120));
+		}
+		finally { Manager.isMainMenu = true; }
+	}
+
+	[Fact]
+	public void FlyingStoneComesAndIsPickedUpForItsApples()
+	{
+		TestWorld.Begin();
+		Manager.isMainMenu = false;
+		GameObject stone = EngineDriver.NewPrefab("Test/Stone", "Stone");
+		stone.layer = 22;
+		stone.AddComponent<BoxCollider>();
+		Set(stone.AddComponent<Envir>(), "resources", new[] { new mInfoResource(GameResources.Apples, 5) });
+		RandomFlyStones sky = new GameObject("Sky").AddComponent<RandomFlyStones>();
+		Set(sky, "InstFly", stone.AddComponent<FlyEnvir>());
+		Set(sky, "MaxTime", 1f);
+		Set(sky, "CountMax", 2);
+		Player.Clear();
+		try
+		{
+			EngineDriver.Frames(45);
+			Assert.Null(GameObject.Find("Stone(Clone)"));
+			Assert.True(EngineDriver.RunUntil(() => GameObject.Find("Stone(Clone)") != null, 10));
+			GameObject flying = GameObject.Find("Stone(Clone)");
+			Assert.Equal(40f, (flying.transform.position - new Vector3(-9.6f, 11f, -7.97f)).magnitude, 1);
+			EngineDriver.Frames(10);
+			Assert.NotEqual(40f, (flying.transform.position - new Vector3(-9.6f, 11f, -7.97f)).magnitude, 2);
+			WorldInput(22, flying.transform.position);
+			Tap();
+			EngineDriver.Frame();
+			Assert.False(flying);
+			Assert.Equal(5, Player.CountResource(GameResources.Apples));
 		}
 		finally { Manager.isMainMenu = true; }
 	}
