@@ -116,6 +116,32 @@ public class WorldUnitTests
 	}
 
 	[Fact]
+	public void UpgradeRaisesTheLevelLightsItsStarAndSellsForTheNewLevel()
+	{
+		TestWorld.Begin();
+		typeof(BrameroSpeak).GetField("use", All).SetValue(null, new GameObject("Speak").AddComponent<BrameroSpeak>());
+		Build build = new GameObject("House").AddComponent<Build>();
+		pSprite[] stars = new pSprite[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject g = new GameObject("Star" + i);
+			g.AddComponent<Renderer>();
+			stars[i] = g.AddComponent<pSprite>();
+			stars[i].enabled = false;
+		}
+		Set(build, "starsUpgrade", stars);
+		initInfoBuild info = new initInfoBuild { infoUpgrade = new[] { new initInfoUpgrade { costsell = 50 }, new initInfoUpgrade { costsell = 80 } } };
+		Set(build, "initPanelInfoBuild", info);
+		Assert.Equal(50, build.costSell);
+		build.ToState(BuildingState.Upgrade);
+		Assert.Equal(1, info.currentLevel);
+		Assert.True(build.StayFixed && build.freePointDragon);
+		Assert.True(stars[0].enabled && stars[0].renderer.enabled);
+		Assert.False(stars[1].renderer.enabled);
+		Assert.Equal(80, build.costSell);
+	}
+
+	[Fact]
 	public void PathSearchTakesTheShortWayAroundLockedPoints()
 	{
 		TestWorld.Begin();
