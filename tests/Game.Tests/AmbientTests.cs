@@ -77,4 +77,34 @@ public class AmbientTests
 		Assert.Equal(4, new System.Collections.Generic.HashSet<Vector2>(seen).Count);
 		Assert.All(seen, v => Assert.True(v.x >= 0 && v.x <= 0.5f && v.y >= 0 && v.y <= 0.5f));
 	}
+
+	[Fact]
+	public void SheetAnimationPlaysItsShownFramesBackAndForthAndMirrorsRightFromLeft()
+	{
+		TestWorld.Begin();
+		infoAnimations sheet = new GameObject("DataControl").AddComponent<infoAnimations>();
+		infoAnimations.Frame[] frames = new infoAnimations.Frame[4];
+		for (int i = 0; i < 4; i++) frames[i] = new infoAnimations.Frame { Offset = new Vector2(i * 0.25f, 0), Hide = i == 1 };
+		infoAnimations.InfoOneAnimation left = new infoAnimations.InfoOneAnimation { name = "MovedLeft", typePlaying = infoAnimations.TypePlaying.PingPong, playAllFrame = false, countAllFrame = 4, playFramesInSecond = 10, listFrame = frames };
+		Texture2D texture = new Texture2D(64, 64);
+		WorldUnitTests.Set(sheet, "listAnimations", new[] { new infoAnimations.specificationAnimations { myTexAnim = texture, listEntityAnim = new[] {
+			new infoAnimations.infoEntityAnimation { name = "Orc", countAnimations = 1, listAnim = new[] { left } } } } });
+		sheet.StartInit();
+		GameObject orc = new GameObject("Orc");
+		orc.AddComponent<Renderer>();
+		mPlayAnim play = orc.AddComponent<mPlayAnim>();
+
+		play.Set("Orc", "MovedRight");
+		Assert.Equal(-1f, orc.transform.localScale.x);
+		Assert.Same(texture, orc.renderer.material.mainTexture);
+		System.Collections.Generic.List<float> seen = new System.Collections.Generic.List<float>();
+		for (int i = 0; i < 60; i++)
+		{
+			EngineDriver.Frame();
+			float x = orc.renderer.material.GetTextureOffset("_MainTex").x;
+			if (seen.Count == 0 || seen[seen.Count - 1] != x) seen.Add(x);
+		}
+		Assert.Equal(new[] { 0f, 0.5f, 0.75f, 0.5f, 0f, 0.5f }, seen.GetRange(0, 6));
+		Assert.Null(infoAnimations.InfoGetIndex("Orc", "Die"));
+	}
 }
