@@ -13,6 +13,8 @@ using Object = UnityEngine.Object;
 public static class BootScene
 {
 	const int MaxDepth = 4;
+	// Length of an array that the prefab fills and no line of the scripts sizes.
+	const int DefaultLength = 32;
 
 	// Arrays that the scripts index and the prefabs would fill: "Type.field" -> length.
 	static readonly Dictionary<string, int> lengths = new Dictionary<string, int>
@@ -27,72 +29,22 @@ public static class BootScene
 		{ "infoBattle.skillFills", 3 },
 		{ "infoBattle.radialCosts", 6 },
 		{ "infoBattle.elements", 10 },
+		{ "ScrMainMenu_GUI.arWindows", 8 },
+		{ "mSkills.txtLocalize", 8 },
+		{ "mLevelInfo.localizeTxt", 8 },
+		{ "sWin.txtLocalizeDownPanelButtons", 19 },
+		{ "mCollections.localizeLabels", 1 },
+		{ "UnitEnemy._audio", 6 },
+		{ "mTeleport.localizeTxtSDragon", 10 },
+		{ "ScrMainMenu_GUI.storyKadr", 4 },
+		{ "SoundManager.listInfoPlayedAudio", 11 },
 		{ "SoundManager.listAudioSources", Enum.GetValues(typeof(SoundManager.typeAudioSource)).Length },
-		{ "ActionDialogPanel.costs", 1 },
-		{ "ActionDialogPanel.labels", 3 },
-		{ "ActionDialogPanel.posShowRequest1", 1 },
-		{ "ActionDialogPanel.request", 1 },
-		{ "ActionPanelHouse.Costs", 1 },
-		{ "ActionPanelHouse.myTimeCloak", 3 },
-		{ "AirDragon.blendAnim", 3 },
-		{ "AirDragon.flyAnim", 2 },
-		{ "AirDragon.sittingAnim", 3 },
-		{ "Battle.finishEffect", 1 },
-		{ "Battle.listwave", 1 },
-		{ "BrameroGui.arBtnShop", 1 },
-		{ "BrameroGui.arFinishWindow", 5 },
-		{ "BrameroScores.arSprites", 1 },
-		{ "BrameroSpeak.arLabels", 1 },
-		{ "BrameroSpeak.arPodklLabel", 1 },
-		{ "CommandCar.CarCommand", 3 },
-		{ "DragCamera.materialsBackground", 2 },
-		{ "EffectEnergy.effectparticle", 2 },
-		{ "FlyTileIsland.childTile", 1 },
-		{ "HealthBar.rendHealthBar", 2 },
-		{ "InfoFiringTurret._clipHits", 1 },
-		{ "InfoFiringTurret._clipShots", 1 },
-		{ "InfoFiringTurret.namePlayAnim", 1 },
-		{ "ScrMainMenu_GUI.arLabLocaliz", 23 },
-		{ "ScrMainMenu_GUI.togglesOptions", 2 },
-		{ "SetXMLData.arLabels", 39 },
-		{ "SoundManager.listAudioClip", 1 },
-		{ "battleDragon.data", 3 },
-		{ "battleDragon.effectUseConsumable", 2 },
-		{ "battleDragon.eyeGlow", 2 },
-		{ "battleDragon.healths", 1 },
 		{ "infoBattle.dragonBars", 2 },
 		{ "infoBattle.effectsGUI", 2 },
 		{ "infoBattle.numbers", 10 },
 		{ "infoBattle.panels", 3 },
 		{ "infoBattle.prefabs", 59 },
-		{ "mAlmanach.iconDescription", 8 },
-		{ "mAlmanach.pages", 3 },
-		{ "mAlmanach.textDescription", 8 },
-		{ "mAwards.cells", 2 },
-		{ "mCellAward.decorElements", 2 },
-		{ "mCellShop.reqInfo", 1 },
-		{ "mCellShop.requiredIcon", 1 },
-		{ "mCellShop.requiredText", 1 },
-		{ "mCellTeleport.decorElements", 4 },
-		{ "mCellTeleport.localizeTxt", 2 },
-		{ "mCollections.cells", 14 },
-		{ "mFinishBattle.awardsIconInfo", 4 },
-		{ "mFinishBattle.awardsInfo", 4 },
-		{ "mFinishBattle.localizeTxt", 11 },
-		{ "mHelp.text", 4 },
-		{ "mOptions.localizeTxtinGame", 8 },
-		{ "mOptions.sliders", 2 },
-		{ "mOptions.toggles", 2 },
-		{ "mQuest.Labels", 2 },
-		{ "mShop.cells", 6 },
-		{ "mSkills.buttons", 8 },
-		{ "mSkills.cells", 26 },
-		{ "mStory.listStories", 1 },
-		{ "mTeleport.cells", 2 },
-		{ "sWin.effects", 6 },
-		{ "sWin.mSkillsUpgrade", 4 },
-		{ "sWin.myWindowGameProcessing", 28 },
-		{ "sWin.skillPassiveDragonIcons", 3 },
+		{ "IslandsData.units", 0 }, { "IslandsData.islands", 0 }, { "IslandsData.stones", 0 }, { "IslandsData.revealers", 0 },
 	};
 
 	// Fields that hold prefabs (assets the scripts instantiate), not objects of the scene.
@@ -110,7 +62,8 @@ public static class BootScene
 		Prefab("Prefabs/GUI/MainMenu_GUI", typeof(ScrMainMenu_GUI));
 		Prefab("Prefabs/Control/DataControl", typeof(mControl));
 		Prefab("Prefabs/Control/SoundsManager", typeof(SoundManager));
-		Prefab("Prefabs/GUI/MainGUI", typeof(sWin), typeof(InputControl));
+		// The island world is no prefab of its own: its data object comes in with the game's GUI, empty.
+		Prefab("Prefabs/GUI/MainGUI", typeof(sWin), typeof(InputControl), typeof(IslandsData));
 		GameObject scene = Prefab("Scenes/Boot", typeof(Manager));
 		Transform progress = scene.transform.Find("ProgressLoading");
 		if (progress != null) Add(progress.gameObject, typeof(LoadProgress));
@@ -145,14 +98,15 @@ public static class BootScene
 					Type element = fieldType.GetElementType();
 					if (!Placeable(element) && !Serializable(element)) continue;
 					Array array = (Array)value;
-					if (array == null)
+					if (!lengths.TryGetValue(type.Name + "." + field.Name, out int length) && array == null) length = DefaultLength;
+					if (array == null || array.Length < length)
 					{
-						lengths.TryGetValue(type.Name + "." + field.Name, out int length);
-						array = Array.CreateInstance(element, length);
-						field.SetValue(target, array);
+						Array sized = Array.CreateInstance(element, Math.Max(length, array == null ? 0 : array.Length));
+						if (array != null) Array.Copy(array, sized, array.Length);
+						field.SetValue(target, array = sized);
 					}
 					for (int i = 0; i < array.Length; i++)
-						if (array.GetValue(i) == null) array.SetValue(Dress(type.Name + "." + field.Name, i, Make(element, Owner(type, field, owner, i), field.Name + i, depth)), i);
+						if (array.GetValue(i) == null) array.SetValue(Dress(type.Name + "." + field.Name, i, Make(element, Owner(type, field, owner, i), field.Name + i, depth), owner, depth), i);
 						else if (Serializable(element)) Fill(array.GetValue(i), owner, depth + 1);
 				}
 				else if (Placeable(fieldType))
@@ -167,10 +121,20 @@ public static class BootScene
 			}
 	}
 
-	// Placeholders whose scripts tell themselves apart by a type that the prefab would set.
-	static object Dress(string name, int index, object placeholder)
+	// The window scripts in sWin's panel slots.
+	static readonly Dictionary<int, Type> windows = new Dictionary<int, Type>
 	{
-		if (name == "infoBattle.dragons")
+		{ 0, typeof(mShop) }, { 1, typeof(mStorage) }, { 2, typeof(ActionDialogPanel) }, { 8, typeof(mSale) }, { 12, typeof(mSkills) },
+		{ 13, typeof(mTeleport) }, { 15, typeof(mOptions) }, { 16, typeof(mLevelInfo) }, { 20, typeof(mHelp) }, { 21, typeof(mCollections) },
+		{ 22, typeof(mAwards) }, { 23, typeof(mStory) }, { 27, typeof(mQuest) },
+	};
+
+	// Placeholders whose scripts tell themselves apart by a type that the prefab would set.
+	static object Dress(string name, int index, object placeholder, GameObject owner, int depth)
+	{
+		if (name == "sWin.myWindowGameProcessing" && windows.TryGetValue(index, out Type script))
+			placeholder.GetType().GetField("myScript").SetValue(placeholder, Make(script, owner, script.Name, depth));
+		else if (name == "infoBattle.dragons")
 		{
 			battleDragon dragon = Add((GameObject)placeholder, typeof(battleDragon)) as battleDragon;
 			dragon.myType = (typeDragon)index;
@@ -210,7 +174,7 @@ public static class BootScene
 				Component found = t.GetComponent(type);
 				if (found != null) return found;
 			}
-			if (type.IsAbstract || depth >= MaxDepth) return null;
+			if (type.IsAbstract || type == typeof(MonoBehaviour) || depth >= MaxDepth) return null;
 			GameObject child = Child(owner, name);
 			if (inactive.Contains(type)) child.active = false;
 			Component component = type == typeof(Transform) ? child.transform : Add(child, type);

@@ -6,7 +6,7 @@ using System;
 /// </summary>
 public static class FogOfWar
 {
-	public static FogOfWarRevealer[] revealers;
+	public static FogOfWarRevealer[] revealers = new FogOfWarRevealer[0];
 
 	public static void OpenArea(string name)
 	{

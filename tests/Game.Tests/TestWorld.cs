@@ -1,4 +1,8 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 static class TestWorld
@@ -6,13 +10,39 @@ static class TestWorld
 	// Profiles outside the editor go to the user's application data: keep the tests' in a temp folder.
 	static TestWorld()
 	{
-		System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "game-test-config-" + Path.GetRandomFileName()));
+		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "game-test-config-" + Path.GetRandomFileName()));
 	}
 
-	// Empty scene; Application.dataPath is a fresh empty temp folder, Resources.Load reads the repo's Assets/Resources.
+	// The game's static state as it was before any test ran: each test starts from it, as a fresh start of the game would.
+	static List<(FieldInfo field, object value)> pristine;
+	static List<object> emptyCollections;
+
+	static void Restore()
+	{
+		if (pristine == null)
+		{
+			pristine = new List<(FieldInfo, object)>(); emptyCollections = new List<object>();
+			foreach (Type t in typeof(Manager).Assembly.GetTypes())
+			{
+				if (t.IsGenericTypeDefinition) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsLiteral) continue;
+					object v = f.GetValue(null);
+					if (!f.IsInitOnly) pristine.Add((f, v));
+					else if (v is ICollection c && c.Count == 0 && !(v is Array)) emptyCollections.Add(v);
+				}
+			}
+		}
+		foreach ((FieldInfo f, object v) in pristine) f.SetValue(null, v);
+		foreach (object c in emptyCollections) c.GetType().GetMethod("Clear")?.Invoke(c, null);
+	}
+
+	// Empty scene and fresh game statics; Application.dataPath is a fresh empty temp folder, Resources.Load reads the repo's Assets/Resources.
 	public static string Begin()
 	{
 		EngineDriver.Reset();
+		Restore();
 		string resources = Path.Combine(EngineDriver.DataPath, "Resources");
 		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Path.GetRandomFileName());
 		Directory.CreateDirectory(dir);
