@@ -1,0 +1,47 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests
+{
+	[Fact]
+	public void ShopSellsThroughThePickerAndSellsOfferedArtefacts()
+	{
+		WindowWorld.Begin("", "Leaf#A leaf");
+		mCollections.ApplySave = new int[56];
+		WindowWorld.Collections();
+		mSale sale = WindowWorld.Add<mSale>(WindowWorld.Window(8), 1);
+		sale.StartInit();
+		mShop shop = WindowWorld.Window(0).AddComponent<mShop>();
+		shop.cells = new mCellShop[6];
+		for (int i = 0; i < 6; i++)
+			shop.cells[i] = WindowWorld.Add<mCellShop>(new GameObject("Cell" + i), 1);
+		WindowWorld.Set(shop.cells[2], "reqInfo", new[] { new mXMLInfoSettings.CostsCellShop(GameResources.Money, 50) });
+		shop.StartInit();
+		Player.Money = 30000;
+
+		sWin.enabledShop = true;
+		Assert.True(WindowWorld.Window(0).active);
+		mCollections.typeArtefactId offered = Enum.Parse<mCollections.typeArtefactId>(((UISprite)WindowWorld.Get(shop.cells[3], "fIcon")).spriteName);
+		Assert.Equal("A leaf", shop.cells[3].description);
+
+		mShop.Input = 2;
+		Assert.False(WindowWorld.Window(0).active);
+		Assert.True(WindowWorld.Window(8).active);
+		mSale.Input = 2;
+		mSale.Input = 2;
+		mSale.Input = 3;
+		Assert.Equal(2, Player.CountResource(GameResources.Ammunition));
+		Assert.Equal(29900, Player.Money);
+		Assert.False(WindowWorld.Window(8).active);
+		Assert.True(WindowWorld.Window(0).active);
+
+		int cost = shop.cells[3].Cost;
+		mShop.Input = 3;
+		Assert.True(mCollections.isGetArtefact(offered));
+		Assert.Equal(29900 - cost, Player.Money);
+		Assert.True(WindowWorld.Window(19).active);
+		Assert.False(shop.cells[5].Show);
+		Assert.NotEqual(offered.ToString(), ((UISprite)WindowWorld.Get(shop.cells[3], "fIcon")).spriteName);
+	}
+}

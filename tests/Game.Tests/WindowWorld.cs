@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+// The main GUI as the prefab would hold it: sWin with blank widgets and 28 window slots; window scripts get blank widgets.
+static class WindowWorld
+{
+	const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+	public static void Set(object o, string field, object value)
+	{
+		(o as Type ?? o.GetType()).GetField(field, All).SetValue(o is Type ? null : o, value);
+	}
+
+	public static object Get(object o, string field)
+	{
+		return (o as Type ?? o.GetType()).GetField(field, All).GetValue(o is Type ? null : o);
+	}
+
+	// Fills empty widget references of o with blank objects under parent (a game script found is filled in turn); arrays get the named length or n.
+	public static T Fill<T>(T o, Transform parent, int n, params (string name, int length)[] lengths)
+	{
+		return Fill(o, parent, n, 1, lengths);
+	}
+
+	static T Fill<T>(T o, Transform parent, int n, int depth, (string name, int length)[] lengths)
+	{
+		for (Type t = o.GetType(); t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(All & ~BindingFlags.Static | BindingFlags.DeclaredOnly))
+			{
+				if (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
+				Type e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+				bool part = typeof(Component).IsAssignableFrom(e) || e == typeof(GameObject);
+				if (!part && !(e.IsDefined(typeof(SerializableAttribute)) && e.IsClass && e != typeof(string)) || e.IsAbstract) continue;
+				Array a = f.FieldType.IsArray ? (Array)f.GetValue(o) : null;
+				if (!f.FieldType.IsArray && f.GetValue(o) as UnityEngine.Object == null && f.GetValue(o) == null || f.FieldType.IsArray && a == null)
+					a = Array.CreateInstance(e, f.FieldType.IsArray ? lengths.Where(l => l.name == f.Name).Select(l => l.length).DefaultIfEmpty(n).First() : 1);
+				else if (!f.FieldType.IsArray) continue;
+				for (int i = 0; i < a.Length; i++)
+				{
+					if (a.GetValue(i) != null) continue;
+					GameObject g = new GameObject(f.Name + i);
+					g.active = false;
+					g.transform.parent = parent;
+					object v = e == typeof(GameObject) ? g : e == typeof(Transform) ? g.transform : part ? g.AddComponent(e == typeof(Collider) ? typeof(BoxCollider) : e) : Activator.CreateInstance(e, true);
+					if (!part || depth > 0 && v is MonoBehaviour && !(v is UIWidget) && !(v is UISlider)) Fill(v, part ? g.transform : parent, n, depth - (part ? 1 : 0), lengths);
+					a.SetValue(v, i);
+				}
+				f.SetValue(o, f.FieldType.IsArray ? a : a.GetValue(0));
+			}
+		return o;
+	}
+
+	public static T Add<T>(GameObject g, int n, params (string, int)[] lengths) where T : Component
+	{
+		return Fill(g.AddComponent<T>(), g.transform, n, lengths);
+	}
+
+	// Empty scene and player, a localisation whose label i is labels[i], and the main GUI.
+	public static sWin Begin(params string[] labels)
+	{
+		string data = TestWorld.Begin();
+		Directory.CreateDirectory(Path.Combine(data, "Loc"));
+		File.WriteAllText(Path.Combine(data, "Loc", "t.xml"), "<LangText><content>" + string.Concat(labels.Select((l, i) => "<Str id=\"" + i + "\" value=\"" + l + "\" />")) + "</content></LangText>");
+		LangXML.LoadLocalizeXML();
+		Player.Clear();
+		new GameObject("DataControl").AddComponent<listQuests>().StartInit();
+		GameObject gui = new GameObject("MainGUI");
+		gui.active = false;
+		sWin.use = gui.AddComponent<sWin>();
+		Type slot = typeof(sWin).GetNestedType("StructSystems", BindingFlags.NonPublic);
+		Array windows = Array.CreateInstance(slot, 28);
+		for (int i = 0; i < 28; i++)
+		{
+			windows.SetValue(Activator.CreateInstance(slot, true), i);
+			GameObject w = new GameObject("Window" + i);
+			w.active = false;
+			Set(windows.GetValue(i), "myParent", w);
+		}
+		Set(sWin.use, "myWindowGameProcessing", windows);
+		Set(sWin.use, "levelNewRank", new float[0]);
+		Fill(sWin.use, gui.transform, 20);
+		Set(typeof(sWin), "CountPanel", 28);
+		Set(sWin.use, "delayedIndexWindowOpen", new System.Collections.Generic.Queue<int>());
+		BrameroSpeak speak = (BrameroSpeak)Get(sWin.use, "messageControl");
+		Set(speak, "trans", speak.transform);
+		Set(typeof(BrameroSpeak), "use", speak);
+		sWin.ShowWindow = false;
+		return sWin.use;
+	}
+
+	public static GameObject Window(int index)
+	{
+		return (GameObject)Get(((Array)Get(sWin.use, "myWindowGameProcessing")).GetValue(index), "myParent");
+	}
+
+	// The collections window (slot 21) as sWin starts it; every artefact title is label 1.
+	public static mCollections Collections()
+	{
+		mCollections c = Add<mCollections>(Window(21), 4, ("cells", 14));
+		foreach (mCellCollection cell in c.cells) Set(cell, "indexXML", new[] { 0, 0, 1, 1, 1, 1 });
+		c.maxCountShowCells = 4;
+		c.StartInit();
+		return c;
+	}
+}
