@@ -35,8 +35,9 @@ static class WindowWorld
 				bool part = typeof(Component).IsAssignableFrom(e) || e == typeof(GameObject);
 				if (!part && !(e.IsDefined(typeof(SerializableAttribute)) && e.IsClass && e != typeof(string)) || e.IsAbstract) continue;
 				Array a = f.FieldType.IsArray ? (Array)f.GetValue(o) : null;
-				if (!f.FieldType.IsArray && f.GetValue(o) as UnityEngine.Object == null && f.GetValue(o) == null || f.FieldType.IsArray && a == null)
-					a = Array.CreateInstance(e, f.FieldType.IsArray ? lengths.Where(l => l.name == f.Name).Select(l => l.length).DefaultIfEmpty(n).First() : 1);
+				int named = lengths.Where(l => l.name == f.Name).Select(l => l.length).DefaultIfEmpty(-1).First();
+				if (!f.FieldType.IsArray && f.GetValue(o) == null || f.FieldType.IsArray && (a == null || named > -1))
+					a = Array.CreateInstance(e, f.FieldType.IsArray ? named > -1 ? named : n : 1);
 				else if (!f.FieldType.IsArray) continue;
 				for (int i = 0; i < a.Length; i++)
 				{
@@ -81,7 +82,7 @@ static class WindowWorld
 		}
 		Set(sWin.use, "myWindowGameProcessing", windows);
 		Set(sWin.use, "levelNewRank", new float[0]);
-		Fill(sWin.use, gui.transform, 20);
+		Fill(sWin.use, gui.transform, 20, ("buttons", 0));
 		Set(typeof(sWin), "CountPanel", 28);
 		Set(sWin.use, "delayedIndexWindowOpen", new System.Collections.Generic.Queue<int>());
 		BrameroSpeak speak = (BrameroSpeak)Get(sWin.use, "messageControl");

@@ -1,0 +1,65 @@
+using UnityEngine;
+using Xunit;
+
+public class TeleportTests
+{
+	[Fact]
+	public void TeleportPicksBattleDragonAndUnlockedDifficultyThenStartsTheBattle()
+	{
+		WindowWorld.Begin();
+		GameObject cam = new GameObject("Camera");
+		msCamera.world = cam.AddComponent<Camera>();
+		msCamera.transfromWorld = cam.transform;
+		mFinishBattle.Stars = new int[18];
+		mFinishBattle.Stars[1] = 1;
+		mSkills.isDiscoveredLightning = false;
+		mSkills.isDiscoveredBoulder = true;
+		GameObject window = WindowWorld.Window(13);
+		window.AddComponent<UIButton>();
+		window.AddComponent<UIButtonScale>();
+		mTeleport teleport = window.AddComponent<mTeleport>();
+		teleport.cells = new mCellTeleport[12];
+		for (int i = 0; i < 12; i++)
+		{
+			teleport.cells[i] = WindowWorld.Add<mCellTeleport>(new GameObject("Cell_" + i), 4);
+			teleport.cells[i].transform.localPosition = new Vector3(0, -84 * i, 0);
+		}
+		WindowWorld.Fill(teleport, window.transform, 3, ("localizeTxtSDragon", 10));
+		UISprite[] dragons = (UISprite[])WindowWorld.Get(teleport, "iconDragons");
+		foreach (UISprite d in dragons) d.gameObject.AddComponent<BoxCollider>();
+		teleport.StartInit();
+		mTeleport.maxOpenLevel = 3;
+		Battle battle = new GameObject("Battle2").AddComponent<Battle>();
+		battle.enabled = false;
+		battle.gameObject.active = false;
+		infoBattle info = new GameObject("DataControl").AddComponent<infoBattle>();
+		WindowWorld.Set(info, "battles", new[] { null, battle });
+		WindowWorld.Set(typeof(infoBattle), "use", info);
+		WindowWorld.Set(typeof(infoBattle), "battleSettings", new Battle.infoSettings[0]);
+
+		sWin.enabledTeleport = true;
+		Assert.True(((Collider)WindowWorld.Get(teleport.cells[2], "buttonCol")).enabled);
+		Assert.False(((Collider)WindowWorld.Get(teleport.cells[3], "buttonCol")).enabled);
+		mTeleport.tInput = 1;
+		Assert.False(window.active);
+		Assert.True(WindowWorld.Window(14).active);
+		Assert.False(dragons[1].collider.enabled);
+		Assert.True(dragons[2].collider.enabled);
+		Assert.EndsWith("V[-]", ((UILabel[])WindowWorld.Get(teleport, "localizeTxtSDragon"))[2].text);
+
+		mTeleport.tInput = 22;
+		mTeleport.tInput = 32;
+		mTeleport.tInput = 40;
+		Assert.True(WindowWorld.Window(14).active);
+		Assert.False(Battle.Starting);
+		mTeleport.tInput = 31;
+		mTeleport.tInput = 40;
+		Assert.False(WindowWorld.Window(14).active);
+		Assert.True(Battle.Starting && battle.gameObject.active);
+		Assert.Equal(2, mTeleport.selectBattleIndex);
+		Assert.Equal(2, mTeleport.selectDragonIndex);
+		Assert.Equal(1, mTeleport.selectLevelIndex);
+		Battle.Starting = false;
+		mSkills.isDiscoveredBoulder = false;
+	}
+}
