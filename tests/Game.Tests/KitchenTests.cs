@@ -1,8 +1,10 @@
 using UnityEngine;
 using Xunit;
 
-public class KitchenTests
+public class KitchenTests : System.IDisposable
 {
+	public void Dispose() { WindowWorld.End(); }
+
 	[Fact]
 	public void RecipeCooksItsProductOnlyFromEnoughIngredients()
 	{

@@ -2,8 +2,10 @@ using System;
 using UnityEngine;
 using Xunit;
 
-public class ShopTests
+public class ShopTests : System.IDisposable
 {
+	public void Dispose() { WindowWorld.End(); }
+
 	[Fact]
 	public void ShopSellsThroughThePickerAndSellsOfferedArtefacts()
 	{

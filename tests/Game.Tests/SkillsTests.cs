@@ -1,32 +1,15 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class SkillsTests
+public class SkillsTests : System.IDisposable
 {
-	static mSkills Skills()
-	{
-		mSkills skills = WindowWorld.Window(12).AddComponent<mSkills>();
-		skills.cells = new mCellSkill[32];
-		for (int i = 0; i < 32; i++)
-		{
-			skills.cells[i] = WindowWorld.Add<mCellSkill>(new GameObject("Sk_" + i), 1);
-			skills.cells[i].Index = i;
-			skills.cells[i].isLatest = i == 5 || i == 11 || i == 17 || i == 24 || i == 31;
-		}
-		WindowWorld.Fill(skills, skills.transform, 11, ("buttons", 8), ("txtLocalize", 8));
-		for (int i = 0; i < 11; i++)
-			((mSkills.infoDragonUpgrade[])WindowWorld.Get(skills, "upgradeInfoHunter"))[i] = new mSkills.infoDragonUpgrade(i * 50, i * 5, i);
-		skills.StartInit();
-		mSkills.ApplySave = new int[39];
-		return skills;
-	}
+	public void Dispose() { WindowWorld.End(); }
 
 	[Fact]
 	public void StarsUnlockALineInOrderAndTrainADragonOnApply()
 	{
 		WindowWorld.Begin();
-		mSkills skills = Skills();
+		mSkills skills = WindowWorld.Skills();
 		mSkills.CountStar = 10;
 
 		sWin.enabledSkills = true;
@@ -50,5 +33,6 @@ public class SkillsTests
 		Assert.True(mSkills.isAllowed("ThomsWave"));
 		Assert.False(mSkills.isAllowed("Trapper"));
 		Assert.Equal("1,1,0", mSkills.Save.Substring(0, 5));
+		mSkills.ApplySave = new int[39];
 	}
 }

@@ -1,8 +1,10 @@
 using UnityEngine;
 using Xunit;
 
-public class StorageTests
+public class StorageTests : System.IDisposable
 {
+	public void Dispose() { WindowWorld.End(); }
+
 	[Fact]
 	public void StorageSellsAllOfAResourceThroughThePicker()
 	{

@@ -1,10 +1,12 @@
 using UnityEngine;
 using Xunit;
 
-public class TeleportTests
+public class TeleportTests : System.IDisposable
 {
+	public void Dispose() { WindowWorld.End(); }
+
 	[Fact]
-	public void TeleportPicksBattleDragonAndUnlockedDifficultyThenStartsTheBattle()
+	public void TeleportPicksBattleDragonAndDifficultyAndStartsHardOnlyWithEnoughStars()
 	{
 		WindowWorld.Begin();
 		GameObject cam = new GameObject("Camera");
@@ -12,7 +14,7 @@ public class TeleportTests
 		msCamera.transfromWorld = cam.transform;
 		mFinishBattle.Stars = new int[18];
 		mFinishBattle.Stars[1] = 1;
-		mSkills.isDiscoveredLightning = false;
+		WindowWorld.Skills();
 		mSkills.isDiscoveredBoulder = true;
 		GameObject window = WindowWorld.Window(13);
 		window.AddComponent<UIButton>();
@@ -52,13 +54,13 @@ public class TeleportTests
 		mTeleport.tInput = 40;
 		Assert.True(WindowWorld.Window(14).active);
 		Assert.False(Battle.Starting);
-		mTeleport.tInput = 31;
+		mSkills.CountStar = 7;
 		mTeleport.tInput = 40;
 		Assert.False(WindowWorld.Window(14).active);
 		Assert.True(Battle.Starting && battle.gameObject.active);
 		Assert.Equal(2, mTeleport.selectBattleIndex);
 		Assert.Equal(2, mTeleport.selectDragonIndex);
-		Assert.Equal(1, mTeleport.selectLevelIndex);
+		Assert.Equal(2, mTeleport.selectLevelIndex);
 		Battle.Starting = false;
 		mSkills.isDiscoveredBoulder = false;
 	}

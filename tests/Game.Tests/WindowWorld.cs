@@ -92,6 +92,13 @@ static class WindowWorld
 		return sWin.use;
 	}
 
+	// Leaves the player unloaded and no window shown, as the other tests expect.
+	public static void End()
+	{
+		Set(typeof(Player), "resourcesPlayer", new InfoPlayer());
+		sWin.ShowWindow = DragCamera.ShowWindow = false;
+	}
+
 	public static GameObject Window(int index)
 	{
 		return (GameObject)Get(((Array)Get(sWin.use, "myWindowGameProcessing")).GetValue(index), "myParent");
@@ -100,10 +107,47 @@ static class WindowWorld
 	// The collections window (slot 21) as sWin starts it; every artefact title is label 1.
 	public static mCollections Collections()
 	{
-		mCollections c = Add<mCollections>(Window(21), 4, ("cells", 14));
+		mCollections c = Add<mCollections>(Window(21), 4, ("cells", 14), ("localizeLabels", 1));
 		foreach (mCellCollection cell in c.cells) Set(cell, "indexXML", new[] { 0, 0, 1, 1, 1, 1 });
 		c.maxCountShowCells = 4;
 		c.StartInit();
 		return c;
+	}
+
+	// The skills window (slot 12) with its 32 perk cells in five lines; no stars spent.
+	public static mSkills Skills()
+	{
+		mSkills skills = Window(12).AddComponent<mSkills>();
+		skills.cells = new mCellSkill[32];
+		for (int i = 0; i < 32; i++)
+		{
+			skills.cells[i] = Add<mCellSkill>(new GameObject("Sk_" + i), 1);
+			skills.cells[i].Index = i;
+			skills.cells[i].isLatest = i == 5 || i == 11 || i == 17 || i == 24 || i == 31;
+		}
+		Fill(skills, skills.transform, 11, ("buttons", 8), ("txtLocalize", 8));
+		for (int i = 0; i < 11; i++)
+			((mSkills.infoDragonUpgrade[])Get(skills, "upgradeInfoHunter"))[i] = new mSkills.infoDragonUpgrade(i * 50, i * 5, i);
+		skills.StartInit();
+		mSkills.ApplySave = new int[39];
+		return skills;
+	}
+
+	// The awards window (slot 22): every award needs 2 and cell i shows icon "Aw" + (i + 1).
+	public static mAwards Awards()
+	{
+		mAwards awards = Window(22).AddComponent<mAwards>();
+		awards.cells = new mCellAward[32];
+		for (int i = 0; i < 32; i++)
+		{
+			awards.cells[i] = Add<mCellAward>(new GameObject("Cell_" + i), 2);
+			awards.cells[i].transform.localPosition = new Vector3(0, -84 * i, 0);
+			awards.cells[i].iconName = "Aw" + (i + 1);
+			Set(awards.cells[i], "requiredAmount", 2);
+		}
+		Fill(awards, awards.transform, 1);
+		awards.StartInit();
+		mAwards.ApplySave = new int[35];
+		return awards;
 	}
 }
