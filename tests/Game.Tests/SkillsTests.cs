@@ -35,4 +35,48 @@ public class SkillsTests : System.IDisposable
 		Assert.Equal("1,1,0", mSkills.Save.Substring(0, 5));
 		mSkills.ApplySave = new int[39];
 	}
+
+	static void RightClick()
+	{
+		EngineDriver.PressMouse(1);
+		EngineDriver.Frame();
+		EngineDriver.ReleaseMouse(1);
+		EngineDriver.Frame();
+	}
+
+	[Fact]
+	public void RightClickRefundsOnlyUnappliedStepsFromTheTipOfTheLine()
+	{
+		WindowWorld.Begin();
+		mSkills skills = WindowWorld.Skills();
+		Camera cam = new GameObject("GuiCamera").AddComponent<Camera>();
+		cam.orthographic = true;
+		msCamera.SetGameGUI(cam, null);
+		EngineDriver.SetScreen(800, 600);
+		EngineDriver.SetMousePosition(new Vector3(400, 300, 0));
+		GameObject button = new GameObject("Sk_1");
+		button.AddComponent<BoxCollider>();
+		button.transform.position = new Vector3(0, 0, 5);
+		mSkills.CountStar = 13;
+		sWin.enabledSkills = true;
+		mSkills.tInput = 0;
+		mSkills.tInput = 1;
+		mSkills.tInput = 32;
+		mSkills.tInput = 2;
+		mSkills.tInput = 3;
+		mSkills.tInput = 34;
+		Assert.Equal(2, mSkills.tempCountStar);
+
+		RightClick();
+		Assert.True(!skills.cells[3].UnLock && !skills.cells[4].Available && skills.cells[2].UnLock);
+		RightClick();
+		RightClick();
+		Assert.True(!skills.cells[2].UnLock && !skills.cells[3].Available && skills.cells[1].UnLock);
+		Assert.Equal(6, mSkills.tempCountStar);
+		button.name = "Sk_34";
+		RightClick();
+		RightClick();
+		Assert.Equal(9, mSkills.tempCountStar);
+		mSkills.ApplySave = new int[39];
+	}
 }
