@@ -42,11 +42,16 @@ static class WindowWorld
 				for (int i = 0; i < a.Length; i++)
 				{
 					if (a.GetValue(i) != null) continue;
+					if (!part)
+					{
+						a.SetValue(Fill(Activator.CreateInstance(e, true), parent, n, depth, lengths), i);
+						continue;
+					}
 					GameObject g = new GameObject(f.Name + i);
 					g.active = false;
 					g.transform.parent = parent;
-					object v = e == typeof(GameObject) ? g : e == typeof(Transform) ? g.transform : part ? g.AddComponent(e == typeof(Collider) ? typeof(BoxCollider) : e) : Activator.CreateInstance(e, true);
-					if (!part || depth > 0 && v is MonoBehaviour && !(v is UIWidget) && !(v is UISlider)) Fill(v, part ? g.transform : parent, n, depth - (part ? 1 : 0), lengths);
+					object v = e == typeof(GameObject) ? g : e == typeof(Transform) ? g.transform : g.AddComponent(e == typeof(Collider) ? typeof(BoxCollider) : e);
+					if (depth > 0 && v is MonoBehaviour && !(v is UIWidget) && !(v is UISlider)) Fill(v, g.transform, n, depth - 1, lengths);
 					a.SetValue(v, i);
 				}
 				f.SetValue(o, f.FieldType.IsArray ? a : a.GetValue(0));
