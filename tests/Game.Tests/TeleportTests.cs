@@ -5,6 +5,28 @@ public class TeleportTests : System.IDisposable
 {
 	public void Dispose() { WindowWorld.End(); }
 
+	// The teleport window (slot 13) with 12 cells 84 apart; its slider reports to it.
+	static mTeleport Teleport()
+	{
+		GameObject window = WindowWorld.Window(13);
+		window.AddComponent<UIButton>();
+		window.AddComponent<UIButtonScale>();
+		mTeleport teleport = window.AddComponent<mTeleport>();
+		teleport.cells = new mCellTeleport[12];
+		for (int i = 0; i < 12; i++)
+		{
+			teleport.cells[i] = WindowWorld.Add<mCellTeleport>(new GameObject("Cell_" + i), 4);
+			teleport.cells[i].transform.localPosition = new Vector3(0, -84 * i, 0);
+			WindowWorld.Set(teleport.cells[i], "posStart", teleport.cells[i].transform.localPosition);
+		}
+		WindowWorld.Fill(teleport, window.transform, 3, ("localizeTxtSDragon", 10));
+		UISprite[] dragons = (UISprite[])WindowWorld.Get(teleport, "iconDragons");
+		foreach (UISprite d in dragons) d.gameObject.AddComponent<BoxCollider>();
+		teleport.StartInit();
+		((UISlider)WindowWorld.Get(teleport, "slider")).eventReceiver = window;
+		return teleport;
+	}
+
 	[Fact]
 	public void TeleportPicksBattleDragonAndDifficultyAndStartsHardOnlyWithEnoughStars()
 	{
@@ -16,20 +38,9 @@ public class TeleportTests : System.IDisposable
 		mFinishBattle.Stars[1] = 1;
 		WindowWorld.Skills();
 		mSkills.isDiscoveredBoulder = true;
-		GameObject window = WindowWorld.Window(13);
-		window.AddComponent<UIButton>();
-		window.AddComponent<UIButtonScale>();
-		mTeleport teleport = window.AddComponent<mTeleport>();
-		teleport.cells = new mCellTeleport[12];
-		for (int i = 0; i < 12; i++)
-		{
-			teleport.cells[i] = WindowWorld.Add<mCellTeleport>(new GameObject("Cell_" + i), 4);
-			teleport.cells[i].transform.localPosition = new Vector3(0, -84 * i, 0);
-		}
-		WindowWorld.Fill(teleport, window.transform, 3, ("localizeTxtSDragon", 10));
+		mTeleport teleport = Teleport();
+		GameObject window = teleport.gameObject;
 		UISprite[] dragons = (UISprite[])WindowWorld.Get(teleport, "iconDragons");
-		foreach (UISprite d in dragons) d.gameObject.AddComponent<BoxCollider>();
-		teleport.StartInit();
 		mTeleport.maxOpenLevel = 3;
 		Battle battle = new GameObject("Battle2").AddComponent<Battle>();
 		battle.enabled = false;
@@ -63,5 +74,23 @@ public class TeleportTests : System.IDisposable
 		Assert.Equal(2, mTeleport.selectLevelIndex);
 		Battle.Starting = false;
 		mSkills.isDiscoveredBoulder = false;
+	}
+
+	[Fact]
+	public void WheelScrollsLongLevelListOneRowAtATime()
+	{
+		WindowWorld.Begin();
+		mTeleport teleport = Teleport();
+		mTeleport.maxOpenLevel = 8;
+		mFinishBattle.Stars = new int[18];
+		sWin.enabledTeleport = true;
+		EngineDriver.Frames(15);
+		EngineDriver.SetAxis("Mouse ScrollWheel", -1);
+		EngineDriver.Frame();
+		EngineDriver.SetAxis("Mouse ScrollWheel", 0);
+		Assert.Equal(0f, teleport.cells[1].Y);
+		Assert.Equal(-336f, teleport.cells[5].Y);
+		Assert.Equal(584f, teleport.cells[0].Y);
+		Assert.Equal(-920f, teleport.cells[6].Y);
 	}
 }
