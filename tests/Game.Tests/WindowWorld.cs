@@ -71,6 +71,7 @@ static class WindowWorld
 		Directory.CreateDirectory(Path.Combine(data, "Loc"));
 		File.WriteAllText(Path.Combine(data, "Loc", "t.xml"), "<LangText><content>" + string.Concat(labels.Select((l, i) => "<Str id=\"" + i + "\" value=\"" + l + "\" />")) + "</content></LangText>");
 		LangXML.LoadLocalizeXML();
+		Manager.isStartingGame = false;
 		Player.Clear();
 		new GameObject("DataControl").AddComponent<listQuests>().StartInit();
 		GameObject gui = new GameObject("MainGUI");
@@ -97,11 +98,12 @@ static class WindowWorld
 		return sWin.use;
 	}
 
-	// Leaves the player unloaded and no window shown, as the other tests expect.
+	// Leaves the player unloaded, no window shown and input unblocked, as the other tests expect.
 	public static void End()
 	{
 		Set(typeof(Player), "resourcesPlayer", new InfoPlayer());
 		sWin.ShowWindow = DragCamera.ShowWindow = false;
+		InputControl.BlockedTime = 0;
 	}
 
 	public static GameObject Window(int index)
