@@ -24,7 +24,7 @@ static class TestWorld
 			pristine = new List<(FieldInfo, object)>(); emptyCollections = new List<object>();
 			foreach (Type t in typeof(Manager).Assembly.GetTypes())
 			{
-				if (t.IsGenericTypeDefinition) continue;
+				if (t.IsGenericTypeDefinition || t == typeof(msWindow)) continue; // one copy of the game holds its lock for its life
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsLiteral) continue;
