@@ -6,7 +6,6 @@ public class BattleTests
 	[Fact]
 	public void BattleLevelRunsItsFirstWaveFromSettingsAndExitEndsIt()
 	{
-		TestWorld.Begin();
 		Battle battle = BattleWorld.Build();
 		GameObject level = battle.gameObject;
 		BattleWorld.Enter();

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-// The battle level Battle0, the DataControl's infoBattle and the HUD with its windows (sWin slots 0-10), built in code as their prefabs would be.
+// The battle level Battle0, the DataControl's infoBattle and the HUD, built in code as their prefabs would be.
 static class BattleWorld
 {
 	// Fills the empty scene references of c with blank objects under it; arrays get the named length or none.
@@ -51,31 +51,15 @@ static class BattleWorld
 	public static Battle battle;
 	public static infoBattle info;
 
-	// After TestWorld.Begin: Battle0 (inactive) on a two-point path from x=0 to x=4 under a camera at (2, 0, -10) looking along z; points are the
-	// level's turret spots; the dragon and turret prefabs come with settings.
-	public static Battle Build(params PointBattleObject[] points)
+	// A fresh WindowWorld, then Battle0 (inactive) on a two-point path from x=0 to x=4 under a camera at (2, 0, -10) looking
+	// along z, with a turret spot at each of spots; the dragon and turret prefabs come with settings.
+	public static Battle Build(params Vector3[] spots)
 	{
+		WindowWorld.Begin();
 		EngineDriver.DeltaTime = 0.1f;
 		GameObject cam = new GameObject("Camera");
 		msCamera.world = cam.AddComponent<Camera>();
 		msCamera.transfromWorld = cam.transform;
-		GameObject gui = new GameObject("MainGUI");
-		gui.active = false;
-		sWin.use = Blank(gui.AddComponent<sWin>(), ("effects", 7));
-		sWin.ShowWindow = false;
-		Type slot = typeof(sWin).GetNestedType("StructSystems", BindingFlags.NonPublic);
-		Array windows = Array.CreateInstance(slot, 11);
-		for (int i = 0; i < 11; i++)
-		{
-			windows.SetValue(Activator.CreateInstance(slot, true), i);
-			Set(windows.GetValue(i), "myParent", new GameObject("Window" + i));
-			Get<GameObject>(windows.GetValue(i), "myParent").active = false;
-		}
-		Set(sWin.use, "myWindowGameProcessing", windows);
-		Set(sWin.use, "buttonsDownPanel", new MyStructures.useNGUI.listButtons_type0());
-		BrameroSpeak speak = Get<BrameroSpeak>(sWin.use, "messageControl");
-		Set(speak, "trans", speak.transform);
-		Set(typeof(BrameroSpeak), "use", speak);
 		Camera guiCamera = new GameObject("GUICamera").AddComponent<Camera>();
 		guiCamera.enabled = false;
 		msCamera.SetGameGUI(guiCamera, null);
@@ -95,8 +79,7 @@ static class BattleWorld
 		battle = level.AddComponent<Battle>();
 		Set(battle, "mapMotion", map);
 		battle.positionCamera = new Vector3(2, 0, -10);
-		Set(battle, "points", points);
-		foreach (PointBattleObject p in points) p.transform.parent = level.transform;
+		Set(battle, "points", spots.Select(p => { GameObject g = new GameObject("Spot"); g.AddComponent<BoxCollider>(); g.transform.position = p; return g.AddComponent<PointBattleObject>(); }).ToArray());
 		Blank(battle, ("finishEffect", 4));
 		Transform icon = battle.transform.Find("iconStartWave");
 		icon.gameObject.AddComponent<BoxCollider>();
@@ -133,6 +116,7 @@ static class BattleWorld
 	public static void End()
 	{
 		discovered.SetValue(null, false);
-		Battle.Starting = Battle.isPlay = sWin.enabledRadialMenuTurret = sWin.ShowWindow = DragCamera.ShowWindow = false;
+		Battle.Starting = Battle.isPlay = sWin.enabledRadialMenuTurret = false;
+		WindowWorld.End();
 	}
 }

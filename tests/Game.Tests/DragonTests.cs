@@ -6,7 +6,6 @@ public class DragonTests
 	[Fact]
 	public void QDragsTheLightningDragonsVortexAndAReleaseOnTheGroundCastsItOnTheMinionThere()
 	{
-		TestWorld.Begin();
 		BattleWorld.Build();
 		BattleWorld.Get<GameObject[]>(BattleWorld.info, "prefabs")[49].AddComponent<Vortex>();
 		GameObject ground = new GameObject("Ground");
@@ -45,12 +44,12 @@ public class DragonTests
 	[Fact]
 	public void DragonShootsANearbyResourceToPiecesForItsEnergyAndARestartBringsItBack()
 	{
-		TestWorld.Begin();
+		Battle battle = BattleWorld.Build();
 		ResourceBattle res = new GameObject("Crystal").AddComponent<ResourceBattle>();
 		BattleWorld.Blank(BattleWorld.Get<HealthBar>(BattleWorld.Blank(res), "healthBar"), ("rendHealthBar", 2));
 		res.transform.position = new Vector3(0, 4, 1);
 		res.health = 20;
-		BattleWorld.Set(BattleWorld.Build(), "resourceobject", new[] { res });
+		BattleWorld.Set(battle, "resourceobject", new[] { res });
 		EngineDriver.DeltaTime = 0.02f;
 		BattleWorld.Enter();
 		Assert.True(EngineDriver.RunUntil(() => !res.isVisible, 500));

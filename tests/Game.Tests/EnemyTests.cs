@@ -7,7 +7,6 @@ public class EnemyTests
 	[Fact]
 	public void MinionsWalkThePathToHurtThePrincessAndAKilledOneGivesItsAward()
 	{
-		TestWorld.Begin();
 		BattleWorld.Build();
 		BattleWorld.Enter();
 		Assert.True(EngineDriver.RunUntil(() => infoBattle.balanceHealthPrincess < 100, 400));

@@ -9,7 +9,6 @@ public class FinishBattleTests
 	// first level, and a player holding 3 fireball scrolls who casts one on the ground.
 	static mFinishBattle Enter()
 	{
-		TestWorld.Begin();
 		BattleWorld.Build();
 		GameObject win = new GameObject("FinishWin");
 		win.active = false;
@@ -22,13 +21,11 @@ public class FinishBattleTests
 		BattleWorld.Set(data, "dataIslandWorld", new D { data = new[] { new D.sectionData { description = "AwardApplyWinBattle", dataSection = new[] {
 			new D.sectionData.subData { idName = "1_Battle", id = 0, values = new[] { new mData.valueGet { id = "Money", value = 100 } } } } } } });
 		data.StartInit();
-		data.gameObject.AddComponent<listQuests>().StartInit();
 		BattleWorld.Blank(BattleWorld.Get<GameObject[]>(BattleWorld.info, "prefabs")[3].AddComponent<FireballScroll>());
 		GameObject ground = new GameObject("Ground");
 		ground.AddComponent<BoxCollider>();
 		ground.transform.position = new Vector3(2, 0, 0.5f);
 		ground.layer = 30;
-		Player.Clear();
 		mFinishBattle.ApplySave = null;
 		Player.AddResource((int)GameResources.FireballScroll, 3);
 		BattleWorld.Enter();
@@ -47,7 +44,6 @@ public class FinishBattleTests
 	static void End()
 	{
 		mFinishBattle.ApplySave = null;
-		BattleWorld.Set(typeof(Player), "resourcesPlayer", new InfoPlayer());
 		BattleWorld.End();
 	}
 

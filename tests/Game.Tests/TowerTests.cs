@@ -4,14 +4,7 @@ using Xunit;
 
 public class TowerTests
 {
-	static PointBattleObject Spot(Vector3 pos)
-	{
-		TestWorld.Begin();
-		PointBattleObject spot = new GameObject("Spot").AddComponent<PointBattleObject>();
-		spot.transform.position = pos;
-		spot.gameObject.AddComponent<BoxCollider>();
-		return spot;
-	}
+	static PointBattleObject Spot(Battle battle) { return BattleWorld.Get<PointBattleObject[]>(battle, "points")[0]; }
 
 	static void Drag(KeyCode key)
 	{
@@ -24,10 +17,9 @@ public class TowerTests
 	// Enters Battle0 with one turret spot at pos and drags a Lookout out with the hotkey.
 	static PointBattleObject Enter(Vector3 pos)
 	{
-		PointBattleObject spot = Spot(pos);
-		BattleWorld.Build(spot);
+		Battle battle = BattleWorld.Build(pos);
 		Drag(KeyCode.Alpha1);
-		return spot;
+		return Spot(battle);
 	}
 
 	[Fact]
@@ -83,7 +75,7 @@ public class TowerTests
 	[Fact]
 	public void ArcanePillarSendsItsUnitToARailPointAndARallyPointClickedWhileSelectedRedirectsIt()
 	{
-		PointBattleObject spot = Spot(new Vector3(2, 0, 2));
+		PointBattleObject spot = Spot(BattleWorld.Build(new Vector3(2, 0, 2)));
 		RallyPoint[] rails = new RallyPoint[2];
 		for (int i = 0; i < 2; i++)
 		{
@@ -93,7 +85,6 @@ public class TowerTests
 			rails[i].transform.position = new Vector3(1 + 2 * i, 0, 1);
 		}
 		BattleWorld.Set(spot, "RailPoints", rails);
-		BattleWorld.Build(spot);
 		Turret[] turrets = BattleWorld.Get<Turret[]>(BattleWorld.info, "turrets");
 		ArcanePillar pillar = BattleWorld.Prefab<ArcanePillar>("Pillar");
 		pillar.type = Turret.listTurret.ArcanePillar;
