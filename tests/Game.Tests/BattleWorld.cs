@@ -56,6 +56,7 @@ static class BattleWorld
 	public static Battle Build(params Vector3[] spots)
 	{
 		WindowWorld.Begin();
+		WindowWorld.Collections();
 		EngineDriver.DeltaTime = 0.1f;
 		GameObject cam = new GameObject("Camera");
 		msCamera.world = cam.AddComponent<Camera>();
