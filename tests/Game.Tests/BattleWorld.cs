@@ -57,6 +57,7 @@ static class BattleWorld
 	{
 		WindowWorld.Begin();
 		WindowWorld.Collections();
+		WindowWorld.Skills();
 		EngineDriver.DeltaTime = 0.1f;
 		GameObject cam = new GameObject("Camera");
 		msCamera.world = cam.AddComponent<Camera>();

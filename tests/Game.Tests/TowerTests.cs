@@ -73,7 +73,7 @@ public class TowerTests
 	}
 
 	[Fact]
-	public void ArcanePillarSendsItsUnitToARailPointAndARallyPointClickedWhileSelectedRedirectsIt()
+	public void ArcanePillarSendsItsUnitToARailPointWhereARallyPointRedirectsItAndItFightsTheMinionsPassing()
 	{
 		PointBattleObject spot = Spot(BattleWorld.Build(new Vector3(2, 0, 2)));
 		RallyPoint[] rails = new RallyPoint[2];
@@ -82,7 +82,7 @@ public class TowerTests
 			rails[i] = BattleWorld.Blank(new GameObject("Rail" + i).AddComponent<RallyPoint>(), ("myRend", 2));
 			rails[i].gameObject.AddComponent<BoxCollider>();
 			rails[i].gameObject.SetActiveRecursively(true);
-			rails[i].transform.position = new Vector3(1 + 2 * i, 0, 1);
+			rails[i].transform.position = new Vector3(1 + 2 * i, 0, 0);
 		}
 		BattleWorld.Set(spot, "RailPoints", rails);
 		Turret[] turrets = BattleWorld.Get<Turret[]>(BattleWorld.info, "turrets");
@@ -114,6 +114,10 @@ public class TowerTests
 		rails[1 - at].Click();
 		Assert.False(rails[1 - at].gameObject.active);
 		Assert.True(EngineDriver.RunUntil(() => !tower.unit.movedToRailPoint && (tower.unit.currentPosition - rails[1 - at].pos).sqrMagnitude < 0.1f, 1000));
+		UnitEnemy first = null;
+		Assert.True(EngineDriver.RunUntil(() => Battle.monstr != null && (first = Battle.monstr[0]).isAttack, 1000));
+		Assert.True(EngineDriver.RunUntil(() => first.isDead, 1000));
+		Assert.True(tower.unit.health < tower.unit.settings.Health);
 		BattleWorld.End();
 	}
 }
