@@ -93,9 +93,9 @@ public class BrameroSpeak : MonoBehaviour
 		// Messages arriving within 0.15 s of the previous one are queued, and a text already
 		// waiting in the queue is dropped, so repeats in a burst show once. The queue is drained
 		// only from Sleep.
-		if (LastSendMessage + 0.15f > Time.time && !delayedMessage.Contains(_message))
+		if (LastSendMessage + 0.15f > Time.time)
 		{
-			delayedMessage.Enqueue(_message);
+			if (!delayedMessage.Contains(_message)) delayedMessage.Enqueue(_message);
 			return;
 		}
 		LastSendMessage = Time.time;
