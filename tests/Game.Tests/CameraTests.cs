@@ -1,0 +1,55 @@
+using UnityEngine;
+using Xunit;
+
+public class CameraTests
+{
+	static Transform WorldCamera()
+	{
+		TestWorld.Begin();
+		EngineDriver.SetScreen(1000, 1000);
+		EngineDriver.SetMousePosition(new Vector3(500, 500, 0));
+		GameObject cam = new GameObject("Camera");
+		cam.AddComponent<Camera>();
+		DragCamera drag = cam.AddComponent<DragCamera>();
+		Hud.Set(drag, "rendBackground", new GameObject("Background").AddComponent<Renderer>());
+		drag.InGame = true;
+		EngineDriver.Frame();
+		return cam.transform;
+	}
+
+	[Fact]
+	public void DragMovesTheCameraAndInertiaCarriesItOnThenStops()
+	{
+		Transform cam = WorldCamera();
+		Assert.Equal(cam, msCamera.transfromWorld);
+		Vector3 start = cam.position;
+		EngineDriver.PressMouse(0);
+		EngineDriver.SetAxis("Mouse X", 0.5f);
+		EngineDriver.Frames(5);
+		Assert.InRange(start.x - cam.position.x, 3.9f, 5.1f);
+		Assert.Equal(start.z, cam.position.z, 3);
+		float x = cam.position.x;
+		EngineDriver.SetAxis("Mouse X", 0);
+		EngineDriver.ReleaseMouse(0);
+		EngineDriver.Frames(2);
+		Assert.True(cam.position.x < x - 0.01f);
+		EngineDriver.Frames(300);
+		x = cam.position.x;
+		EngineDriver.Frames(10);
+		Assert.Equal(x, cam.position.x);
+		Assert.Equal(17.5f, cam.position.y);
+	}
+
+	[Fact]
+	public void VoyageFliesToEachQueuedPointInTurn()
+	{
+		Transform cam = WorldCamera();
+		DragCamera.MoveToPoint = new Vector3(-10, 17.5f, -20);
+		DragCamera.MoveToPoint = new Vector3(-12, 19.5f, -14);
+		Assert.True(EngineDriver.RunUntil(() => (cam.position - new Vector3(-10, 17.5f, -20)).sqrMagnitude < 0.02f, 500));
+		EngineDriver.Frames(50);
+		Assert.True((cam.position - new Vector3(-10, 17.5f, -20)).sqrMagnitude < 0.02f);
+		Assert.True(EngineDriver.RunUntil(() => (cam.position - new Vector3(-10, 17.5f, -12)).sqrMagnitude < 0.02f, 500));
+		DragCamera.Reset = true;
+	}
+}

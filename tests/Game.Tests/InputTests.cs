@@ -1,0 +1,61 @@
+using UnityEngine;
+using Xunit;
+
+public class InputTests
+{
+	static GameObject Box(string name, Vector3 pos, int layer, Transform parent)
+	{
+		GameObject g = new GameObject(name);
+		g.transform.parent = parent;
+		g.transform.position = pos;
+		g.layer = layer;
+		g.AddComponent<BoxCollider>();
+		return g;
+	}
+
+	static void Click(float x, float y, int frames)
+	{
+		EngineDriver.SetMousePosition(new Vector3(x, y, 0));
+		EngineDriver.PressMouse(0);
+		EngineDriver.Frames(frames);
+		EngineDriver.ReleaseMouse(0);
+		EngineDriver.Frame();
+	}
+
+	// The world and the GUI cameras look down +z side by side; a screen point casts through both, the GUI first.
+	[Fact]
+	public void WorldIconOpensItsWindowGuiButtonsShieldTheWorldAndTheCheatPanelPays()
+	{
+		Hud.Open();
+		EngineDriver.SetScreen(1000, 1000);
+		GameObject world = new GameObject("WorldCamera");
+		msCamera.world = world.AddComponent<Camera>();
+		msCamera.world.orthographic = true;
+		GameObject gui = new GameObject("GUICamera");
+		gui.transform.position = new Vector3(1000, 0, 0);
+		Camera guiCam = gui.AddComponent<Camera>();
+		guiCam.orthographic = true;
+		msCamera.SetGameGUI(guiCam, gui.AddComponent<UICamera>());
+
+		Box("Teleport", new Vector3(0, 0, 10), 21, null).AddComponent<mActiveWin>().indexWindowOpen = 7;
+		Box("Cl_7", new Vector3(1000, 0, 10), 10, Hud.windows[7].transform);
+		Box("Db_11", new Vector3(1000, 3, 10), 10, gui.transform);
+		InputControl input = new GameObject("Input").AddComponent<InputControl>();
+		input.maskNGUI = 1 << 10;
+		input.maskInput = 1 << 21;
+		input.PrefixTouch = new InputControl.PrefixWindowGame { CloseWindow = "Cl" };
+		Manager.isMainMenu = false;
+		InputControl.BlockedTime = 0;
+
+		Click(500, 500, 20);
+		Assert.False(Hud.windows[7].active);
+		Click(500, 500, 1);
+		Assert.True(Hud.windows[7].active && sWin.ShowWindow && DragCamera.ShowWindow);
+		Click(500, 500, 1);
+		Assert.False(Hud.windows[7].active || sWin.ShowWindow);
+		Click(500, 800, 1);
+		Assert.Equal(100000, Player.Money);
+		Manager.isMainMenu = true;
+		Hud.Close();
+	}
+}
