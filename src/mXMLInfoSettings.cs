@@ -146,10 +146,8 @@ public class mXMLInfoSettings : MonoBehaviour
 	public class CostsCellShop
 	{		
 		/// <summary>
-		/// XmlEnum does not apply to a field, so the serializer writes this field as an element,
-		/// not an attribute.
+		/// Written as the element "resources".
 		/// </summary>
-		[XmlEnum("Ресурс")]
 		public GameResources resources = GameResources.None;
 		
 		[XmlAttribute("Сколько_платим")]
