@@ -8,6 +8,8 @@ public class CameraTests
 		TestWorld.Begin();
 		EngineDriver.SetScreen(1000, 1000);
 		EngineDriver.SetMousePosition(new Vector3(500, 500, 0));
+		GameObject gui = new GameObject("GUICamera");
+		msCamera.SetGameGUI(gui.AddComponent<Camera>(), gui.AddComponent<UICamera>());
 		GameObject cam = new GameObject("Camera");
 		cam.AddComponent<Camera>();
 		DragCamera drag = cam.AddComponent<DragCamera>();

@@ -78,6 +78,7 @@ static class Hud
 		DragCamera.ShowWindow = false;
 		mLevelInfo.indexCurrentRank = 0;
 		Player.Level = 1;
+		Set(typeof(Player), "resourcesPlayer", new InfoPlayer());
 	}
 }
 
