@@ -37,6 +37,26 @@ public class EditorToolTests
 	}
 
 	[Fact]
+	public void KitchenGridSkipsUnknownResourcesWithoutAHole()
+	{
+		string data = TestWorld.Begin();
+		Directory.CreateDirectory(data + "/Resources/XML");
+		Directory.CreateDirectory(data + "/Prefabs/_EditorUse/XML");
+		File.Copy(EngineDriver.ResourcesPath + "/XML/InfoResources.xml", data + "/Resources/XML/InfoResources.xml");
+		File.WriteAllText(data + "/Prefabs/_EditorUse/XML/KitchenSettings.xml",
+			"<Склад><Информация_о_ячейках><string>Apples</string><string>Nope</string><string>Gold</string></Информация_о_ячейках></Склад>");
+		Settings settings = new GameObject("Settings").AddComponent<Settings>();
+		mKitchen kitchen = new GameObject("Kitchen").AddComponent<mKitchen>();
+		Hud.Set(settings, "mControlKitchen", kitchen);
+		Hud.Set(settings, "cloneCellKitchen", Hud.Blank(EngineDriver.NewPrefab("CellsGUI/cellKitchen", "cellKitchen").AddComponent<mCellKitchen>(), 1));
+		settings.UpdateKitchen();
+		Assert.Equal(3, kitchen.kitchenCells.Length);
+		Assert.Null(kitchen.kitchenCells[1]);
+		Assert.Equal(new Vector3(-323, 188, 1), kitchen.kitchenCells[0].transform.localPosition);
+		Assert.Equal(new Vector3(-323 + 199, 188, 1), kitchen.kitchenCells[2].transform.localPosition);
+	}
+
+	[Fact]
 	public void WavesAreReadFromTheBattlesXml()
 	{
 		string data = TestWorld.Begin();
