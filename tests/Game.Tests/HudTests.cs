@@ -104,6 +104,21 @@ public class HudTests
 	}
 
 	[Fact]
+	public void WindowOpenedOverAnotherWaitsOnceAndOpensWhenItCloses()
+	{
+		Hud.Open();
+		sWin.ActivatedPanel(7);
+		sWin.ActivatedPanel(5);
+		sWin.ActivatedPanel(5);
+		Assert.True(Hud.windows[7].active && !Hud.windows[5].active);
+		sWin.DisablePanel(7);
+		Assert.True(Hud.windows[5].active && sWin.ShowWindow && !Hud.windows[7].active);
+		sWin.DisablePanel(5);
+		Assert.False(sWin.atLeastOneShow || sWin.ShowWindow || DragCamera.ShowWindow);
+		Hud.Close();
+	}
+
+	[Fact]
 	public void TickerShowsABurstOnceAfterTheFirstMessageFadesThenSleeps()
 	{
 		Hud.Open();
@@ -170,5 +185,29 @@ public class HudTests
 		Assert.Equal("TTTFF", string.Concat(Array.ConvertAll(icons, i => i.enabled ? "T" : "F")));
 		label.numberInt = 100000;
 		Assert.Equal("124", icons[0].spriteName + icons[1].spriteName + icons[2].spriteName);
+	}
+
+	[Fact]
+	public void ButtonShowsPriceOrLockAndHidingBlocksIt()
+	{
+		TestWorld.Begin();
+		infoButtonStruct button = new infoButtonStruct();
+		GameObject g = new GameObject("Bt_11");
+		button.myCol = g.AddComponent<BoxCollider>();
+		button.myText = g.AddComponent<UILabel>();
+		button.myOtherIcon = g.AddComponent<UISprite>();
+		button.Show = true;
+		button.InActive(true, 50);
+		Assert.True(button.isAvailable && button.ActiveNotBlocked && !button.myOtherIcon.enabled);
+		Assert.Equal("50", button.myText.text);
+		button.InActive(false, 70);
+		Assert.False(button.isAvailable);
+		Assert.True(button.myOtherIcon.enabled && button.ActiveNotBlocked);
+		Assert.Equal(50, button.value);
+		Assert.Equal("", button.myText.text);
+		Assert.Equal(cColors.incorrect, button.myText.color);
+		button.Hide(new Vector3(0, -500, 0));
+		Assert.False(button.myCol.enabled || button.myText.enabled || button.myOtherIcon.enabled || button.Show);
+		Assert.Equal(-500f, g.transform.localPosition.y);
 	}
 }

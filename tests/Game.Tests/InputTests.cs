@@ -58,4 +58,18 @@ public class InputTests
 		Manager.isMainMenu = true;
 		Hud.Close();
 	}
+
+	[Fact]
+	public void ButtonNamesSplitIntoWindowPrefixAndIndex()
+	{
+		InputControl.pTouch touch = new InputControl.pTouch();
+		touch.Add("Bt_18");
+		Assert.True(touch.Compare("Bt") && touch.Compare("Op", "Bt") && touch.Suffix == 18);
+		Assert.False(touch.Compare((string)null) || touch.Compare("Op"));
+		foreach (string bad in new[] { "Bt_x", "Bt_1000", "Bt_" })
+		{
+			touch.Add(bad);
+			Assert.False(touch.Compare("Bt"));
+		}
+	}
 }
