@@ -13,7 +13,7 @@ public class CameraTests
 		GameObject cam = new GameObject("Camera");
 		cam.AddComponent<Camera>();
 		DragCamera drag = cam.AddComponent<DragCamera>();
-		Hud.Set(drag, "rendBackground", new GameObject("Background").AddComponent<Renderer>());
+		WindowWorld.Set(drag, "rendBackground", new GameObject("Background").AddComponent<Renderer>());
 		drag.InGame = true;
 		EngineDriver.Frame();
 		return cam.transform;
@@ -52,6 +52,5 @@ public class CameraTests
 		EngineDriver.Frames(50);
 		Assert.True((cam.position - new Vector3(-10, 17.5f, -20)).sqrMagnitude < 0.02f);
 		Assert.True(EngineDriver.RunUntil(() => (cam.position - new Vector3(-10, 17.5f, -12)).sqrMagnitude < 0.02f, 500));
-		DragCamera.Reset = true;
 	}
 }

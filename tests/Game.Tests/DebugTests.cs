@@ -15,7 +15,7 @@ public class DebugTests
 		sWin win = gui.AddComponent<sWin>();
 		PropertyInfo key = typeof(sWin).GetProperty("DebugKey", Hud.All);
 		Assert.True((bool)key.GetValue(win));
-		Hud.Set(win, "LoadDebugKey", true);
+		WindowWorld.Set(win, "LoadDebugKey", true);
 		Assert.False((bool)key.GetValue(win));
 		File.WriteAllBytes(data + "/debug.dat", System.BitConverter.GetBytes(31415926));
 		Assert.True((bool)key.GetValue(win));
@@ -31,14 +31,14 @@ public class DebugTests
 		FPS fps = cam.AddComponent<FPS>();
 		EffectsEnable effects = cam.AddComponent<EffectsEnable>();
 		EngineDriver.Frames(26);
-		Assert.Equal("50.00 FPS", Hud.Get(fps, "format"));
-		Assert.Equal(Color.green, Hud.Get(fps, "myColor"));
+		Assert.Equal("50.00 FPS", WindowWorld.Get(fps, "format"));
+		Assert.Equal(Color.green, WindowWorld.Get(fps, "myColor"));
 		EngineDriver.DeltaTime = 0.05f;
-		Assert.True(EngineDriver.RunUntil(() => (string)Hud.Get(fps, "format") == "20.00 FPS", 30));
-		Assert.Equal(Color.yellow, Hud.Get(fps, "myColor"));
+		Assert.True(EngineDriver.RunUntil(() => (string)WindowWorld.Get(fps, "format") == "20.00 FPS", 30));
+		Assert.Equal(Color.yellow, WindowWorld.Get(fps, "myColor"));
 		EngineDriver.DeltaTime = 0.2f;
-		Assert.True(EngineDriver.RunUntil(() => (string)Hud.Get(fps, "format") == "5.00 FPS", 30));
-		Assert.Equal(Color.red, Hud.Get(fps, "myColor"));
-		Assert.Equal(new[] { " FPS", " EffectsEnable" }, Hud.Get(effects, "sh"));
+		Assert.True(EngineDriver.RunUntil(() => (string)WindowWorld.Get(fps, "format") == "5.00 FPS", 30));
+		Assert.Equal(Color.red, WindowWorld.Get(fps, "myColor"));
+		Assert.Equal(new[] { " FPS", " EffectsEnable" }, WindowWorld.Get(effects, "sh"));
 	}
 }

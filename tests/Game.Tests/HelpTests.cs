@@ -9,7 +9,7 @@ public class HelpTests
 	static mHelp HelpWindow()
 	{
 		Hud.Open();
-		mHelp help = Hud.Blank(Hud.windows[20].AddComponent<mHelp>(), 23);
+		mHelp help = Hud.Blank(WindowWorld.Window(20).AddComponent<mHelp>(), 23);
 		Type infoType = typeof(mHelp).GetNestedType("InfoHelp", BindingFlags.NonPublic);
 		Array helps = Array.CreateInstance(infoType, 6);
 		for (int i = 0; i < 6; i++)
@@ -17,19 +17,19 @@ public class HelpTests
 			object info = Activator.CreateInstance(infoType);
 			GameObject arrow = new GameObject("Arrow" + i);
 			arrow.active = false;
-			Hud.Set(info, "arrow", arrow);
-			Hud.Set(info, "text", "Help " + i);
-			Hud.Set(info, "indexXMLLabel", i < 5 ? 100000 : -1);
+			WindowWorld.Set(info, "arrow", arrow);
+			WindowWorld.Set(info, "text", "Help " + i);
+			WindowWorld.Set(info, "indexXMLLabel", i < 5 ? 100000 : -1);
 			helps.SetValue(info, i);
 		}
-		Hud.Set(help, "helps", helps);
+		WindowWorld.Set(help, "helps", helps);
 		help.StartInit();
 		return help;
 	}
 
 	static GameObject Arrow(mHelp help, int i)
 	{
-		return (GameObject)Hud.Get(((Array)Hud.Get(help, "helps")).GetValue(i), "arrow");
+		return (GameObject)WindowWorld.Get(((Array)WindowWorld.Get(help, "helps")).GetValue(i), "arrow");
 	}
 
 	[Fact]
@@ -39,11 +39,10 @@ public class HelpTests
 		sWin.enabledHelpId = 1;
 		Assert.True(sWin.isActivePanel(20) && mHelp.isShow && Arrow(help, 1).active);
 		Assert.False(sWin.ShowWindow);
-		Assert.Equal("Help 1", ((UILabel)Hud.Get(help, "label")).text);
-		Assert.True(((Collider)Hud.Get(help, "closeCollider")).enabled);
+		Assert.Equal("Help 1", ((UILabel)WindowWorld.Get(help, "label")).text);
+		Assert.True(((Collider)WindowWorld.Get(help, "closeCollider")).enabled);
 		sWin.enabledHelpId = -1;
 		Assert.False(sWin.isActivePanel(20) || mHelp.isShow || Arrow(help, 1).active);
-		Hud.Close();
 	}
 
 	[Fact]
@@ -60,9 +59,6 @@ public class HelpTests
 		sWin.DisablePanel(20);
 		sWin.DisablePanel(20);
 		Assert.False(sWin.isActivePanel(20));
-		Battle.isPlay = false;
-		mHelp.isShow = false;
-		Hud.Close();
 	}
 
 	[Fact]
@@ -81,13 +77,13 @@ public class HelpTests
 		GameObject parent = new GameObject("Tooltip");
 		parent.transform.parent = promt.transform;
 		foreach (string f in new[] { "title", "description", "param1Txt", "param2Txt", "param3Txt", "param1Val", "param2Val", "param3Val" })
-			Hud.Set(win, f, new GameObject(f).AddComponent<UILabel>());
-		Hud.Set(win, "parent", parent);
+			WindowWorld.Set(win, f, new GameObject(f).AddComponent<UILabel>());
+		WindowWorld.Set(win, "parent", parent);
 		Array wins = Array.CreateInstance(winType, 1);
 		wins.SetValue(win, 0);
-		Hud.Set(promt, "PromtHelp", wins);
-		Hud.Set(promt, "currentPromtHelp", win);
-		Hud.Set(promt, "_use", promt);
+		WindowWorld.Set(promt, "PromtHelp", wins);
+		WindowWorld.Set(promt, "currentPromtHelp", win);
+		WindowWorld.Set(promt, "_use", promt);
 		promt.StartInit();
 
 		GameObject target = new GameObject("Cell");
@@ -101,12 +97,12 @@ public class HelpTests
 		tip.param2Txt = tip.param3Txt = string.Empty;
 		EngineDriver.SetMousePosition(new Vector3(500, 500, 0));
 		EngineDriver.Frames(10);
-		Assert.False(parent.active && ((UILabel)Hud.Get(win, "title")).text == "Tower");
+		Assert.False(parent.active && ((UILabel)WindowWorld.Get(win, "title")).text == "Tower");
 		EngineDriver.Frames(10);
 		Assert.True(parent.active);
-		Assert.Equal("Tower", ((UILabel)Hud.Get(win, "title")).text);
-		Assert.Equal("12", ((UILabel)Hud.Get(win, "param1Val")).text);
-		Assert.False(((UILabel)Hud.Get(win, "param2Txt")).enabled);
+		Assert.Equal("Tower", ((UILabel)WindowWorld.Get(win, "title")).text);
+		Assert.Equal("12", ((UILabel)WindowWorld.Get(win, "param1Val")).text);
+		Assert.False(((UILabel)WindowWorld.Get(win, "param2Txt")).enabled);
 		EngineDriver.SetMousePosition(new Vector3(10, 10, 0));
 		EngineDriver.Frame();
 		Assert.False(parent.active);

@@ -38,7 +38,7 @@ public class InputTests
 		msCamera.SetGameGUI(guiCam, gui.AddComponent<UICamera>());
 
 		Box("Teleport", new Vector3(0, 0, 10), 21, null).AddComponent<mActiveWin>().indexWindowOpen = 7;
-		Box("Cl_7", new Vector3(1000, 0, 10), 10, Hud.windows[7].transform);
+		Box("Cl_7", new Vector3(1000, 0, 10), 10, WindowWorld.Window(7).transform);
 		Box("Db_11", new Vector3(1000, 3, 10), 10, gui.transform);
 		InputControl input = new GameObject("Input").AddComponent<InputControl>();
 		input.maskNGUI = 1 << 10;
@@ -48,15 +48,13 @@ public class InputTests
 		InputControl.BlockedTime = 0;
 
 		Click(500, 500, 20);
-		Assert.False(Hud.windows[7].active);
+		Assert.False(WindowWorld.Window(7).active);
 		Click(500, 500, 1);
-		Assert.True(Hud.windows[7].active && sWin.ShowWindow && DragCamera.ShowWindow);
+		Assert.True(WindowWorld.Window(7).active && sWin.ShowWindow && DragCamera.ShowWindow);
 		Click(500, 500, 1);
-		Assert.False(Hud.windows[7].active || sWin.ShowWindow);
+		Assert.False(WindowWorld.Window(7).active || sWin.ShowWindow);
 		Click(500, 800, 1);
 		Assert.Equal(100000, Player.Money);
-		Manager.isMainMenu = true;
-		Hud.Close();
 	}
 
 	[Fact]

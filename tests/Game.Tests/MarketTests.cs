@@ -7,7 +7,6 @@ public class MarketTests
 	{
 		TestWorld.Begin();
 		ShopRes.arShopRes = new ShopRes[12];
-		StaticMethods.initFirstShopCell = false;
 		AdminResources market = Hud.Blank(new GameObject("Market").AddComponent<AdminResources>(), 24);
 		market.arStrProgress = new[] { "up", "flat", "down" };
 		return market;
@@ -36,7 +35,6 @@ public class MarketTests
 		AdminResources.CreateResource(100, (ShopResources)0, 10, 150, 9);
 		Assert.Null(ShopRes.arShopRes[1]);
 		Assert.Equal("9", market.arLInStorage[0].text);
-		StaticMethods.initFirstShopCell = false;
 	}
 
 	[Fact]
@@ -99,6 +97,5 @@ public class MarketTests
 		Assert.Equal("", BrameroGui.use.arFinishWindow[0].text);
 		EngineDriver.Frames(10);
 		Assert.Equal("50", BrameroGui.use.arFinishWindow[0].text);
-		BrameroGui.use = null;
 	}
 }
