@@ -23,8 +23,7 @@ public class InputTests
 	}
 
 	// The world and the GUI cameras look down +z side by side; a screen point casts through both, the GUI first.
-	[Fact]
-	public void WorldIconOpensItsWindowGuiButtonsShieldTheWorldAndTheCheatPanelPays()
+	static Transform Scene()
 	{
 		Hud.Open();
 		EngineDriver.SetScreen(1000, 1000);
@@ -36,17 +35,21 @@ public class InputTests
 		Camera guiCam = gui.AddComponent<Camera>();
 		guiCam.orthographic = true;
 		msCamera.SetGameGUI(guiCam, gui.AddComponent<UICamera>());
-
-		Box("Teleport", new Vector3(0, 0, 10), 21, null).AddComponent<mActiveWin>().indexWindowOpen = 7;
-		Box("Cl_7", new Vector3(1000, 0, 10), 10, WindowWorld.Window(7).transform);
-		Box("Db_11", new Vector3(1000, 3, 10), 10, gui.transform);
 		InputControl input = new GameObject("Input").AddComponent<InputControl>();
 		input.maskNGUI = 1 << 10;
 		input.maskInput = 1 << 21;
 		input.PrefixTouch = new InputControl.PrefixWindowGame { CloseWindow = "Cl" };
 		Manager.isMainMenu = false;
-		InputControl.BlockedTime = 0;
+		return gui.transform;
+	}
 
+	[Fact]
+	public void WorldIconOpensItsWindowGuiButtonsShieldTheWorldAndTheCheatPanelPays()
+	{
+		Transform gui = Scene();
+		Box("Teleport", new Vector3(0, 0, 10), 21, null).AddComponent<mActiveWin>().indexWindowOpen = 7;
+		Box("Cl_7", new Vector3(1000, 0, 10), 10, WindowWorld.Window(7).transform);
+		Box("Db_11", new Vector3(1000, 3, 10), 10, gui);
 		Click(500, 500, 20);
 		Assert.False(WindowWorld.Window(7).active);
 		Click(500, 500, 1);
@@ -55,6 +58,26 @@ public class InputTests
 		Assert.False(WindowWorld.Window(7).active || sWin.ShowWindow);
 		Click(500, 800, 1);
 		Assert.Equal(100000, Player.Money);
+	}
+
+	[Fact]
+	public void BattleButtonsBoostAndPauseOnRealTimeWhileTheBattlePlays()
+	{
+		Transform gui = Scene();
+		Box("Bt_8", new Vector3(1000, 0, 10), 10, gui);
+		Box("Bt_9", new Vector3(1000, 3, 10), 10, gui);
+		Battle.Starting = Battle.isPlay = true;
+		Click(500, 500, 1);
+		Assert.Equal(2f, Time.timeScale);
+		Click(500, 800, 1);
+		Assert.True(infoBattle.isPause);
+		Assert.Equal(0f, Time.timeScale);
+		Click(500, 800, 1);
+		Assert.False(infoBattle.isPause);
+		Assert.Equal(2f, Time.timeScale);
+		sWin.Stopped = true;
+		Click(500, 500, 1);
+		Assert.Equal(2f, Time.timeScale);
 	}
 
 	[Fact]
