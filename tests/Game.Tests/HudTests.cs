@@ -148,4 +148,22 @@ public class HudTests
 		Assert.False(button.myCol.enabled || button.myText.enabled || button.myOtherIcon.enabled || button.Show);
 		Assert.Equal(-500f, g.transform.localPosition.y);
 	}
+
+	[Fact]
+	public void PopupsNearTheEdgeAreClampedIntoTheMiddleBand()
+	{
+		TestWorld.Begin();
+		EngineDriver.SetScreen(1000, 800);
+		bool up = false;
+		Vector3 p = new Vector3(900, 100, 5);
+		Assert.True(sWin.isOffsetCorrectAspectRatio(ref p, 0.75f, ref up));
+		Assert.Equal(new Vector3(750, 200, 5), p);
+		Assert.False(up);
+		p = new Vector3(100, 700, 0);
+		Assert.True(sWin.isOffsetCorrectAspectRatio(ref p, 0.75f, ref up));
+		Assert.Equal(new Vector3(250, 600, 0), p);
+		Assert.True(up);
+		p = new Vector3(500, 400, 0);
+		Assert.False(sWin.isOffsetCorrectAspectRatio(ref p, 0.75f, ref up));
+	}
 }
