@@ -5,7 +5,7 @@ public class CameraTests
 {
 	static Transform WorldCamera()
 	{
-		TestWorld.Begin();
+		Hud.Open();
 		EngineDriver.SetScreen(1000, 1000);
 		EngineDriver.SetMousePosition(new Vector3(500, 500, 0));
 		GameObject gui = new GameObject("GUICamera");
@@ -52,5 +52,27 @@ public class CameraTests
 		EngineDriver.Frames(50);
 		Assert.True((cam.position - new Vector3(-10, 17.5f, -20)).sqrMagnitude < 0.02f);
 		Assert.True(EngineDriver.RunUntil(() => (cam.position - new Vector3(-10, 17.5f, -12)).sqrMagnitude < 0.02f, 500));
+	}
+
+	[Fact]
+	public void EdgeScrollsUnlessAWindowIsShownAndAStaleFlagClearsItself()
+	{
+		Transform cam = WorldCamera();
+		float x = cam.position.x;
+		EngineDriver.SetMousePosition(new Vector3(10, 500, 0));
+		EngineDriver.Frames(10);
+		Assert.Equal(x - 3f, cam.position.x, 3);
+		sWin.ActivatedPanel(7);
+		x = cam.position.x;
+		EngineDriver.Frames(150);
+		Assert.Equal(x, cam.position.x);
+		sWin.DisablePanel(7);
+		EngineDriver.Frame();
+		Assert.True(cam.position.x < x);
+		DragCamera.ShowWindow = true;
+		x = cam.position.x;
+		EngineDriver.Frames(10);
+		Assert.Equal(x, cam.position.x);
+		Assert.True(EngineDriver.RunUntil(() => cam.position.x < x, 101));
 	}
 }
