@@ -43,7 +43,7 @@ public class CameraTests
 	}
 
 	[Fact]
-	public void VoyageFliesToEachQueuedPointInTurn()
+	public void CameraFliesToEachQueuedPointInTurn()
 	{
 		Transform cam = WorldCamera();
 		DragCamera.MoveToPoint = new Vector3(-10, 17.5f, -20);
@@ -74,5 +74,38 @@ public class CameraTests
 		EngineDriver.Frames(10);
 		Assert.Equal(x, cam.position.x);
 		Assert.True(EngineDriver.RunUntil(() => cam.position.x < x, 101));
+	}
+
+	// The sail to islands 11 and 12: the camera flies to the harbour, the world stops, the islands glide in, the plane becomes the background.
+	[Fact]
+	public void VoyageSailsInIslandsElevenAndTwelveThenFreesTheWorld()
+	{
+		Transform cam = WorldCamera();
+		EngineDriver.DeltaTime = 0.1f;
+		WindowWorld.Awards();
+		GameObject map = new GameObject("IslandMap");
+		map.active = false;
+		IslandWorld.data = WindowWorld.Add<IslandsData>(map, 1);
+		GameObject toTravel = IslandWorld.data.ToTravel;
+		Island[] isles = new Island[2];
+		for (int i = 0; i < 2; i++)
+		{
+			isles[i] = WindowWorld.Add<Island>(new GameObject((11 + i) + "_Island"), 2);
+			isles[i].gameObject.active = false;
+			isles[i].NumberQueue = 11 + i;
+			isles[i].startPos = new Vector3(20 + i, 0, 5);
+			IslandWorld.AddIsland = isles[i];
+		}
+		EngineDriver.NewPrefab("Prefabs/InGame/PlaneFinishTravel", "Plane").AddComponent<Renderer>();
+		DragCamera.GoToTravel();
+		Assert.True(EngineDriver.RunUntil(() => sWin.Stopped, 300));
+		Assert.True((cam.position - new Vector3(-6.48f, 17.5f, -17.935f)).sqrMagnitude < 0.02f);
+		Assert.Equal(new Vector3(27.087f, 0, -8.976f), isles[0].transform.position);
+		Assert.True(EngineDriver.RunUntil(() => !sWin.Stopped, 200));
+		Assert.False(DragCamera.Stopped);
+		Assert.Equal(new Vector3(21, 0, 5), isles[1].transform.position);
+		Assert.False(toTravel);
+		Assert.True(isles[0].isWaitingConnected && !isles[1].isWaitingConnected);
+		Assert.Equal("Plane(Clone)", cam.GetChild(0).name);
 	}
 }
