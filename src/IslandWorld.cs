@@ -159,10 +159,10 @@ public static class IslandWorld
 			if (id > -1) sWin.enabledHelpId = id;
 			break;
 		case TypeUpdateStoryLine.QuestProcessing:
-			// Reagents gained while the octopus quest runs make its condition.
-			listQuests.InfoQuest octopus = listQuests.Get(listQuests.listIdQuest.DestroyOctopus);
-			if (id != (int)GameResources.Reagent || value <= 0 || octopus.isMadeCondition) return;
-			octopus.isMadeCondition = true;
+			// Progress of a condition quest (by index) makes its condition; reagents gained make the octopus quest's.
+			listQuests.InfoQuest made = listQuests.Get(id == (int)GameResources.Reagent ? listQuests.IndexQuest(listQuests.listIdQuest.DestroyOctopus) : id);
+			if (value <= 0 || !made.isCondition || made.isMadeCondition) return;
+			made.isMadeCondition = true;
 			Player.Save(7);
 			return;
 		case TypeUpdateStoryLine.QuestEnded:

@@ -50,7 +50,24 @@ public class listQuests : MonoBehaviour {
 			new Scenario { idDescription = 809, idText = new textScenario[] { new textScenario { id = 811, idNextScenario = 1 } } },
 			new Scenario { idDescription = 810, idText = new textScenario[] { new textScenario { id = 811, idNextScenario = -1 } } } } },
 		new InfoQuest { id = listIdQuest.PickUpArtefact, idTitle = 812, scenario = new Scenario[] {
-			new Scenario { idDescription = 813, idText = new textScenario[] { new textScenario { id = 815, idNextScenario = -100 } } } } }
+			new Scenario { idDescription = 813, idText = new textScenario[] { new textScenario { id = 815, idNextScenario = -100 } } } } },
+		new InfoQuest { id = (listIdQuest)4, idTitle = 816, isCondition = true, scenario = new Scenario[] {
+			new Scenario { idDescription = 817, idText = new textScenario[] { new textScenario { id = 819, idNextScenario = -1 } } },
+			new Scenario { idDescription = 818, idText = new textScenario[] { new textScenario { id = 819, idNextScenario = -100 } } } } },
+		new InfoQuest { id = (listIdQuest)5, idTitle = 820, isCondition = true, scenario = new Scenario[] {
+			new Scenario { idDescription = 821, idText = new textScenario[] { new textScenario { id = 823, idNextScenario = -1 } } },
+			new Scenario { idDescription = 822, idText = new textScenario[] { new textScenario { id = 823, idNextScenario = -100 } } } } },
+		new InfoQuest { id = (listIdQuest)6, idTitle = 824, isCondition = true, scenario = new Scenario[] {
+			new Scenario { idDescription = 825, idText = new textScenario[] { new textScenario { id = 827, idNextScenario = -1 } } },
+			new Scenario { idDescription = 826, idText = new textScenario[] { new textScenario { id = 827, idNextScenario = -100 } } } } },
+		new InfoQuest { id = (listIdQuest)7, idTitle = 828, scenario = new Scenario[] {
+			new Scenario { idDescription = 829, idText = new textScenario[] { new textScenario { id = 831, idNextScenario = -1 } } } } },
+		new InfoQuest { id = (listIdQuest)8, idTitle = 832, scenario = new Scenario[] {
+			new Scenario { idDescription = 833, idText = new textScenario[] { new textScenario { id = 835, idNextScenario = -1 } } } } },
+		new InfoQuest { id = (listIdQuest)9, idTitle = 836, scenario = new Scenario[] {
+			new Scenario { idDescription = 837, idText = new textScenario[] { new textScenario { id = 839, idNextScenario = -1 } } } } },
+		new InfoQuest { id = (listIdQuest)10, idTitle = 840, scenario = new Scenario[] {
+			new Scenario { idDescription = 841, idText = new textScenario[] { new textScenario { id = 843, idNextScenario = -100 } } } } }
 	};
 
 	public void StartInit() {
