@@ -1,0 +1,96 @@
+using UnityEngine;
+using Xunit;
+
+public class InputTests
+{
+	static GameObject Box(string name, Vector3 pos, int layer, Transform parent)
+	{
+		GameObject g = new GameObject(name);
+		g.transform.parent = parent;
+		g.transform.position = pos;
+		g.layer = layer;
+		g.AddComponent<BoxCollider>();
+		return g;
+	}
+
+	static void Click(float x, float y, int frames)
+	{
+		EngineDriver.SetMousePosition(new Vector3(x, y, 0));
+		EngineDriver.PressMouse(0);
+		EngineDriver.Frames(frames);
+		EngineDriver.ReleaseMouse(0);
+		EngineDriver.Frame();
+	}
+
+	// The world and the GUI cameras look down +z side by side; a screen point casts through both, the GUI first.
+	static Transform Scene()
+	{
+		Hud.Open();
+		EngineDriver.SetScreen(1000, 1000);
+		GameObject world = new GameObject("WorldCamera");
+		msCamera.world = world.AddComponent<Camera>();
+		msCamera.world.orthographic = true;
+		GameObject gui = new GameObject("GUICamera");
+		gui.transform.position = new Vector3(1000, 0, 0);
+		Camera guiCam = gui.AddComponent<Camera>();
+		guiCam.orthographic = true;
+		msCamera.SetGameGUI(guiCam, gui.AddComponent<UICamera>());
+		InputControl input = new GameObject("Input").AddComponent<InputControl>();
+		input.maskNGUI = 1 << 10;
+		input.maskInput = 1 << 21;
+		input.PrefixTouch = new InputControl.PrefixWindowGame { CloseWindow = "Cl" };
+		Manager.isMainMenu = false;
+		return gui.transform;
+	}
+
+	[Fact]
+	public void WorldIconOpensItsWindowGuiButtonsShieldTheWorldAndTheCheatPanelPays()
+	{
+		Transform gui = Scene();
+		Box("Teleport", new Vector3(0, 0, 10), 21, null).AddComponent<mActiveWin>().indexWindowOpen = 7;
+		Box("Cl_7", new Vector3(1000, 0, 10), 10, WindowWorld.Window(7).transform);
+		Box("Db_11", new Vector3(1000, 3, 10), 10, gui);
+		Click(500, 500, 20);
+		Assert.False(WindowWorld.Window(7).active);
+		Click(500, 500, 1);
+		Assert.True(WindowWorld.Window(7).active && sWin.ShowWindow && DragCamera.ShowWindow);
+		Click(500, 500, 1);
+		Assert.False(WindowWorld.Window(7).active || sWin.ShowWindow);
+		Click(500, 800, 1);
+		Assert.Equal(100000, Player.Money);
+	}
+
+	[Fact]
+	public void BattleButtonsBoostAndPauseOnRealTimeWhileTheBattlePlays()
+	{
+		Transform gui = Scene();
+		Box("Bt_8", new Vector3(1000, 0, 10), 10, gui);
+		Box("Bt_9", new Vector3(1000, 3, 10), 10, gui);
+		Battle.Starting = Battle.isPlay = true;
+		Click(500, 500, 1);
+		Assert.Equal(2f, Time.timeScale);
+		Click(500, 800, 1);
+		Assert.True(infoBattle.isPause);
+		Assert.Equal(0f, Time.timeScale);
+		Click(500, 800, 1);
+		Assert.False(infoBattle.isPause);
+		Assert.Equal(2f, Time.timeScale);
+		sWin.Stopped = true;
+		Click(500, 500, 1);
+		Assert.Equal(2f, Time.timeScale);
+	}
+
+	[Fact]
+	public void ButtonNamesSplitIntoWindowPrefixAndIndex()
+	{
+		InputControl.pTouch touch = new InputControl.pTouch();
+		touch.Add("Bt_18");
+		Assert.True(touch.Compare("Bt") && touch.Compare("Op", "Bt") && touch.Suffix == 18);
+		Assert.False(touch.Compare((string)null) || touch.Compare("Op"));
+		foreach (string bad in new[] { "Bt_x", "Bt_1000", "Bt_" })
+		{
+			touch.Add(bad);
+			Assert.False(touch.Compare("Bt"));
+		}
+	}
+}
