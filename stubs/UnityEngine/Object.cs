@@ -73,19 +73,31 @@ namespace UnityEngine
 			{
 				if (act == value) return;
 				act = value;
-				if (!isLive) return;
-				foreach (var c in components.ToArray())
-					if (c is Behaviour b && !b.destroyed)
-					{
-						if (value) b.Wake();
-						else b.Sleep();
-					}
+				Notify(value);
 			}
 		}
+		void Notify(bool value)
+		{
+			if (!isLive || act != value) return;
+			foreach (var c in components.ToArray())
+				if (c is Behaviour b && !b.destroyed)
+				{
+					if (value) b.Wake();
+					else b.Sleep();
+				}
+		}
+		// The whole subtree takes the state first, then its scripts hear of it, parents first.
 		public void SetActiveRecursively(bool state)
 		{
-			active = state;
-			foreach (var t in transform.children.ToArray()) t.gameObject.SetActiveRecursively(state);
+			var changed = new List<GameObject>();
+			Collect(changed, state);
+			foreach (var g in changed) g.act = state;
+			foreach (var g in changed) g.Notify(state);
+		}
+		void Collect(List<GameObject> changed, bool state)
+		{
+			if (act != state) changed.Add(this);
+			foreach (var t in transform.children) t.gameObject.Collect(changed, state);
 		}
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));

@@ -81,7 +81,7 @@ static class BattleWorld
 		battle = level.AddComponent<Battle>();
 		Set(battle, "mapMotion", map);
 		battle.positionCamera = new Vector3(2, 0, -10);
-		Set(battle, "points", spots.Select(p => { GameObject g = new GameObject("Spot"); g.AddComponent<BoxCollider>(); g.transform.position = p; return g.AddComponent<PointBattleObject>(); }).ToArray());
+		Set(battle, "points", spots.Select(p => { GameObject g = new GameObject("Spot"); g.AddComponent<BoxCollider>(); g.transform.position = p; g.transform.parent = level.transform; return g.AddComponent<PointBattleObject>(); }).ToArray());
 		Blank(battle, ("finishEffect", 4));
 		Transform icon = battle.transform.Find("iconStartWave");
 		icon.gameObject.AddComponent<BoxCollider>();
