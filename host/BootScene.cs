@@ -13,12 +13,48 @@ using Object = UnityEngine.Object;
 public static class BootScene
 {
 	const int MaxDepth = 4;
+	// Length of an array that the prefab fills and no line of the scripts sizes.
+	const int DefaultLength = 32;
 
 	// Arrays that the scripts index and the prefabs would fill: "Type.field" -> length.
 	static readonly Dictionary<string, int> lengths = new Dictionary<string, int>
 	{
 		{ "mControl.cursors", Enum.GetValues(typeof(listCursor)).Length - 1 },
+		{ "infoBattle.battles", 14 },
+		{ "infoBattle.enemies", 14 },
+		{ "infoBattle.dragons", 3 },
+		{ "infoBattle.turrets", 3 },
+		{ "infoBattle.details", 18 },
+		{ "infoBattle.coolDowns", 9 },
+		{ "infoBattle.skillFills", 3 },
+		{ "infoBattle.radialCosts", 6 },
+		{ "infoBattle.elements", 10 },
+		{ "ScrMainMenu_GUI.arWindows", 8 },
+		{ "mSkills.txtLocalize", 8 },
+		{ "mLevelInfo.localizeTxt", 8 },
+		{ "sWin.txtLocalizeDownPanelButtons", 19 },
+		{ "mCollections.localizeLabels", 1 },
+		{ "UnitEnemy._audio", 6 },
+		{ "mTeleport.localizeTxtSDragon", 10 },
+		{ "ScrMainMenu_GUI.storyKadr", 4 },
+		{ "SoundManager.listInfoPlayedAudio", 11 },
+		{ "SoundManager.listAudioSources", Enum.GetValues(typeof(SoundManager.typeAudioSource)).Length },
+		{ "infoBattle.dragonBars", 2 },
+		{ "infoBattle.effectsGUI", 2 },
+		{ "infoBattle.numbers", 10 },
+		{ "infoBattle.panels", 3 },
+		{ "infoBattle.prefabs", 59 },
+		{ "IslandsData.units", 0 }, { "IslandsData.islands", 0 }, { "IslandsData.stones", 0 }, { "IslandsData.revealers", 0 },
 	};
+
+	// Fields that hold prefabs (assets the scripts instantiate), not objects of the scene.
+	static readonly HashSet<string> assets = new HashSet<string>
+	{
+		"infoBattle.prefabs", "infoBattle.enemies", "infoBattle.dragons", "infoBattle.turrets", "infoBattle.details", "infoBattle.fireFly",
+	};
+
+	// Scene objects that wait inactive until the game activates them.
+	static readonly HashSet<Type> inactive = new HashSet<Type> { typeof(Battle) };
 
 	/// <summary>Registers the prefabs, opens the boot scene and returns its Manager.</summary>
 	public static Manager Open()
@@ -26,7 +62,8 @@ public static class BootScene
 		Prefab("Prefabs/GUI/MainMenu_GUI", typeof(ScrMainMenu_GUI));
 		Prefab("Prefabs/Control/DataControl", typeof(mControl));
 		Prefab("Prefabs/Control/SoundsManager", typeof(SoundManager));
-		Prefab("Prefabs/GUI/MainGUI", typeof(sWin), typeof(InputControl));
+		// The island world is no prefab of its own: its data object comes in with the game's GUI, empty.
+		Prefab("Prefabs/GUI/MainGUI", typeof(sWin), typeof(InputControl), typeof(IslandsData));
 		GameObject scene = Prefab("Scenes/Boot", typeof(Manager));
 		Transform progress = scene.transform.Find("ProgressLoading");
 		if (progress != null) Add(progress.gameObject, typeof(LoadProgress));
@@ -52,7 +89,7 @@ public static class BootScene
 		for (Type type = target.GetType(); type != null && type.Assembly != typeof(Object).Assembly; type = type.BaseType)
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (field.IsInitOnly || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField), false))) continue;
+				if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false) || !(field.IsPublic || field.IsDefined(typeof(SerializeField), false))) continue;
 				if (field.Name == "eventReceiver") continue;
 				Type fieldType = field.FieldType;
 				object value = field.GetValue(target);
@@ -61,19 +98,20 @@ public static class BootScene
 					Type element = fieldType.GetElementType();
 					if (!Placeable(element) && !Serializable(element)) continue;
 					Array array = (Array)value;
-					if (array == null)
+					if (!lengths.TryGetValue(type.Name + "." + field.Name, out int length) && array == null) length = DefaultLength;
+					if (array == null || array.Length < length)
 					{
-						lengths.TryGetValue(type.Name + "." + field.Name, out int length);
-						array = Array.CreateInstance(element, length);
-						field.SetValue(target, array);
+						Array sized = Array.CreateInstance(element, Math.Max(length, array == null ? 0 : array.Length));
+						if (array != null) Array.Copy(array, sized, array.Length);
+						field.SetValue(target, array = sized);
 					}
 					for (int i = 0; i < array.Length; i++)
-						if (array.GetValue(i) == null) array.SetValue(Make(element, owner, field.Name + i, depth), i);
+						if (array.GetValue(i) == null) array.SetValue(Dress(type.Name + "." + field.Name, i, Make(element, Owner(type, field, owner, i), field.Name + i, depth), owner, depth), i);
 						else if (Serializable(element)) Fill(array.GetValue(i), owner, depth + 1);
 				}
 				else if (Placeable(fieldType))
 				{
-					if (value as Object == null) field.SetValue(target, Make(fieldType, owner, field.Name, depth));
+					if (value as Object == null) field.SetValue(target, Make(fieldType, Owner(type, field, owner, 0), field.Name, depth));
 				}
 				else if (Serializable(fieldType) && depth < MaxDepth)
 				{
@@ -83,11 +121,41 @@ public static class BootScene
 			}
 	}
 
+	// The window scripts in sWin's panel slots.
+	static readonly Dictionary<int, Type> windows = new Dictionary<int, Type>
+	{
+		{ 0, typeof(mShop) }, { 1, typeof(mStorage) }, { 2, typeof(ActionDialogPanel) }, { 8, typeof(mSale) }, { 12, typeof(mSkills) },
+		{ 13, typeof(mTeleport) }, { 15, typeof(mOptions) }, { 16, typeof(mLevelInfo) }, { 20, typeof(mHelp) }, { 21, typeof(mCollections) },
+		{ 22, typeof(mAwards) }, { 23, typeof(mStory) }, { 27, typeof(mQuest) },
+	};
+
+	// Placeholders whose scripts tell themselves apart by a type that the prefab would set.
+	static object Dress(string name, int index, object placeholder, GameObject owner, int depth)
+	{
+		if (name == "sWin.myWindowGameProcessing" && windows.TryGetValue(index, out Type script))
+			placeholder.GetType().GetField("myScript").SetValue(placeholder, Make(script, owner, script.Name, depth));
+		else if (name == "infoBattle.dragons")
+		{
+			battleDragon dragon = Add((GameObject)placeholder, typeof(battleDragon)) as battleDragon;
+			dragon.myType = (typeDragon)index;
+			Fill(dragon, dragon.gameObject, 1);
+		}
+		else if (name == "infoBattle.enemies") ((UnitEnemy)placeholder).typeMonstres = (Monsters)index;
+		return placeholder;
+	}
+
+	// A prefab field's placeholder lives in an asset of its own; other placeholders are children of the holder.
+	static GameObject Owner(Type type, FieldInfo field, GameObject owner, int index)
+	{
+		string name = type.Name + "." + field.Name;
+		return assets.Contains(name) ? EngineDriver.NewPrefab("Placeholders/" + name + "/" + index, field.Name) : owner;
+	}
+
 	static bool Placeable(Type type) { return typeof(Object).IsAssignableFrom(type); }
 
 	static bool Serializable(Type type)
 	{
-		return type.IsClass && !Placeable(type) && type.IsSerializable && type.Assembly != typeof(Object).Assembly && type != typeof(string);
+		return type.IsClass && !Placeable(type) && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(Object).Assembly && type != typeof(string);
 	}
 
 	static object Make(Type type, GameObject owner, string name, int depth)
@@ -106,8 +174,9 @@ public static class BootScene
 				Component found = t.GetComponent(type);
 				if (found != null) return found;
 			}
-			if (type.IsAbstract || depth >= MaxDepth) return null;
+			if (type.IsAbstract || type == typeof(MonoBehaviour) || depth >= MaxDepth) return null;
 			GameObject child = Child(owner, name);
+			if (inactive.Contains(type)) child.active = false;
 			Component component = type == typeof(Transform) ? child.transform : Add(child, type);
 			if (type.Assembly != typeof(Object).Assembly) Fill(component, child, depth + 1);
 			// A widget's event receiver is the object whose script holds the widget.

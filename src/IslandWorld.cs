@@ -42,7 +42,7 @@ public static class IslandWorld
 	}
 	public static UnitMan AddUnit { set { if (!units.Contains(value)) units.Add(value); } }
 	public static EnvironmentIslandWorld AddEnvironment { set { environment.Add(value); } }
-	// The world's dragons, removed when a profile whose egg has not hatched is applied.
+	// The world's dragons, removed when another profile is applied.
 	public static GameObject AddDelete { set { deleted.Add(value); } }
 
 	public static Island Find(string name)
@@ -112,16 +112,14 @@ public static class IslandWorld
 		set
 		{
 			SavePoint = value;
-			// Before the egg quest is done the world has no dragon yet: the egg gives it.
+			// The last profile's dragons go; an egg hatched in this one gives its dragon again, whose
+			// Start then flies it to an island restored as docking.
+			foreach (GameObject g in deleted) Object.Destroy(g);
+			deleted.Clear();
 			if (listQuests.Get(listQuests.listIdQuest.EggDragon).isFinish)
 			{
 				DragonEgg.Delete();
-				if (!AirDragon.main) DragonEgg.Birth();
-			}
-			else
-			{
-				foreach (GameObject g in deleted) Object.Destroy(g);
-				deleted.Clear();
+				DragonEgg.Birth();
 			}
 			FogOfWar.Save = MySaveData.DataGame.GetString("Fog", false);
 			Save = MySaveData.DataGame.GetString("ConnectedIslands", false);
@@ -161,10 +159,10 @@ public static class IslandWorld
 			if (id > -1) sWin.enabledHelpId = id;
 			break;
 		case TypeUpdateStoryLine.QuestProcessing:
-			// Reagents gained while the octopus quest runs make its condition.
-			listQuests.InfoQuest octopus = listQuests.Get(listQuests.listIdQuest.DestroyOctopus);
-			if (id != (int)GameResources.Reagent || value <= 0 || octopus.isMadeCondition) return;
-			octopus.isMadeCondition = true;
+			// Progress of a condition quest (by index) makes its condition; reagents gained make the octopus quest's.
+			listQuests.InfoQuest made = listQuests.Get(id == (int)GameResources.Reagent ? listQuests.IndexQuest(listQuests.listIdQuest.DestroyOctopus) : id);
+			if (value <= 0 || !made.isCondition || made.isMadeCondition) return;
+			made.isMadeCondition = true;
 			Player.Save(7);
 			return;
 		case TypeUpdateStoryLine.QuestEnded:

@@ -1,0 +1,111 @@
+using UnityEngine;
+using Xunit;
+
+public class CameraTests
+{
+	static Transform WorldCamera()
+	{
+		Hud.Open();
+		EngineDriver.SetScreen(1000, 1000);
+		EngineDriver.SetMousePosition(new Vector3(500, 500, 0));
+		GameObject gui = new GameObject("GUICamera");
+		msCamera.SetGameGUI(gui.AddComponent<Camera>(), gui.AddComponent<UICamera>());
+		GameObject cam = new GameObject("Camera");
+		cam.AddComponent<Camera>();
+		DragCamera drag = cam.AddComponent<DragCamera>();
+		WindowWorld.Set(drag, "rendBackground", new GameObject("Background").AddComponent<Renderer>());
+		drag.InGame = true;
+		EngineDriver.Frame();
+		return cam.transform;
+	}
+
+	[Fact]
+	public void DragMovesTheCameraAndInertiaCarriesItOnThenStops()
+	{
+		Transform cam = WorldCamera();
+		Assert.Equal(cam, msCamera.transfromWorld);
+		Vector3 start = cam.position;
+		EngineDriver.PressMouse(0);
+		EngineDriver.SetAxis("Mouse X", 0.5f);
+		EngineDriver.Frames(5);
+		Assert.InRange(start.x - cam.position.x, 3.9f, 5.1f);
+		Assert.Equal(start.z, cam.position.z, 3);
+		float x = cam.position.x;
+		EngineDriver.SetAxis("Mouse X", 0);
+		EngineDriver.ReleaseMouse(0);
+		EngineDriver.Frames(2);
+		Assert.True(cam.position.x < x - 0.01f);
+		EngineDriver.Frames(300);
+		x = cam.position.x;
+		EngineDriver.Frames(10);
+		Assert.Equal(x, cam.position.x);
+		Assert.Equal(17.5f, cam.position.y);
+	}
+
+	[Fact]
+	public void CameraFliesToEachQueuedPointInTurn()
+	{
+		Transform cam = WorldCamera();
+		DragCamera.MoveToPoint = new Vector3(-10, 17.5f, -20);
+		DragCamera.MoveToPoint = new Vector3(-12, 19.5f, -14);
+		Assert.True(EngineDriver.RunUntil(() => (cam.position - new Vector3(-10, 17.5f, -20)).sqrMagnitude < 0.02f, 500));
+		EngineDriver.Frames(50);
+		Assert.True((cam.position - new Vector3(-10, 17.5f, -20)).sqrMagnitude < 0.02f);
+		Assert.True(EngineDriver.RunUntil(() => (cam.position - new Vector3(-10, 17.5f, -12)).sqrMagnitude < 0.02f, 500));
+	}
+
+	[Fact]
+	public void EdgeScrollsUnlessAWindowIsShownAndAStaleFlagClearsItself()
+	{
+		Transform cam = WorldCamera();
+		float x = cam.position.x;
+		EngineDriver.SetMousePosition(new Vector3(10, 500, 0));
+		EngineDriver.Frames(10);
+		Assert.Equal(x - 3f, cam.position.x, 3);
+		sWin.ActivatedPanel(7);
+		x = cam.position.x;
+		EngineDriver.Frames(150);
+		Assert.Equal(x, cam.position.x);
+		sWin.DisablePanel(7);
+		EngineDriver.Frame();
+		Assert.True(cam.position.x < x);
+		DragCamera.ShowWindow = true;
+		x = cam.position.x;
+		EngineDriver.Frames(10);
+		Assert.Equal(x, cam.position.x);
+		Assert.True(EngineDriver.RunUntil(() => cam.position.x < x, 101));
+	}
+
+	// The sail to islands 11 and 12: the camera flies to the harbour, the world stops, the islands glide in, the plane becomes the background.
+	[Fact]
+	public void VoyageSailsInIslandsElevenAndTwelveThenFreesTheWorld()
+	{
+		Transform cam = WorldCamera();
+		EngineDriver.DeltaTime = 0.1f;
+		WindowWorld.Awards();
+		GameObject map = new GameObject("IslandMap");
+		map.active = false;
+		IslandWorld.data = WindowWorld.Add<IslandsData>(map, 1);
+		GameObject toTravel = IslandWorld.data.ToTravel;
+		Island[] isles = new Island[2];
+		for (int i = 0; i < 2; i++)
+		{
+			isles[i] = WindowWorld.Add<Island>(new GameObject((11 + i) + "_Island"), 2);
+			isles[i].gameObject.active = false;
+			isles[i].NumberQueue = 11 + i;
+			isles[i].startPos = new Vector3(20 + i, 0, 5);
+			IslandWorld.AddIsland = isles[i];
+		}
+		EngineDriver.NewPrefab("Prefabs/InGame/PlaneFinishTravel", "Plane").AddComponent<Renderer>();
+		DragCamera.GoToTravel();
+		Assert.True(EngineDriver.RunUntil(() => sWin.Stopped, 300));
+		Assert.True((cam.position - new Vector3(-6.48f, 17.5f, -17.935f)).sqrMagnitude < 0.02f);
+		Assert.Equal(new Vector3(27.087f, 0, -8.976f), isles[0].transform.position);
+		Assert.True(EngineDriver.RunUntil(() => !sWin.Stopped, 200));
+		Assert.False(DragCamera.Stopped);
+		Assert.Equal(new Vector3(21, 0, 5), isles[1].transform.position);
+		Assert.False(toTravel);
+		Assert.True(isles[0].isWaitingConnected && !isles[1].isWaitingConnected);
+		Assert.Equal("Plane(Clone)", cam.GetChild(0).name);
+	}
+}
