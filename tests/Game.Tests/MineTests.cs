@@ -1,64 +1,18 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class MineTests : IDisposable
 {
-	// Each test leaves the player's resources and pending save as it found them.
-	static readonly FieldInfo resources = typeof(Player).GetField("resourcesPlayer", BindingFlags.Static | BindingFlags.NonPublic);
-	readonly object kept = resources.GetValue(null);
-	readonly bool waiting = Player.isWaitingSave;
-
 	public void Dispose()
 	{
-		resources.SetValue(null, kept);
-		Player.isWaitingSave = waiting;
+		WindowWorld.End();
 	}
 
-	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-	static readonly Dictionary<string, int> lengths = new Dictionary<string, int> {
-		{ "arLabels", 39 }, { "arPodklLabel", 39 }, { "arTrans", 3 }, { "effects", 7 }, { "cells", 32 }, { "arSprites", 5 },
-		{ "arFinishWindow", 5 }, { "arCostShop", 5 }, { "arBtParentsShop", 5 }, { "arBtnShop", 5 }, { "arIcons", 5 } };
-
-	// Fills the empty references of c with blank inactive objects under it (arrays: the lengths above), to depth 3.
-	internal static T Blank<T>(T c, int depth = 0) where T : Component
+	static T Blank<T>(T c, params (string, int)[] lengths) where T : Component
 	{
-		for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(All))
-			{
-				Type e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-				if (!f.IsPublic && !f.IsDefined(typeof(SerializeField)) || e != typeof(GameObject) && e != typeof(UnityEngine.Object) && !typeof(Component).IsAssignableFrom(e) || e.IsAbstract) continue;
-				Array a = f.GetValue(c) as Array;
-				if (f.FieldType.IsArray && a == null) f.SetValue(c, a = Array.CreateInstance(e, lengths.GetValueOrDefault(f.Name)));
-				if (!f.FieldType.IsArray && (UnityEngine.Object)f.GetValue(c) != null) continue;
-				for (int i = 0; i < (a?.Length ?? 1); i++)
-				{
-					if (a != null && (UnityEngine.Object)a.GetValue(i) != null) continue;
-					object v = e == typeof(Transform) && (f.Name == "myTrans" || f.Name == "trans") ? c.transform : Child(c.transform, f.Name, e, depth);
-					if (a != null) a.SetValue(v, i); else f.SetValue(c, v);
-				}
-			}
-		return c;
-	}
-
-	static object Child(Transform parent, string name, Type e, int depth)
-	{
-		GameObject g = new GameObject(name);
-		g.active = false;
-		g.transform.parent = parent;
-		if (e == typeof(GameObject) || e == typeof(UnityEngine.Object)) return g;
-		if (e == typeof(Transform)) return g.transform;
-		Component k = g.AddComponent(e);
-		if (depth < 3 && k is MonoBehaviour) Blank(k, depth + 1);
-		return k;
-	}
-
-	static void Set(object o, string field, object value)
-	{
-		(o as Type ?? o.GetType()).GetField(field, All | BindingFlags.Static).SetValue(o is Type ? null : o, value);
+		return WindowWorld.Fill(c, c.transform, 5, lengths);
 	}
 
 	static GameObject Asset(string name, params Type[] scripts)
@@ -91,31 +45,12 @@ public class MineTests : IDisposable
 	// on layer 15 before the GUI camera and the tiles on layer 23 under the board camera.
 	internal static void Open()
 	{
-		TestWorld.Begin();
-		// Time starts again at 0: the mine's "next time" statics go back to their start values.
-		ClsBox.TimeSearch = -1;
-		Set(typeof(ClsBox), "TimeLastHit", 0f);
-		Set(typeof(ScrMainBox), "TimeNextSteepMinusWater", 0f);
-		Set(typeof(ScrMainBox), "TineLastLighting", 0f);
-		StaticMethods.BrameroGameOn = false;
-		Player.Clear();
+		WindowWorld.Begin();
+		WindowWorld.Skills();
+		WindowWorld.Awards();
 		msCamera.world = new GameObject("World").AddComponent<Camera>();
-		GameObject g = new GameObject("MainGUI");
+		GameObject g = new GameObject("GuiCamera");
 		msCamera.SetGameGUI(g.AddComponent<Camera>(), g.AddComponent<UICamera>());
-		g.active = false;
-		sWin.use = Blank(g.AddComponent<sWin>());
-		Set(sWin.use, "levelNewRank", new[] { 0f, 1000f });
-		Type panel = typeof(sWin).GetNestedType("StructSystems", BindingFlags.NonPublic);
-		Array panels = Array.CreateInstance(panel, 28);
-		for (int i = 0; i < 28; i++) panels.SetValue(Activator.CreateInstance(panel, true), i);
-		Set(sWin.use, "myWindowGameProcessing", panels);
-		BrameroSpeak speak = Blank(new GameObject("Speak").AddComponent<BrameroSpeak>());
-		speak.StartInit();
-		g.AddComponent<listQuests>().StartInit();
-		Blank(g.AddComponent<mSkills>()).StartInit();
-		mAwards awards = Blank(g.AddComponent<mAwards>());
-		foreach (mCellAward c in awards.cells) Set(Blank(c), "requiredAmount", 100);
-		awards.StartInit();
 
 		GameObject box = Asset("Box", typeof(BoxCollider), typeof(ScrBox), typeof(Animation));
 		box.layer = 23;
@@ -190,7 +125,7 @@ public class MineTests : IDisposable
 		bg.slTime.foreground = Part(bg.slTime.gameObject, "Water").AddComponent<UISprite>().transform;
 		bg.SrmainCamera = null;
 		bg.scrNumbers.transform.parent = bg.lblTextKombo.transform.parent = bg.goKombo.transform;
-		Blank(sm);
+		Blank(sm, ("arLabels", 39));
 	}
 
 	// Clicks where a world point is seen by cam: pressed for one frame, released the next.
@@ -397,12 +332,12 @@ public class MineTests : IDisposable
 		g.transform.position = new Vector3(7000, 0, 0);
 		BrameroTurret turret = g.AddComponent<BrameroTurret>();
 		turret.scrBullit = bullet;
-		Set(turret, "FirePoint", g.transform);
+		WindowWorld.Set(turret, "FirePoint", g.transform);
 		GameObject stone = new GameObject("Stone");
 		stone.transform.position = new Vector3(7000, 0, 6);
 		Envir envir = stone.AddComponent<Envir>();
 		envir.type = listTypeEnvir.StoneFly;
-		Set(envir, "resources", new[] { new mInfoResource { resource = GameResources.Reagent, count = 2 } });
+		WindowWorld.Set(envir, "resources", new[] { new mInfoResource { resource = GameResources.Reagent, count = 2 } });
 		g.active = true;
 
 		Assert.True(EngineDriver.RunUntil(() => GameObject.Find("Bullet(Clone)"), 5));
