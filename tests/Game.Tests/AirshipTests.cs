@@ -15,7 +15,7 @@ public class AirshipTests
 		Vehicle vehicle = ship.AddComponent<Vehicle>();
 		Animation anim = WorldUnitTests.Anim(ship, "AirShip idle", "AirShip start move", "AirShip move", "AirShip stop move");
 		anim["AirShip move"].wrapMode = anim["AirShip idle"].wrapMode = WrapMode.Loop;
-		WorldUnitTests.Set(vehicle, "myAnim", anim);
+		TestWorld.Set(vehicle, "myAnim", anim);
 		GameObject route = new GameObject("Route");
 		route.transform.parent = ship.transform;
 		Transform[] points = new Transform[8];
@@ -25,7 +25,7 @@ public class AirshipTests
 			points[i].parent = route.transform;
 			points[i].position = i < 4 ? new Vector3(i, 0, 0) : new Vector3(7 - i, 0, 1);
 		}
-		WorldUnitTests.Set(vehicle, "waypoints", points);
+		TestWorld.Set(vehicle, "waypoints", points);
 		ship.active = true;
 		EngineDriver.Frame();
 		Assert.False(route);

@@ -17,13 +17,13 @@ public class AlmanachTests : IDisposable
 		for (int i = 0; i < 68; i++)
 		{
 			object cell = info.GetValue(i);
-			WindowWorld.Set(cell, "id", i > 19 && i < 34 ? ((Monsters)(i - 20)).ToString() : "E" + i);
-			WindowWorld.Set(cell, "spriteName", "Icon" + i);
-			WindowWorld.Set(cell, "indexXML", i > 19 ? new[] { 1, 2 } : new[] { 0, 0 });
+			TestWorld.Set(cell, "id", i > 19 && i < 34 ? ((Monsters)(i - 20)).ToString() : "E" + i);
+			TestWorld.Set(cell, "spriteName", "Icon" + i);
+			TestWorld.Set(cell, "indexXML", i > 19 ? new[] { 1, 2 } : new[] { 0, 0 });
 		}
 		tSliderNewEntity strip = (tSliderNewEntity)WindowWorld.Get(almanach, "listNewEntity");
 		strip.gameObject.active = true;
-		WindowWorld.Set(sWin.use, "almanach", almanach);
+		TestWorld.Set(sWin.use, "almanach", almanach);
 		mAlmanach.Localize(almanach);
 		mAlmanach.Reset();
 

@@ -12,8 +12,8 @@ public class AmbientTests
 		c.myTrans = g.transform;
 		c.Speed = 5;
 		c.createHeap = 0;
-		WorldUnitTests.Set(c, "filter", g.AddComponent<MeshFilter>());
-		WorldUnitTests.Set(c, "change", new[] { new Mesh(), new Mesh(), new Mesh(), new Mesh(), new Mesh(), new Mesh() });
+		TestWorld.Set(c, "filter", g.AddComponent<MeshFilter>());
+		TestWorld.Set(c, "change", new[] { new Mesh(), new Mesh(), new Mesh(), new Mesh(), new Mesh(), new Mesh() });
 		return c;
 	}
 
@@ -23,7 +23,7 @@ public class AmbientTests
 		TestWorld.Begin();
 		Clouds3d.lstTCloudes.Clear();
 		Transform cam = new GameObject("Camera").transform;
-		WorldUnitTests.Set(new GameObject("Clouds").AddComponent<Clouds3d>(), "tCam", cam);
+		TestWorld.Set(new GameObject("Clouds").AddComponent<Clouds3d>(), "tCam", cam);
 		Cloud cloud = NewCloud(new Vector3(-45, 0, 0));
 		Cloud gone = NewCloud(new Vector3(-45, 0, 0));
 		EngineDriver.Frame();
@@ -87,7 +87,7 @@ public class AmbientTests
 		for (int i = 0; i < 4; i++) frames[i] = new infoAnimations.Frame { Offset = new Vector2(i * 0.25f, 0), Hide = i == 1 };
 		infoAnimations.InfoOneAnimation left = new infoAnimations.InfoOneAnimation { name = "MovedLeft", typePlaying = infoAnimations.TypePlaying.PingPong, playAllFrame = false, countAllFrame = 4, playFramesInSecond = 10, listFrame = frames };
 		Texture2D texture = new Texture2D(64, 64);
-		WorldUnitTests.Set(sheet, "listAnimations", new[] { new infoAnimations.specificationAnimations { myTexAnim = texture, listEntityAnim = new[] {
+		TestWorld.Set(sheet, "listAnimations", new[] { new infoAnimations.specificationAnimations { myTexAnim = texture, listEntityAnim = new[] {
 			new infoAnimations.infoEntityAnimation { name = "Orc", countAnimations = 1, listAnim = new[] { left } } } } });
 		sheet.StartInit();
 		GameObject orc = new GameObject("Orc");

@@ -1,18 +1,10 @@
 using System.Reflection;
 using UnityEngine;
+using static TestWorld;
 using Xunit;
 
 public class BattleObjectTests
 {
-	static void Set(object o, string field, object value)
-	{
-		for (System.Type t = o as System.Type ?? o.GetType(); ; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
-			if (f != null) { f.SetValue(o is System.Type ? null : o, value); return; }
-		}
-	}
-
 	static T Child<T>(Component parent, string name) where T : Component
 	{
 		GameObject g = new GameObject(name);

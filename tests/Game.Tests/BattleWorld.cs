@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using static TestWorld;
 
 // The battle level Battle0, the DataControl's infoBattle and the HUD, built in code as their prefabs would be.
 static class BattleWorld
@@ -27,20 +28,6 @@ static class BattleWorld
 			}
 		return c;
 	}
-
-	// A field of o, or a static one when o is a Type.
-	static FieldInfo Field(object o, string field)
-	{
-		for (Type t = o as Type ?? o.GetType(); ; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-			if (f != null) return f;
-		}
-	}
-
-	public static void Set(object o, string field, object value) { Field(o, field).SetValue(o is Type ? null : o, value); }
-
-	public static T Get<T>(object o, string field) { return (T)Field(o, field).GetValue(o is Type ? null : o); }
 
 	public static T Prefab<T>(string name, params (string name, int length)[] lengths) where T : Component
 	{

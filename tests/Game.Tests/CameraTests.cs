@@ -13,7 +13,7 @@ public class CameraTests
 		GameObject cam = new GameObject("Camera");
 		cam.AddComponent<Camera>();
 		DragCamera drag = cam.AddComponent<DragCamera>();
-		WindowWorld.Set(drag, "rendBackground", new GameObject("Background").AddComponent<Renderer>());
+		TestWorld.Set(drag, "rendBackground", new GameObject("Background").AddComponent<Renderer>());
 		drag.InGame = true;
 		EngineDriver.Frame();
 		return cam.transform;

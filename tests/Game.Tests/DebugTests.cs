@@ -15,7 +15,7 @@ public class DebugTests
 		sWin win = gui.AddComponent<sWin>();
 		PropertyInfo key = typeof(sWin).GetProperty("DebugKey", Hud.All);
 		Assert.True((bool)key.GetValue(win));
-		WindowWorld.Set(win, "LoadDebugKey", true);
+		TestWorld.Set(win, "LoadDebugKey", true);
 		Assert.False((bool)key.GetValue(win));
 		File.WriteAllBytes(data + "/debug.dat", System.BitConverter.GetBytes(31415926));
 		Assert.True((bool)key.GetValue(win));

@@ -7,7 +7,7 @@ public class DragonTests
 	public void QDragsTheLightningDragonsVortexAndAReleaseOnTheGroundCastsItOnTheMinionThere()
 	{
 		BattleWorld.Build();
-		BattleWorld.Get<GameObject[]>(BattleWorld.info, "prefabs")[49].AddComponent<Vortex>();
+		TestWorld.Get<GameObject[]>(BattleWorld.info, "prefabs")[49].AddComponent<Vortex>();
 		GameObject ground = new GameObject("Ground");
 		ground.AddComponent<BoxCollider>();
 		ground.transform.position = new Vector3(2, 0, 0.5f);
@@ -46,10 +46,10 @@ public class DragonTests
 	{
 		Battle battle = BattleWorld.Build();
 		ResourceBattle res = new GameObject("Crystal").AddComponent<ResourceBattle>();
-		BattleWorld.Blank(BattleWorld.Get<HealthBar>(BattleWorld.Blank(res), "healthBar"), ("rendHealthBar", 2));
+		BattleWorld.Blank(TestWorld.Get<HealthBar>(BattleWorld.Blank(res), "healthBar"), ("rendHealthBar", 2));
 		res.transform.position = new Vector3(0, 4, 1);
 		res.health = 20;
-		BattleWorld.Set(battle, "resourceobject", new[] { res });
+		TestWorld.Set(battle, "resourceobject", new[] { res });
 		EngineDriver.DeltaTime = 0.02f;
 		BattleWorld.Enter();
 		Assert.True(EngineDriver.RunUntil(() => !res.isVisible, 500));

@@ -13,8 +13,8 @@ public class EditorToolTests
 		string data = TestWorld.Begin();
 		Settings settings = new GameObject("Settings").AddComponent<Settings>();
 		mShop shop = new GameObject("Shop").AddComponent<mShop>();
-		WindowWorld.Set(settings, "mControlShop", shop);
-		WindowWorld.Set(settings, "cloneCellShop", EngineDriver.NewPrefab("CellsGUI/cellShop", "cellShop").AddComponent<mCellShop>());
+		TestWorld.Set(settings, "mControlShop", shop);
+		TestWorld.Set(settings, "cloneCellShop", EngineDriver.NewPrefab("CellsGUI/cellShop", "cellShop").AddComponent<mCellShop>());
 		mXMLInfoSettings.TesShopXML();
 		settings.UpdateShop();
 		Assert.Single(shop.cells);
@@ -47,8 +47,8 @@ public class EditorToolTests
 			"<Склад><Информация_о_ячейках><string>Apples</string><string>Nope</string><string>Gold</string></Информация_о_ячейках></Склад>");
 		Settings settings = new GameObject("Settings").AddComponent<Settings>();
 		mKitchen kitchen = new GameObject("Kitchen").AddComponent<mKitchen>();
-		WindowWorld.Set(settings, "mControlKitchen", kitchen);
-		WindowWorld.Set(settings, "cloneCellKitchen", Hud.Blank(EngineDriver.NewPrefab("CellsGUI/cellKitchen", "cellKitchen").AddComponent<mCellKitchen>(), 1));
+		TestWorld.Set(settings, "mControlKitchen", kitchen);
+		TestWorld.Set(settings, "cloneCellKitchen", Hud.Blank(EngineDriver.NewPrefab("CellsGUI/cellKitchen", "cellKitchen").AddComponent<mCellKitchen>(), 1));
 		settings.UpdateKitchen();
 		Assert.Equal(3, kitchen.kitchenCells.Length);
 		Assert.Null(kitchen.kitchenCells[1]);

@@ -13,15 +13,15 @@ public class FinishBattleTests
 		GameObject win = new GameObject("FinishWin");
 		win.active = false;
 		mFinishBattle finish = BattleWorld.Blank(win.AddComponent<mFinishBattle>(), ("awardsIconInfo", 4), ("awardsInfo", 4), ("localizeTxt", 11), ("awardStars", 3), ("shadeStars", 3));
-		BattleWorld.Set(BattleWorld.info, "finishWindow", finish);
-		Array windows = BattleWorld.Get<Array>(sWin.use, "myWindowGameProcessing");
-		BattleWorld.Set(windows.GetValue(3), "myParent", win);
-		BattleWorld.Set(windows.GetValue(4), "myParent", BattleWorld.Get<GameObject>(finish, "losingWin"));
+		TestWorld.Set(BattleWorld.info, "finishWindow", finish);
+		Array windows = TestWorld.Get<Array>(sWin.use, "myWindowGameProcessing");
+		TestWorld.Set(windows.GetValue(3), "myParent", win);
+		TestWorld.Set(windows.GetValue(4), "myParent", TestWorld.Get<GameObject>(finish, "losingWin"));
 		mData data = new GameObject("Data").AddComponent<mData>();
-		BattleWorld.Set(data, "dataIslandWorld", new D { data = new[] { new D.sectionData { description = "AwardApplyWinBattle", dataSection = new[] {
+		TestWorld.Set(data, "dataIslandWorld", new D { data = new[] { new D.sectionData { description = "AwardApplyWinBattle", dataSection = new[] {
 			new D.sectionData.subData { idName = "1_Battle", id = 0, values = new[] { new mData.valueGet { id = "Money", value = 100 } } } } } } });
 		data.StartInit();
-		BattleWorld.Blank(BattleWorld.Get<GameObject[]>(BattleWorld.info, "prefabs")[3].AddComponent<FireballScroll>());
+		BattleWorld.Blank(TestWorld.Get<GameObject[]>(BattleWorld.info, "prefabs")[3].AddComponent<FireballScroll>());
 		GameObject ground = new GameObject("Ground");
 		ground.AddComponent<BoxCollider>();
 		ground.transform.position = new Vector3(2, 0, 0.5f);
@@ -53,8 +53,8 @@ public class FinishBattleTests
 		mFinishBattle finish = Enter();
 		infoBattle.ExitBattle(true, true);
 		EngineDriver.Frames(2);
-		UISprite[] stars = BattleWorld.Get<UISprite[]>(finish, "awardStars");
-		UILabel[] awards = BattleWorld.Get<UILabel[]>(finish, "awardsInfo");
+		UISprite[] stars = TestWorld.Get<UISprite[]>(finish, "awardStars");
+		UILabel[] awards = TestWorld.Get<UILabel[]>(finish, "awardsInfo");
 		Assert.True(finish.gameObject.active && stars[0].enabled && !stars[1].enabled);
 		Assert.Equal("100", awards[0].text);
 		Assert.Equal("2", awards[3].text);
@@ -73,7 +73,7 @@ public class FinishBattleTests
 		mFinishBattle finish = Enter();
 		infoBattle.ExitBattle(false, true);
 		EngineDriver.Frames(2);
-		GameObject losing = BattleWorld.Get<GameObject>(finish, "losingWin");
+		GameObject losing = TestWorld.Get<GameObject>(finish, "losingWin");
 		Assert.True(losing.active && !finish.gameObject.active);
 
 		mFinishBattle.Input = 23;

@@ -17,12 +17,12 @@ public class HelpTests
 			object info = Activator.CreateInstance(infoType);
 			GameObject arrow = new GameObject("Arrow" + i);
 			arrow.active = false;
-			WindowWorld.Set(info, "arrow", arrow);
-			WindowWorld.Set(info, "text", "Help " + i);
-			WindowWorld.Set(info, "indexXMLLabel", i < 5 ? 100000 : -1);
+			TestWorld.Set(info, "arrow", arrow);
+			TestWorld.Set(info, "text", "Help " + i);
+			TestWorld.Set(info, "indexXMLLabel", i < 5 ? 100000 : -1);
 			helps.SetValue(info, i);
 		}
-		WindowWorld.Set(help, "helps", helps);
+		TestWorld.Set(help, "helps", helps);
 		help.StartInit();
 		return help;
 	}
@@ -77,13 +77,13 @@ public class HelpTests
 		GameObject parent = new GameObject("Tooltip");
 		parent.transform.parent = promt.transform;
 		foreach (string f in new[] { "title", "description", "param1Txt", "param2Txt", "param3Txt", "param1Val", "param2Val", "param3Val" })
-			WindowWorld.Set(win, f, new GameObject(f).AddComponent<UILabel>());
-		WindowWorld.Set(win, "parent", parent);
+			TestWorld.Set(win, f, new GameObject(f).AddComponent<UILabel>());
+		TestWorld.Set(win, "parent", parent);
 		Array wins = Array.CreateInstance(winType, 1);
 		wins.SetValue(win, 0);
-		WindowWorld.Set(promt, "PromtHelp", wins);
-		WindowWorld.Set(promt, "currentPromtHelp", win);
-		WindowWorld.Set(promt, "_use", promt);
+		TestWorld.Set(promt, "PromtHelp", wins);
+		TestWorld.Set(promt, "currentPromtHelp", win);
+		TestWorld.Set(promt, "_use", promt);
 		promt.StartInit();
 
 		GameObject target = new GameObject("Cell");

@@ -17,7 +17,7 @@ static class Hud
 	public static sWin Open()
 	{
 		sWin gui = WindowWorld.Begin();
-		WindowWorld.Set(gui, "levelNewRank", new float[] { 0, 100, 300, 600 });
+		TestWorld.Set(gui, "levelNewRank", new float[] { 0, 100, 300, 600 });
 		((BrameroSpeak)WindowWorld.Get(gui, "messageControl")).StartInit();
 		WindowWorld.Add<mLevelInfo>(WindowWorld.Window(16), 3, ("localizeTxt", 8)).StartInit();
 		return gui;
@@ -89,9 +89,9 @@ public class HudTests
 		GameObject asset = EngineDriver.NewPrefab("Test/Bonus", "Bonus");
 		myBonus bonus = Hud.Blank(asset.AddComponent<myBonus>(), 6);
 		pSprite[] digits = (pSprite[])WindowWorld.Get(bonus, "myNumInit");
-		WindowWorld.Set(bonus, "transNUm", Array.ConvertAll(digits, d => d.transform).Append(((pSprite)WindowWorld.Get(bonus, "iconBonus")).transform).ToArray());
-		WindowWorld.Set(bonus, "myTrans", asset.transform);
-		WindowWorld.Set(bonus, "myLink", asset);
+		TestWorld.Set(bonus, "transNUm", Array.ConvertAll(digits, d => d.transform).Append(((pSprite)WindowWorld.Get(bonus, "iconBonus")).transform).ToArray());
+		TestWorld.Set(bonus, "myTrans", asset.transform);
+		TestWorld.Set(bonus, "myLink", asset);
 		AwardsShow show = new GameObject("Awards").AddComponent<AwardsShow>();
 		show.numberPrefab = bonus;
 		show.StartInit();

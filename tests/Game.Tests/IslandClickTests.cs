@@ -1,18 +1,10 @@
 using System.Reflection;
 using UnityEngine;
+using static TestWorld;
 using Xunit;
 
 public class IslandClickTests
 {
-	static void Set(object o, string field, object value)
-	{
-		for (System.Type t = o.GetType(); ; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (f != null) { f.SetValue(o, value); return; }
-		}
-	}
-
 	static void Tap()
 	{
 		EngineDriver.PressMouse(0);

@@ -2,17 +2,13 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using static TestWorld;
 using Xunit;
 using MySaveData;
 
 public class IslandWorldTests
 {
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-	static void Set(object o, string field, object value)
-	{
-		(o as Type ?? o.GetType()).GetField(field, All).SetValue(o is Type ? null : o, value);
-	}
 
 	static T Add<T>(string name, Transform parent = null) where T : Component
 	{

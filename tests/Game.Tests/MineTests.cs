@@ -332,12 +332,12 @@ public class MineTests : IDisposable
 		g.transform.position = new Vector3(7000, 0, 0);
 		BrameroTurret turret = g.AddComponent<BrameroTurret>();
 		turret.scrBullit = bullet;
-		WindowWorld.Set(turret, "FirePoint", g.transform);
+		TestWorld.Set(turret, "FirePoint", g.transform);
 		GameObject stone = new GameObject("Stone");
 		stone.transform.position = new Vector3(7000, 0, 6);
 		Envir envir = stone.AddComponent<Envir>();
 		envir.type = listTypeEnvir.StoneFly;
-		WindowWorld.Set(envir, "resources", new[] { new mInfoResource { resource = GameResources.Reagent, count = 2 } });
+		TestWorld.Set(envir, "resources", new[] { new mInfoResource { resource = GameResources.Reagent, count = 2 } });
 		g.active = true;
 
 		Assert.True(EngineDriver.RunUntil(() => GameObject.Find("Bullet(Clone)"), 5));

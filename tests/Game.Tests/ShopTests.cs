@@ -14,9 +14,9 @@ public class ShopTests : System.IDisposable
 		shop.cells = new mCellShop[6];
 		for (int i = 0; i < 6; i++)
 			shop.cells[i] = WindowWorld.Add<mCellShop>(new GameObject("Cell" + i), 1);
-		WindowWorld.Set(shop.cells[2], "reqInfo", new[] { new mXMLInfoSettings.CostsCellShop(GameResources.Money, 50) });
+		TestWorld.Set(shop.cells[2], "reqInfo", new[] { new mXMLInfoSettings.CostsCellShop(GameResources.Money, 50) });
 		shop.StartInit();
-		WindowWorld.Set(typeof(mShop), "firstUpdateCellArtefacts", false);
+		TestWorld.Set(typeof(mShop), "firstUpdateCellArtefacts", false);
 		return shop;
 	}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using static TestWorld;
 using Xunit;
 
 public class SoundTests : IDisposable
@@ -9,8 +10,6 @@ public class SoundTests : IDisposable
 	public void Dispose() { restore(); }
 
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-	static void Set(object o, string field, object value) { o.GetType().GetField(field, All).SetValue(o, value); }
 
 	// One block of the SoundsManager prefab's list: a name, a source type and named clips.
 	static object Block(string name, SoundManager.typeAudioSource type, params AudioClip[] clips)

@@ -17,7 +17,7 @@ public class TeleportTests : System.IDisposable
 		{
 			teleport.cells[i] = WindowWorld.Add<mCellTeleport>(new GameObject("Cell_" + i), 4);
 			teleport.cells[i].transform.localPosition = new Vector3(0, -84 * i, 0);
-			WindowWorld.Set(teleport.cells[i], "posStart", teleport.cells[i].transform.localPosition);
+			TestWorld.Set(teleport.cells[i], "posStart", teleport.cells[i].transform.localPosition);
 		}
 		WindowWorld.Fill(teleport, window.transform, 3, ("localizeTxtSDragon", 10));
 		UISprite[] dragons = (UISprite[])WindowWorld.Get(teleport, "iconDragons");
@@ -46,9 +46,9 @@ public class TeleportTests : System.IDisposable
 		battle.enabled = false;
 		battle.gameObject.active = false;
 		infoBattle info = new GameObject("DataControl").AddComponent<infoBattle>();
-		WindowWorld.Set(info, "battles", new[] { null, battle });
-		WindowWorld.Set(typeof(infoBattle), "use", info);
-		WindowWorld.Set(typeof(infoBattle), "battleSettings", new Battle.infoSettings[0]);
+		TestWorld.Set(info, "battles", new[] { null, battle });
+		TestWorld.Set(typeof(infoBattle), "use", info);
+		TestWorld.Set(typeof(infoBattle), "battleSettings", new Battle.infoSettings[0]);
 
 		sWin.enabledTeleport = true;
 		Assert.True(((Collider)WindowWorld.Get(teleport.cells[2], "buttonCol")).enabled);

@@ -38,6 +38,20 @@ static class TestWorld
 		foreach (object c in emptyCollections) c.GetType().GetMethod("Clear")?.Invoke(c, null);
 	}
 
+	// A field of o, or a static one when o is a Type.
+	public static FieldInfo Field(object o, string field)
+	{
+		for (Type t = o as Type ?? o.GetType(); ; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+			if (f != null) return f;
+		}
+	}
+
+	public static void Set(object o, string field, object value) { Field(o, field).SetValue(o is Type ? null : o, value); }
+
+	public static T Get<T>(object o, string field) { return (T)Field(o, field).GetValue(o is Type ? null : o); }
+
 	// Empty scene and fresh game statics; Application.dataPath is a fresh empty temp folder, Resources.Load reads the repo's Assets/Resources.
 	public static string Begin()
 	{

@@ -4,7 +4,7 @@ using Xunit;
 
 public class TowerTests
 {
-	static PointBattleObject Spot(Battle battle) { return BattleWorld.Get<PointBattleObject[]>(battle, "points")[0]; }
+	static PointBattleObject Spot(Battle battle) { return TestWorld.Get<PointBattleObject[]>(battle, "points")[0]; }
 
 	static void Drag(KeyCode key)
 	{
@@ -50,7 +50,7 @@ public class TowerTests
 		PointBattleObject spot = Enter(new Vector3(2, 0, 2));
 		GameObject[] details = new GameObject[18];
 		details[1] = BattleWorld.Prefab<InfoFiringTurret>("Watchtower", ("pointFiring", 1)).gameObject;
-		BattleWorld.Set(BattleWorld.info, "details", details);
+		TestWorld.Set(BattleWorld.info, "details", details);
 		Lookout tower = (Lookout)Turret.selected;
 		spot.Click();
 		Assert.False(infoBattle.TurretUpgrade(tower, 1, true));
@@ -84,8 +84,8 @@ public class TowerTests
 			rails[i].gameObject.SetActiveRecursively(true);
 			rails[i].transform.position = new Vector3(1 + 2 * i, 0, 0);
 		}
-		BattleWorld.Set(spot, "RailPoints", rails);
-		Turret[] turrets = BattleWorld.Get<Turret[]>(BattleWorld.info, "turrets");
+		TestWorld.Set(spot, "RailPoints", rails);
+		Turret[] turrets = TestWorld.Get<Turret[]>(BattleWorld.info, "turrets");
 		ArcanePillar pillar = BattleWorld.Prefab<ArcanePillar>("Pillar");
 		pillar.type = Turret.listTurret.ArcanePillar;
 		pillar.register = true;
@@ -96,9 +96,9 @@ public class TowerTests
 		unit.subtype = TurretUnit.listType.ElementalMk1;
 		unit.gameObject.active = true;
 		unit.gameObject.AddComponent<BoxCollider>();
-		InfoAnimUnitTurret anim = BattleWorld.Blank(BattleWorld.Get<InfoAnimUnitTurret>(unit, "anim"));
-		BattleWorld.Set(anim, "namePlayAnim", new[] { "Walk" });
-		BattleWorld.Get<Animation>(anim, "anim").AddClip(new AnimationClip(), "Walk");
+		InfoAnimUnitTurret anim = BattleWorld.Blank(TestWorld.Get<InfoAnimUnitTurret>(unit, "anim"));
+		TestWorld.Set(anim, "namePlayAnim", new[] { "Walk" });
+		TestWorld.Get<Animation>(anim, "anim").AddClip(new AnimationClip(), "Walk");
 		EngineDriver.DeltaTime = 0.02f;
 		Drag(KeyCode.Alpha2);
 		ArcanePillar tower = (ArcanePillar)Turret.selected;

@@ -3,20 +3,16 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using static TestWorld;
 
 // The main GUI as the prefab would hold it: sWin with blank widgets and 28 window slots; window scripts get blank widgets.
 static class WindowWorld
 {
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
-	public static void Set(object o, string field, object value)
-	{
-		(o as Type ?? o.GetType()).GetField(field, All).SetValue(o is Type ? null : o, value);
-	}
-
 	public static object Get(object o, string field)
 	{
-		return (o as Type ?? o.GetType()).GetField(field, All).GetValue(o is Type ? null : o);
+		return Field(o, field).GetValue(o is Type ? null : o);
 	}
 
 	// Fills empty widget references of o with blank objects under parent (a game script found is filled in turn); arrays get the named length or n.

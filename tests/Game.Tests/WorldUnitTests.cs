@@ -1,16 +1,12 @@
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using static TestWorld;
 using Xunit;
 
 public class WorldUnitTests
 {
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-	internal static void Set(object o, string field, object value)
-	{
-		o.GetType().GetField(field, All).SetValue(o, value);
-	}
 
 	internal static Animation Anim(GameObject g, params string[] clips)
 	{
