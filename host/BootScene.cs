@@ -15,6 +15,8 @@ public static class BootScene
 	const int MaxDepth = 4;
 	// Length of an array that the prefab fills and no line of the scripts sizes.
 	const int DefaultLength = 32;
+	// The layer of the game GUI's buttons; blank colliders sit on Unity's "Ignore Raycast" layer, out of the rays.
+	public const int GuiLayer = 10, IgnoreRaycast = 2;
 
 	// Arrays that the scripts index and the prefabs would fill: "Type.field" -> length.
 	static readonly Dictionary<string, int> lengths = new Dictionary<string, int>
@@ -44,7 +46,8 @@ public static class BootScene
 		{ "infoBattle.numbers", 10 },
 		{ "infoBattle.panels", 3 },
 		{ "infoBattle.prefabs", 59 },
-		{ "IslandsData.units", 0 }, { "IslandsData.islands", 0 }, { "IslandsData.stones", 0 }, { "IslandsData.revealers", 0 },
+		{ "IslandsData.units", 0 }, { "IslandsData.islands", 0 }, { "IslandsData.stones", 1 }, { "IslandsData.revealers", 0 },
+		{ "sWin.myWindowGameProcessing", 37 },
 	};
 
 	// Fields that hold prefabs (assets the scripts instantiate), not objects of the scene.
@@ -65,6 +68,14 @@ public static class BootScene
 		// The island world is no prefab of its own: its data object comes in with the game's GUI, empty.
 		Prefab("Prefabs/GUI/MainGUI", typeof(sWin), typeof(InputControl), typeof(IslandsData));
 		GameObject scene = Prefab("Scenes/Boot", typeof(Manager));
+		// The island world's camera is the scene's own, with its DragCamera.
+		GameObject camera = Child(scene, "Camera");
+		Add(camera, typeof(Camera));
+		DragCamera drag = (DragCamera)Add(camera, typeof(DragCamera));
+		Fill(drag, camera, 1);
+		drag.blockedMask = 1 << GuiLayer;
+		drag.InGame = true;
+		typeof(DragCamera).GetField("myTrans", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(drag, null); // it takes its own
 		Transform progress = scene.transform.Find("ProgressLoading");
 		if (progress != null) Add(progress.gameObject, typeof(LoadProgress));
 		return (Object.Instantiate(scene) as GameObject).GetComponent<Manager>();
@@ -75,6 +86,13 @@ public static class BootScene
 		GameObject root = EngineDriver.NewPrefab(path, path.Substring(path.LastIndexOf('/') + 1));
 		foreach (Type script in scripts) Add(root, script);
 		foreach (Type script in scripts) Fill(root.GetComponent(script), root, 0);
+		InputControl input = root.GetComponent<InputControl>();
+		if (input != null)
+		{
+			// The GUI ray's mask (its float is the ray's length) and the world layers that the world click switches on.
+			input.maskNGUI = 1 << GuiLayer;
+			input.maskInput = 1 << 8 | 1 << 19 | 1 << 21 | 1 << 22 | 1 << 23 | 1 << 25 | 1 << 28 | 1 << 29;
+		}
 		return root;
 	}
 
@@ -132,8 +150,15 @@ public static class BootScene
 	// Placeholders whose scripts tell themselves apart by a type that the prefab would set.
 	static object Dress(string name, int index, object placeholder, GameObject owner, int depth)
 	{
-		if (name == "sWin.myWindowGameProcessing" && windows.TryGetValue(index, out Type script))
-			placeholder.GetType().GetField("myScript").SetValue(placeholder, Make(script, owner, script.Name, depth));
+		if (name == "sWin.myWindowGameProcessing")
+		{
+			// A window's script is on the window, which starts closed.
+			GameObject window = (GameObject)placeholder.GetType().GetField("myParent").GetValue(placeholder);
+			window.name = "Window" + index;
+			if (windows.TryGetValue(index, out Type script))
+				placeholder.GetType().GetField("myScript").SetValue(placeholder, Make(script, window, script.Name, depth));
+			window.SetActiveRecursively(false);
+		}
 		else if (name == "infoBattle.dragons")
 		{
 			battleDragon dragon = Add((GameObject)placeholder, typeof(battleDragon)) as battleDragon;
@@ -169,7 +194,7 @@ public static class BootScene
 		}
 		if (typeof(Component).IsAssignableFrom(type))
 		{
-			for (Transform t = owner.transform; t != null; t = t.parent)
+			for (Transform t = owner.transform; t != null && type != typeof(Transform); t = t.parent)
 			{
 				Component found = t.GetComponent(type);
 				if (found != null) return found;
@@ -179,6 +204,7 @@ public static class BootScene
 			if (inactive.Contains(type)) child.active = false;
 			Component component = type == typeof(Transform) ? child.transform : Add(child, type);
 			if (type.Assembly != typeof(Object).Assembly) Fill(component, child, depth + 1);
+			if (component is Collider) child.layer = IgnoreRaycast;
 			// A widget's event receiver is the object whose script holds the widget.
 			FieldInfo receiver = type.GetField("eventReceiver");
 			if (receiver != null && receiver.FieldType == typeof(GameObject)) receiver.SetValue(component, owner);

@@ -64,4 +64,47 @@ static class TestWorld
 		EngineDriver.ResourcesPath = resources;
 		return dir;
 	}
+
+	// The menu's buttons are missing prefab content: one collider on the menu's layer in front of its camera, named as clicked.
+	static GameObject menuButton;
+
+	public static void ClickMenu(string name)
+	{
+		Camera menu = Manager.MainMenuGUI.myCamera;
+		if (menuButton == null)
+		{
+			menuButton = new GameObject(name) { layer = 14 };
+			menuButton.AddComponent<BoxCollider>().size = new Vector3(10000, 10000, 1);
+		}
+		menuButton.name = name;
+		menuButton.active = true;
+		menuButton.transform.position = menu.transform.position + menu.transform.forward * 5f;
+		Click(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+		menuButton.active = false;
+	}
+
+	// A click at a screen point: pressed for one frame, released the next.
+	public static void Click(Vector3 screen)
+	{
+		EngineDriver.SetMousePosition(screen);
+		EngineDriver.PressMouse(0);
+		EngineDriver.Frame();
+		EngineDriver.ReleaseMouse(0);
+		EngineDriver.Frame();
+	}
+
+	// The game as a player starts it: the boot scene, a new profile, Play, the intro comic; returns in the game.
+	public static sWin Play()
+	{
+		Begin();
+		BootScene.Open();
+		if (!EngineDriver.RunUntil(() => Manager.isLoadingGame, 3000)) throw new Exception("the boot did not load");
+		Manager.MainMenuGUI.uiEnterName.text = "Ann";
+		ClickMenu("OkEn");
+		ClickMenu("BtnPlay");
+		int frame = 0;
+		if (!EngineDriver.RunUntil(() => { if (++frame % 20 == 0 && Manager.MainMenuGUI.playStartStory) ClickMenu("Next_0"); return Manager.isStartingGame && !Manager.isChange; }, 3000))
+			throw new Exception("Play did not start the game");
+		return sWin.use;
+	}
 }
