@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using System.Xml.Serialization;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -52,6 +54,9 @@ public static class BootScene
 	{
 		"infoBattle.prefabs", "infoBattle.enemies", "infoBattle.dragons", "infoBattle.turrets", "infoBattle.details", "infoBattle.fireFly",
 	};
+
+	// Serialized data that a prefab holds, shipped under Assets/Resources in the XML form of its class: "Type.field" -> path.
+	static readonly Dictionary<string, string> shipped = new Dictionary<string, string> { { "mData.dataIslandWorld", "XML/BalanceData" } };
 
 	// Scene objects that wait inactive until the game activates them.
 	static readonly HashSet<Type> inactive = new HashSet<Type> { typeof(Battle) };
@@ -113,6 +118,8 @@ public static class BootScene
 				{
 					if (value as Object == null) field.SetValue(target, Make(fieldType, Owner(type, field, owner, 0), field.Name, depth));
 				}
+				else if (shipped.TryGetValue(type.Name + "." + field.Name, out string path))
+					field.SetValue(target, new XmlSerializer(fieldType).Deserialize(new MemoryStream((Resources.Load(path) as TextAsset).bytes)));
 				else if (Serializable(fieldType) && depth < MaxDepth)
 				{
 					if (value == null && fieldType.GetConstructor(Type.EmptyTypes) != null) field.SetValue(target, value = Activator.CreateInstance(fieldType));

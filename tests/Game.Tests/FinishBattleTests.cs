@@ -1,12 +1,12 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
-using D = mData.gameData;
 
 public class FinishBattleTests
 {
-	// Battle 1 entered with the result windows in sWin's slots 3 (win) and 4 (loss), a reward of 100 money for its
-	// first level, and a player holding 3 fireball scrolls who casts one on the ground.
+	// Battle 1 entered with the result windows in sWin's slots 3 (win) and 4 (loss), the balance data as the host's
+	// DataControl holds it (100 money for battle 1's first level), and a player holding 3 fireball scrolls who casts one on the ground.
 	static mFinishBattle Enter()
 	{
 		BattleWorld.Build();
@@ -18,8 +18,7 @@ public class FinishBattleTests
 		TestWorld.Set(windows.GetValue(3), "myParent", win);
 		TestWorld.Set(windows.GetValue(4), "myParent", TestWorld.Get<GameObject>(finish, "losingWin"));
 		mData data = new GameObject("Data").AddComponent<mData>();
-		TestWorld.Set(data, "dataIslandWorld", new D { data = new[] { new D.sectionData { description = "AwardApplyWinBattle", dataSection = new[] {
-			new D.sectionData.subData { idName = "1_Battle", id = 0, values = new[] { new mData.valueGet { id = "Money", value = 100 } } } } } } });
+		typeof(BootScene).GetMethod("Fill", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { data, data.gameObject, 0 });
 		data.StartInit();
 		BattleWorld.Blank(TestWorld.Get<GameObject[]>(BattleWorld.info, "prefabs")[3].AddComponent<FireballScroll>());
 		GameObject ground = new GameObject("Ground");
