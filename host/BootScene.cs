@@ -124,7 +124,7 @@ public static class BootScene
 	// The window scripts in sWin's panel slots.
 	static readonly Dictionary<int, Type> windows = new Dictionary<int, Type>
 	{
-		{ 0, typeof(mShop) }, { 1, typeof(mStorage) }, { 2, typeof(ActionDialogPanel) }, { 8, typeof(mSale) }, { 12, typeof(mSkills) },
+		{ 0, typeof(mShop) }, { 1, typeof(mStorage) }, { 2, typeof(ActionDialogPanel) }, { 6, typeof(mVehicle) }, { 8, typeof(mSale) }, { 9, typeof(mInfoBuild) }, { 12, typeof(mSkills) },
 		{ 13, typeof(mTeleport) }, { 15, typeof(mOptions) }, { 16, typeof(mLevelInfo) }, { 20, typeof(mHelp) }, { 21, typeof(mCollections) },
 		{ 22, typeof(mAwards) }, { 23, typeof(mStory) }, { 27, typeof(mQuest) },
 	};

@@ -7,7 +7,8 @@ using UnityEngine;
 /// <summary>
 /// Starts the game as Unity would: opens the boot scene and runs frames until the game quits.
 /// Standard input: a KeyCode name presses that key for a frame, "click X Y" clicks at a screen point,
-/// "quit" quits. "--frames N" stops after N frames; "--fast" runs frames without waiting.
+/// "minimize" and "restore" minimise and restore the window, "quit" quits. "--frames N" stops after N frames;
+/// "--fast" runs frames without waiting.
 /// </summary>
 public static class Program
 {
@@ -36,11 +37,24 @@ public static class Program
 		return 0;
 	}
 
+	/// <summary>
+	/// Minimising pauses the game, as the engine does. On restore the engine sends a pause and an unpause at once
+	/// while the window is still minimised; then the window is restored and the hooks see it.
+	/// </summary>
+	public static void Minimize(bool minimize)
+	{
+		if (minimize) { msWindow.isMinimazedGame = true; EngineDriver.Pause(true); return; }
+		EngineDriver.Pause(true); EngineDriver.Pause(false);
+		msWindow.isMinimazedGame = false;
+		msHooks.WindowRestored();
+	}
+
 	static void Apply(string command, ref KeyCode? held, ref int heldMouse)
 	{
 		string[] words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) return;
 		if (words[0] == "quit") { Application.Quit(); return; }
+		if (words[0] == "minimize" || words[0] == "restore") { Minimize(words[0] == "minimize"); return; }
 		if (words[0] == "click" && words.Length == 3)
 		{
 			EngineDriver.SetMousePosition(new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0));

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Base of the island buildings (Build, Vehicle): clicked through Click, moved between states
 /// through ToState.
 /// </summary>
-public abstract class Fabric : MonoBehaviour {
+public abstract class Fabric : MonoBehaviour, IEnvironmentIslandWorld {
 	Transform myTrans;
 
 	protected Transform current{ get{ if(!myTrans) myTrans = transform; return myTrans; } }

@@ -805,6 +805,13 @@ public class InputControl : MonoBehaviour
                 return true;
             }
 
+            if (infoTouch.Compare(PrefixTouch.Vehicle))
+            {                     // Машина
+                SoundManager.PlayOneShot("GUISounds", "ClickButton");
+                mVehicle.Input = infoTouch.Suffix;
+                return true;
+            }
+
             if (infoTouch.Compare(PrefixTouch.ActiveGameElements))
             {          // Работа в магазине       
                 SoundManager.PlayOneShot("GUISounds", "ClickButton");

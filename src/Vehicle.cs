@@ -85,12 +85,12 @@ public class Vehicle : Fabric {
 	
 	/// <summary>
 	/// Waypoints 0–3 form the outbound leg and 4–7 the return leg, so at least 8 waypoints are
-	/// needed. The collider stays disabled from here on.
+	/// needed. The collider is off, and the ship can't be clicked, only while it flies.
 	/// </summary>
 	private IEnumerator _Moved(float delay){
+		yield return new WaitForSeconds(delay);
 		processMoved = true;
 		col.enabled = false;
-		yield return new WaitForSeconds(delay);
 		if(isPlayAnim) StopCoroutine("StartAnim");
 		StartCoroutine("StartAnim",true);
 		yield return StartCoroutine(movedpathPoint(true,0,3,speedToTarget,speedRotate));
@@ -98,6 +98,7 @@ public class Vehicle : Fabric {
 		yield return StartCoroutine(movedpathPoint(false,4,7,speedReturn,speedRotate));
     	StartCoroutine("StartAnim",false);
 		processMoved = false;
+		col.enabled = true;
 		// Schedules the next flight, which also restarts after a forced Moved call.
 		StartCoroutine(_Moved(Random.Range(10f,50f)));
 		yield return null;

@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Quantity picker panel shared by the shop and storage windows; a slider and +/- buttons pick a
-/// count between 0 and AllCount, and the total cost label follows the count.
+/// Quantity picker panel shared by the shop, storage and airship windows; a slider and +/-
+/// buttons pick a count between 0 and AllCount, and the total cost label follows the count.
 /// </summary>
 public class mSale : MonoBehaviour
 {
@@ -76,6 +76,10 @@ public class mSale : MonoBehaviour
                 break;
             case "Storage":
                 mStorage.countSell = use.Count;
+                break;
+            case "Vehicle":
+                mVehicle.deliveryCountRes = use.Count;
+                mVehicle.FinishDelivery();
                 break;
         }
         sWin.DisablePanel((int)sWin.Win.Sale);

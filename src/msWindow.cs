@@ -1,6 +1,6 @@
 // Stand-in for the game's wrapper over the desktop window, which these machines lack: isFirstRunning
 // is real (an exclusive lock on a file in the temp folder, held for the process's life); the window
-// parts keep their state and log what they would do.
+// parts keep their state (title, minimised) and log what they would do.
 using System.IO;
 using UnityEngine;
 
@@ -18,10 +18,8 @@ public static class msWindow {
 		}
 	}
 
-	// No desktop window here, so the game is never minimised.
-	public static bool isMinimazedGame {
-		get { return false; }
-	}
+	// The window's minimise state: the host minimises and restores it.
+	public static bool isMinimazedGame { get; set; }
 
 	public static void RestoreFirstMainWindow() {
 		Debug.Log("msWindow: would bring the first running game's window forward");

@@ -573,6 +573,7 @@ public class sWin : MonoBehaviour
     public static bool enabledVehicle
     {
         set {
+            mVehicle.Show = value;
             if (value)
                 mVehicle.updateCells();
             use.SetStatePanel(6, value);
@@ -694,7 +695,9 @@ public class sWin : MonoBehaviour
         (myWindowGameProcessing[0].myScript as mShop).StartInit();
         (myWindowGameProcessing[1].myScript as mStorage).StartInit();
         (myWindowGameProcessing[2].myScript as ActionDialogPanel).StartInit();
+        (myWindowGameProcessing[6].myScript as mVehicle).StartInit();
         (myWindowGameProcessing[8].myScript as mSale).StartInit();
+        (myWindowGameProcessing[9].myScript as mInfoBuild).StartInit();
         (myWindowGameProcessing[12].myScript as mSkills).StartInit();
         (myWindowGameProcessing[13].myScript as mTeleport).StartInit();
         (myWindowGameProcessing[15].myScript as mOptions).StartInit();

@@ -198,10 +198,12 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static Color color { get; set; } = Color.white;
-		public static bool Button(Rect position, string text) => false;
+		// A button or toggle answers a click of the mouse inside its rect, in GUI coordinates (y down from the top).
+		static bool Clicked(Rect position) => Input.GetMouseButtonDown(0) && position.Contains(Event.current.mousePosition);
+		public static bool Button(Rect position, string text) => Clicked(position);
 		public static void Label(Rect position, string text) { }
 		public static string TextField(Rect position, string text) => text;
-		public static bool Toggle(Rect position, bool value, string text) => value;
+		public static bool Toggle(Rect position, bool value, string text) => Clicked(position) ? !value : value;
 		public static void DrawTexture(Rect position, Texture image) { }
 	}
 
@@ -213,7 +215,9 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
+		static int level;
+		public static int GetQualityLevel() => level;
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
 	}
 
 	public static class SystemInfo

@@ -23,6 +23,26 @@ public class BootTests : System.IDisposable
 	[Fact]
 	public void PlayFromTheMenuRunsTheIntroComicAndStartsTheGame()
 	{
+		Play();
+		Assert.True(sWin.isStarting && !Manager.isMainMenu && !Manager.MainMenuGUI.playStartStory);
+	}
+
+	// Minimising pauses the game; on restore it waits, muted, for the window to come back, then resumes with sound.
+	[Fact]
+	public void MinimisePausesTheGameAndRestoreResumesItWithSound()
+	{
+		Play();
+		Program.Minimize(true);
+		Assert.Equal(0f, Time.timeScale);
+		EngineDriver.Frames(10);
+		Program.Minimize(false);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(1f, AudioListener.volume);
+	}
+
+	// Boots and plays from the main menu with a new profile, through the intro comic, into the game.
+	internal static void Play()
+	{
 		TestWorld.Begin();
 		BootScene.Open();
 		Assert.True(EngineDriver.RunUntil(() => Manager.isLoadingGame, 3000));
@@ -36,6 +56,8 @@ public class BootTests : System.IDisposable
 		EngineDriver.SetMousePosition(new Vector3(Screen.width / 2, Screen.height / 2, 0));
 		int frame = 0;
 		Assert.True(EngineDriver.RunUntil(() => { if (++frame % 20 == 0) EngineDriver.PressMouse(0); else EngineDriver.ReleaseMouse(0); return Manager.isStartingGame; }, 1500));
-		Assert.True(sWin.isStarting && !Manager.isMainMenu && !Manager.MainMenuGUI.playStartStory);
+		EngineDriver.ReleaseMouse(0);
+		Object.Destroy(next);
+		EngineDriver.Frame();
 	}
 }

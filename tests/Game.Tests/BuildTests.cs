@@ -1,14 +1,19 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class BuildTests
+public class BuildTests : System.IDisposable
 {
+	public void Dispose() { WindowWorld.End(); Manager.isMainMenu = true; }
+
 	[Fact]
-	public void ConstructionEndsWhenItsProgressIconRunsOut()
+	public void ConstructionEndsWhenItsProgressIconRunsOutAndABuiltHouseShowsItsInfo()
 	{
-		TestWorld.Begin();
+		WindowWorld.Begin("", "Tower");
+		WindowWorld.Add<mInfoBuild>(WindowWorld.Window(9), 1).StartInit();
+		Manager.isMainMenu = false;
+		IslandClickTests.WorldInput(19, Vector3.zero);
 		GameObject house = new GameObject("House");
+		house.layer = 19;
 		house.AddComponent<Renderer>().enabled = false;
 		house.AddComponent<BoxCollider>().enabled = false;
 		Build build = house.AddComponent<Build>();
@@ -17,7 +22,8 @@ public class BuildTests
 		icon.transform.parent = house.transform;
 		build.myOnIcon = icon.AddComponent<ProcessProgress>();
 		initInfoBuild info = new initInfoBuild { infoUpgrade = new[] { new initInfoUpgrade { timeprocess = 1f } } };
-		typeof(Build).GetField("initPanelInfoBuild", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(build, info);
+		TestWorld.Set(info, "indexTitle", 1);
+		TestWorld.Set(build, "initPanelInfoBuild", info);
 
 		build.ToState(BuildingState.Build);
 		build.Click();
@@ -29,5 +35,8 @@ public class BuildTests
 		Assert.True(house.renderer.enabled && house.collider.enabled);
 		Assert.False(build.foundationBuild);
 		Assert.True(build.myOnIcon.StoppedProcess());
+		IslandClickTests.Tap();
+		Assert.True(WindowWorld.Window(9).active);
+		Assert.Equal("Tower", ((UILabel)WindowWorld.Get(WindowWorld.Window(9).GetComponent<mInfoBuild>(), "txtTitle")).text);
 	}
 }

@@ -3,8 +3,35 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class DebugTests
+public class DebugTests : System.IDisposable
 {
+	readonly System.Action restore = MenuTests.Keep();
+	public void Dispose() { restore(); }
+
+	static void ClickGui(float x, float y)
+	{
+		EngineDriver.SetMousePosition(new Vector3(x, Screen.height - y, 0));
+		EngineDriver.PressMouse(0);
+		EngineDriver.Frame();
+		EngineDriver.ReleaseMouse(0);
+		EngineDriver.Frame();
+	}
+
+	// In the game the debug window's button sets the quality level typed in its field, and its toggles switch its scripts.
+	[Fact]
+	public void DebugWindowSetsTheTypedQualityLevelAndTogglesItsScripts()
+	{
+		BootTests.Play();
+		EffectsEnable effects = TestWorld.Get<GameObject>(sWin.use, "panelDebugGUI").AddComponent<EffectsEnable>();
+		EngineDriver.Frame();
+		TestWorld.Set(effects, "text1", "3");
+		Assert.NotEqual(3, QualitySettings.GetQualityLevel());
+		ClickGui(50, 77);
+		Assert.Equal(3, QualitySettings.GetQualityLevel());
+		ClickGui(50, 112);
+		Assert.False(effects.enabled);
+	}
+
 	// sWin's debug mode: always on without LoadDebugKey, else only with debug.dat starting with the key.
 	[Fact]
 	public void DebugModeNeedsTheKeyFileWhenAsked()

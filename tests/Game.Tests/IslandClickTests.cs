@@ -5,7 +5,7 @@ using Xunit;
 
 public class IslandClickTests
 {
-	static void Tap()
+	internal static void Tap()
 	{
 		EngineDriver.PressMouse(0);
 		EngineDriver.Frame();
@@ -14,7 +14,7 @@ public class IslandClickTests
 	}
 
 	// The world camera looks at a along +z, the mouse sits mid-screen, world clicks hit the layer.
-	static void WorldInput(int layer, Vector3 at)
+	internal static InputControl WorldInput(int layer, Vector3 at)
 	{
 		GameObject gui = new GameObject("GuiCamera");
 		gui.transform.position = new Vector3(0, 100, 0);
@@ -22,8 +22,10 @@ public class IslandClickTests
 		GameObject cam = new GameObject("WorldCamera");
 		cam.transform.position = at - new Vector3(0, 0, 10);
 		msCamera.world = cam.AddComponent<Camera>();
-		new GameObject("Input").AddComponent<InputControl>().maskInput = 1 << layer;
+		InputControl input = new GameObject("Input").AddComponent<InputControl>();
+		input.maskInput = 1 << layer;
 		EngineDriver.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+		return input;
 	}
 
 	[Fact]
