@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 /// reference is a blank placeholder: a child object with the referenced component, or a blank asset; arrays get the
 /// lengths that the scripts index.
 /// </summary>
-public static class BootScene
+public static partial class BootScene
 {
 	const int MaxDepth = 4;
 	// Length of an array that the prefab fills and no line of the scripts sizes.
@@ -72,6 +72,7 @@ public static class BootScene
 		Prefab("Prefabs/Control/SoundsManager", typeof(SoundManager));
 		// The island world is no prefab of its own: its data object comes in with the game's GUI, empty.
 		Prefab("Prefabs/GUI/MainGUI", typeof(sWin), typeof(InputControl), typeof(IslandsData));
+		RegisterInGame();
 		GameObject scene = Prefab("Scenes/Boot", typeof(Manager));
 		// The island world's camera is the scene's own, with its DragCamera.
 		GameObject camera = Child(scene, "Camera");
