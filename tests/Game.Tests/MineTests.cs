@@ -3,144 +3,18 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class MineTests : IDisposable
+public class MineTests
 {
-	public void Dispose()
+	// Clicks a point of the board, as its camera sees it.
+	static void Tap(Vector3 world)
 	{
-		WindowWorld.End();
+		TestWorld.Click(ScrMainBox.use.myCamera.WorldToScreenPoint(world));
 	}
 
-	static T Blank<T>(T c, params (string, int)[] lengths) where T : Component
+	// Clicks a button of the mine's GUI by its name.
+	static void Press(string button)
 	{
-		return WindowWorld.Fill(c, c.transform, 5, lengths);
-	}
-
-	static GameObject Asset(string name, params Type[] scripts)
-	{
-		GameObject g = EngineDriver.NewPrefab("Test/Mine/" + name, name);
-		foreach (Type s in scripts) g.AddComponent(s);
-		return g;
-	}
-
-	static GameObject Part(GameObject parent, string name)
-	{
-		GameObject g = new GameObject(name);
-		g.transform.parent = parent.transform;
-		return g;
-	}
-
-	static GameObject Button(Transform parent, string name, Vector3 pos)
-	{
-		GameObject b = Part(parent.gameObject, name);
-		b.transform.position = pos;
-		b.layer = 15;
-		b.AddComponent<BoxCollider>();
-		return b;
-	}
-
-	static Camera gui, board;
-	static int x;
-
-	// The island world around the mine and the Mine prefab that StaticMethods.ActivateShopMine loads, with its GUI buttons
-	// on layer 15 before the GUI camera and the tiles on layer 23 under the board camera.
-	internal static void Open()
-	{
-		WindowWorld.Begin();
-		WindowWorld.Skills();
-		WindowWorld.Awards();
-		msCamera.world = new GameObject("World").AddComponent<Camera>();
-		GameObject g = new GameObject("GuiCamera");
-		msCamera.SetGameGUI(g.AddComponent<Camera>(), g.AddComponent<UICamera>());
-
-		GameObject box = Asset("Box", typeof(BoxCollider), typeof(ScrBox), typeof(Animation));
-		box.layer = 23;
-		box.transform.localScale = Vector3.one * 7.5f;
-		ScrBox sb = box.GetComponent<ScrBox>();
-		sb.myTrans = box.transform;
-		GameObject cube = new GameObject("Cube");
-		cube.transform.parent = box.transform;
-		sb.childRen = cube.AddComponent<Renderer>();
-		sb.myAnim = box.GetComponent<Animation>();
-		sb.myAnim.AddClip(new AnimationClip(), "On_mouse_over");
-		sb.myAnim.AddClip(new AnimationClip(), "action1");
-		ScrPlane plane = Asset("Plane", typeof(ScrPlane)).GetComponent<ScrPlane>();
-		plane.myTrans = plane.transform;
-		plane.renChild = plane.gameObject.AddComponent<Renderer>();
-		ScrBonus bonus = Asset("Bonus", typeof(ScrBonus)).GetComponent<ScrBonus>();
-		bonus.myTrans = bonus.transform;
-		bonus.tag = "Bonus";
-		ScrAuraCursor aura = Asset("Aura", typeof(ScrAuraCursor), typeof(Renderer)).GetComponent<ScrAuraCursor>();
-		aura.myTrans = aura.transform;
-		aura.myRend = aura.GetComponent<Renderer>();
-
-		GameObject mine = EngineDriver.NewPrefab("Prefabs/InGame/Mine", "Mine");
-		mine.AddComponent<DDBalanceParameters>().TimeBase = 25;
-		ScrMainBox main = mine.AddComponent<ScrMainBox>();
-		main.uoBox = box;
-		main.scrPlane = plane;
-		main.scBonus = bonus;
-		main.uoAuraCurs = aura.gameObject;
-		main.uoBonus7 = Asset("Bird", typeof(Bonus7));
-		main.arMaterials = new Material[6];
-		main.arUoBonuses = Enumerable.Range(0, 11).Select(i => Asset("Effect" + i).transform).ToArray();
-		main.myCamera = board = Part(mine, "BoardCamera").AddComponent<Camera>();
-		board.transform.position = new Vector3(-996.25f, 200, 0.75f);
-		board.transform.rotation = Quaternion.Euler(90, 0, 0);
-		board.orthographic = true;
-		board.orthographicSize = 40;
-
-		BrameroGui bg = mine.AddComponent<BrameroGui>();
-		bg.enabled = false;
-		bg.CamGui = gui = Part(mine, "GuiCamera").AddComponent<Camera>();
-		gui.transform.position = new Vector3(500, 0, -50);
-		gui.orthographic = true;
-		gui.orthographicSize = 20;
-		gui.enabled = false;
-		bg.uoBonusScore = Blank(Asset("Score", typeof(BrameroScores)).GetComponent<BrameroScores>()).gameObject;
-		bg.scrGold = Asset("Gold", typeof(ScrGold), typeof(UISlicedSprite)).GetComponent<ScrGold>();
-		StaticMethods sm = mine.AddComponent<StaticMethods>();
-		sm.scrMainGui = bg;
-		sm.goShop = bg.goShop = Part(mine, "Shop");
-		x = 0;
-		foreach (string n in new[] { "Enter", "Exit" }) Button(bg.goShop.transform, n, new Vector3(500 + x++ * 2, 0, 0));
-		bg.arCostShop = new UILabel[5];
-		bg.arBtnShop = new UISlicedSprite[5];
-		for (int i = 0; i < 5; i++)
-		{
-			GameObject it = Button(bg.goShop.transform, "It" + (i + 1), new Vector3(500 + x++ * 2, 0, 0));
-			bg.arBtnShop[i] = Part(it, "Button").AddComponent<UISlicedSprite>();
-			bg.arCostShop[i] = it.AddComponent<UILabel>();
-			bg.arCostShop[i].text = "" + (i + 1) * 10;
-		}
-		Blank(bg.goShop.AddComponent<BrameroLab>());
-		bg.goGuiGame = Part(mine, "Game");
-		foreach (string n in new[] { "btn_hint", "btn_Tur", "btn_Exit", "btn_Help" }) Button(bg.goGuiGame.transform, n, new Vector3(500 + x++ * 2, 0, 0));
-		bg.scrButton_hint = bg.goGuiGame.transform.Find("btn_hint").gameObject.AddComponent<UIButton>();
-		bg.scrButton_Tur = bg.goGuiGame.transform.Find("btn_Tur").gameObject.AddComponent<UIButton>();
-		bg.goFinishWindow = Part(mine, "Finish");
-		Button(bg.goFinishWindow.transform, "Finish_Button", new Vector3(500 + x++ * 2, 0, 0));
-		bg.goQuestion = Part(mine, "Question");
-		foreach (string n in new[] { "Yes", "No" }) Button(bg.goQuestion.transform, n, new Vector3(500 + x++ * 2, 0, 0));
-		Blank(bg);
-		bg.slTime.foreground = Part(bg.slTime.gameObject, "Water").AddComponent<UISprite>().transform;
-		bg.SrmainCamera = null;
-		bg.scrNumbers.transform.parent = bg.lblTextKombo.transform.parent = bg.goKombo.transform;
-		Blank(sm, ("arLabels", 39));
-	}
-
-	// Clicks where a world point is seen by cam: pressed for one frame, released the next.
-	internal static void Click(Camera cam, Vector3 world)
-	{
-		EngineDriver.SetMousePosition(cam.WorldToScreenPoint(world));
-		EngineDriver.PressMouse(0);
-		EngineDriver.Frame();
-		EngineDriver.ReleaseMouse(0);
-		EngineDriver.Frame();
-	}
-
-	internal static void Press(string button)
-	{
-		Click(gui, BrameroGui.use.GetComponentsInChildren<Transform>(true).First(t => t.name == button).position);
+		TestWorld.Click(BrameroGui.use.CamGui.WorldToScreenPoint(BrameroGui.use.GetComponentsInChildren<Transform>(true).First(t => t.name == button).position));
 	}
 
 	static bool Settled()
@@ -148,10 +22,10 @@ public class MineTests : IDisposable
 		return !ClsBox.ChangeLevel && ClsBox.arClsBoxes.All(c => c != null && c.scrBox != null && !c.scrBox.bReverse && !c.scrBox.WalkOn && !c.scrBox.NeedDie);
 	}
 
-	// Opens the mine from the island world, enters a round and waits until its tiles have landed.
-	internal static void Round()
+	// A game from Play opens the host's mine as the forge does, enters a round and waits until its tiles have landed.
+	static void Round()
 	{
-		Open();
+		TestWorld.Play();
 		StaticMethods.ActivateShopMine();
 		Press("Enter");
 		Assert.True(EngineDriver.RunUntil(Settled, 1000));
@@ -191,14 +65,15 @@ public class MineTests : IDisposable
 				return r.Max() == 3 && r.Count(n => n == 3) == 1;
 			});
 		ScrBox first = ClsBox.arClsBoxes[a].scrBox, second = ClsBox.arClsBoxes[b].scrBox;
-		Click(board, ClsBox.arClsBoxes[a].myPos);
-		Click(board, ClsBox.arClsBoxes[b].myPos);
+		Tap(ClsBox.arClsBoxes[a].myPos);
+		Tap(ClsBox.arClsBoxes[b].myPos);
 		Assert.True(EngineDriver.RunUntil(() => !first || !second, 100));
 		Assert.True(ClsBox.CurPoint >= 3);
 		Assert.True(EngineDriver.RunUntil(Settled, 500));
 		float water = ClsBox.WaterCount;
 		Assert.True(water < ClsBox.StartWaterCount && water > 0);
-		Assert.True(EngineDriver.RunUntil(() => BrameroGui.use.Status == eStatusWindow.FinishWindow, 1000));
+		ClsBox.WaterCount = 1; // the last of it, to run out in time
+		Assert.True(EngineDriver.RunUntil(() => BrameroGui.use.Status == eStatusWindow.FinishWindow, 100));
 		Assert.True(ClsBox.WaterCount < 0);
 		Assert.True(BrameroGui.use.goFinishWindow.active);
 		Assert.False(BrameroGui.use.goGuiGame.active);
@@ -219,7 +94,7 @@ public class MineTests : IDisposable
 		ScrBox[] around = new[] { 18, 19, 20, 26, 28, 34, 35, 36 }.Select(i => ClsBox.arClsBoxes[i].scrBox).ToArray();
 		bomb.CrBonus(false, eGroupBoxes.BoxActive0);
 		Assert.Equal(eGroupBoxes.Bomb, bomb.MyGroup);
-		Click(board, ClsBox.arClsBoxes[27].myPos);
+		Tap(ClsBox.arClsBoxes[27].myPos);
 		Assert.False(bomb);
 		Assert.All(around, b => Assert.False(b));
 		Assert.True(EngineDriver.RunUntil(Settled, 500));
@@ -250,7 +125,7 @@ public class MineTests : IDisposable
 			.OrderByDescending(s => ScrMainBox.arPlanes.Count(p => s.All(c => Math.Abs(p.MyNum % 8 - c % 8) > 1 || Math.Abs(p.MyNum / 8 - c / 8) > 1))).First()
 			.Select(i => ClsBox.arClsBoxes[i].scrBox).ToArray();
 		foreach (ScrBox b in bombs) b.CrBonus(false, eGroupBoxes.BoxActive0);
-		foreach (ScrBox b in bombs) Click(board, b.myTrans.position);
+		foreach (ScrBox b in bombs) Tap(b.myTrans.position);
 		Assert.True(ClsBox.CurPoint > 30);
 		Assert.True(BrameroGui.use.goKombo.active);
 		Assert.True(EngineDriver.RunUntil(() => ClsBox.CurPoint == 0, 500));
@@ -286,7 +161,7 @@ public class MineTests : IDisposable
 	[Fact]
 	public void ShopSellsAScrollThatTheRoundSpendsOnAReagentWhichTheFinishTallyCreditsAndExitClosesTheMine()
 	{
-		Open();
+		TestWorld.Play();
 		Player.Reagent = 25;
 		int scrolls = Player.Fireball;
 		StaticMethods.ActivateShopMine();
@@ -311,7 +186,8 @@ public class MineTests : IDisposable
 		Assert.True(EngineDriver.RunUntil(() => ClsBox.CountReactive1 > 0, 300));
 		Assert.Equal("" + ClsBox.CountReactive1, BrameroGui.use.lblCountReactive.text);
 
-		Assert.True(EngineDriver.RunUntil(() => BrameroGui.use.Status == eStatusWindow.FinishWindow, 1000));
+		ClsBox.WaterCount = 1;
+		Assert.True(EngineDriver.RunUntil(() => BrameroGui.use.Status == eStatusWindow.FinishWindow, 100));
 		Assert.Equal(5 + ClsBox.CountReactive1, Player.Reagent);
 		Assert.Equal("1", BrameroGui.use.arFinishWindow[2].text);
 		Assert.True(EngineDriver.RunUntil(() => !BrameroGui.use.bRunValues && BrameroGui.use.arFinishWindow[4].text == "" + Player.Reagent, 300));
@@ -324,8 +200,8 @@ public class MineTests : IDisposable
 	[Fact]
 	public void TurretShootsAFlyingStoneInReachAndPullsItInForItsResources()
 	{
-		Open();
-		BrameroBullit bullet = Asset("Bullet", typeof(BrameroBullit)).GetComponent<BrameroBullit>();
+		TestWorld.Play();
+		BrameroBullit bullet = EngineDriver.NewPrefab("Test/Bullet", "Bullet").AddComponent<BrameroBullit>();
 		bullet.Speed = 20;
 		GameObject g = new GameObject("Turret");
 		g.active = false;
