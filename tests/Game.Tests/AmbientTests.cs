@@ -17,14 +17,16 @@ public class AmbientTests
 		return c;
 	}
 
+	// The island scene's clouds are missing: the test adds two; the one that comes back brings a heap of the host's pieces.
 	[Fact]
-	public void CloudsDriftComeBackAtTheFarEdgeAndFollowTheCamera()
+	public void CloudsDriftComeBackAtTheFarEdgeWithAHeapAndFollowTheCamera()
 	{
-		TestWorld.Begin();
+		TestWorld.Play();
 		Clouds3d.lstTCloudes.Clear();
 		Transform cam = new GameObject("Camera").transform;
 		TestWorld.Set(new GameObject("Clouds").AddComponent<Clouds3d>(), "tCam", cam);
 		Cloud cloud = NewCloud(new Vector3(-45, 0, 0));
+		cloud.createHeap = 100;
 		Cloud gone = NewCloud(new Vector3(-45, 0, 0));
 		EngineDriver.Frame();
 		Transform t = cloud.myTrans;
@@ -42,6 +44,10 @@ public class AmbientTests
 		float last = t.position.x;
 		Assert.True(EngineDriver.RunUntil(() => { bool back = t.position.x > last + 50; last = t.position.x; return back; }, 600));
 		Assert.InRange((t.position.x - t.position.z) * 0.7071f, 0f, 55f);
+		Assert.NotNull(t.Find("AddCloud(Clone)"));
+		last = t.position.x;
+		EngineDriver.Frame();
+		Assert.True(t.position.x < last);
 	}
 
 	[Fact]

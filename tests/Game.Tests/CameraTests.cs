@@ -76,27 +76,23 @@ public class CameraTests
 		Assert.True(EngineDriver.RunUntil(() => cam.position.x < x, 101));
 	}
 
-	// The sail to islands 11 and 12: the camera flies to the harbour, the world stops, the islands glide in, the plane becomes the background.
+	// The sail to islands 11 and 12: the camera flies to the harbour, the world stops, the islands glide in, the plane becomes the
+	// background. Then the last teleport comes down. Each voyage frees the world when it ends.
 	[Fact]
-	public void VoyageSailsInIslandsElevenAndTwelveThenFreesTheWorld()
+	public void VoyagesSailInIslandsElevenAndTwelveAndBringDownTheLastTeleportThenFreeTheWorld()
 	{
-		Transform cam = WorldCamera();
+		TestWorld.Play();
+		Transform cam = msCamera.transfromWorld;
 		EngineDriver.DeltaTime = 0.1f;
-		WindowWorld.Awards();
-		GameObject map = new GameObject("IslandMap");
-		map.active = false;
-		IslandWorld.data = WindowWorld.Add<IslandsData>(map, 1);
+		// The opening story, read to its end as the player clicks through it.
+		Assert.True(EngineDriver.RunUntil(() => { mStory.NextMessage(); return !sWin.isActivePanel(23); }, 300));
 		GameObject toTravel = IslandWorld.data.ToTravel;
 		Island[] isles = new Island[2];
 		for (int i = 0; i < 2; i++)
 		{
-			isles[i] = WindowWorld.Add<Island>(new GameObject((11 + i) + "_Island"), 2);
-			isles[i].gameObject.active = false;
-			isles[i].NumberQueue = 11 + i;
+			isles[i] = IslandWorldTests.Isle(11 + i);
 			isles[i].startPos = new Vector3(20 + i, 0, 5);
-			IslandWorld.AddIsland = isles[i];
 		}
-		EngineDriver.NewPrefab("Prefabs/InGame/PlaneFinishTravel", "Plane").AddComponent<Renderer>();
 		DragCamera.GoToTravel();
 		Assert.True(EngineDriver.RunUntil(() => sWin.Stopped, 300));
 		Assert.True((cam.position - new Vector3(-6.48f, 17.5f, -17.935f)).sqrMagnitude < 0.02f);
@@ -106,6 +102,13 @@ public class CameraTests
 		Assert.Equal(new Vector3(21, 0, 5), isles[1].transform.position);
 		Assert.False(toTravel);
 		Assert.True(isles[0].isWaitingConnected && !isles[1].isWaitingConnected);
-		Assert.Equal("Plane(Clone)", cam.GetChild(0).name);
+		Assert.NotNull(cam.Find("PlaneFinishTravel(Clone)"));
+
+		sWin.DisablePanel(25); // the award for the voyage, closed as its close button does
+		DragCamera.CreateFinishTeleport();
+		Assert.True(EngineDriver.RunUntil(() => sWin.Stopped, 300));
+		Assert.True(EngineDriver.RunUntil(() => !sWin.Stopped, 200));
+		Assert.False(DragCamera.Stopped);
+		Assert.True(GameObject.Find("teleportLastWorldMap(Clone)").collider.enabled);
 	}
 }

@@ -11,10 +11,11 @@ public class EditorToolTests
 	public void ShopGridIsBuiltFromItsXmlInPagesOfRows()
 	{
 		string data = TestWorld.Begin();
+		BootScene.Open();
 		Settings settings = new GameObject("Settings").AddComponent<Settings>();
 		mShop shop = new GameObject("Shop").AddComponent<mShop>();
 		TestWorld.Set(settings, "mControlShop", shop);
-		TestWorld.Set(settings, "cloneCellShop", EngineDriver.NewPrefab("CellsGUI/cellShop", "cellShop").AddComponent<mCellShop>());
+		settings.InitEditor();
 		mXMLInfoSettings.TesShopXML();
 		settings.UpdateShop();
 		Assert.Single(shop.cells);

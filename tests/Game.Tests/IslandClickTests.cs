@@ -135,13 +135,12 @@ public class IslandClickTests
 	[Fact]
 	public void EndOfTheEggQuestHatchesTheDragon()
 	{
-		TestWorld.Begin();
-		new GameObject("DataControl").AddComponent<listQuests>().StartInit();
-		EngineDriver.NewPrefab("Prefabs/InGame/Dragon", "Dragon");
+		TestWorld.Play();
 		GameObject egg = new GameObject("Egg");
 		egg.AddComponent<BoxCollider>();
 		egg.AddComponent<DragonEgg>().prefabEffect = new GameObject("Shell");
 		int point = IslandWorld.SavePoint;
+		float start = Time.time;
 
 		IslandWorld.UpdateStoryLine(IslandWorld.TypeUpdateStoryLine.QuestEnded, listQuests.IndexQuest(listQuests.listIdQuest.EggDragon));
 		Assert.True(listQuests.Get(listQuests.listIdQuest.EggDragon).isFinish);
@@ -149,7 +148,8 @@ public class IslandClickTests
 		Assert.False(egg.collider.enabled);
 		Assert.Null(GameObject.Find("Dragon(Clone)"));
 		Assert.True(EngineDriver.RunUntil(() => GameObject.Find("Dragon(Clone)") != null, 60));
-		Assert.InRange(Time.time, 0.99f, 1.05f);
+		Assert.InRange(Time.time - start, 0.99f, 1.05f);
+		Assert.Same(GameObject.Find("Dragon(Clone)").GetComponent<AirDragon>(), AirDragon.main);
 		Assert.True(EngineDriver.RunUntil(() => !egg, 10));
 		Assert.NotNull(GameObject.Find("Shell(Clone)"));
 	}

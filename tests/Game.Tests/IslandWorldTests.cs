@@ -169,4 +169,42 @@ public class IslandWorldTests
 		Assert.Equal(1, IslandWorld.NumberApplyConnected);
 		Manager.isMainMenu = true;
 	}
+	// An island of the missing island scene, as it waits for its dragon: click collider, connector shown, bobbing, no teleport.
+	internal static Island Isle(int number)
+	{
+		Island isle = Add<Island>(number + "_Island");
+		isle.NumberQueue = number;
+		Set(isle, "cachedTransform", isle.transform);
+		Set(isle, "MainTeleport", new IslandsData.Teleport());
+		Set(isle, "_collider", Add<BoxCollider>("Click", isle.transform));
+		Transform connector = Add<Transform>("Connector", Add<Transform>("Dock", isle.transform));
+		Set(isle, "rendConnector", new[] { Add<Renderer>("Rope", connector), Add<Renderer>("Ring", connector) });
+		Add<Transform>("DragonPoint", isle.transform);
+		isle.AnimIdle = Add<UpDown>("Idle", isle.transform);
+		IslandWorld.AddIsland = isle;
+		return isle;
+	}
+
+	// The hatched dragon sent to an island, as the dialog's confirmation sends it: it lands, throws the host's rope, pulls the
+	// island in and the story line moves on.
+	[Fact]
+	public void DockedIslandIsPulledInOnTheRopeAndAdvancesTheStory()
+	{
+		TestWorld.Play();
+		EngineDriver.DeltaTime = 0.05f;
+		DragonEgg.Birth();
+		Island island = Isle(2);
+		island.transform.position = new Vector3(-8, 0, -8);
+		island.endPos = new Vector3(-6, 0, -8);
+		int point = IslandWorld.SavePoint;
+		EngineDriver.Frame();
+
+		AirDragon.main.ToPosIsland(island.DragonPoint, island);
+		Assert.True(EngineDriver.RunUntil(() => island.transform.Find("Rope(Clone)"), 1000));
+		Assert.True(EngineDriver.RunUntil(() => IslandWorld.SavePoint > point, 300));
+		Assert.Equal(point + 1, IslandWorld.SavePoint);
+		Assert.True((island.transform.position - island.endPos).sqrMagnitude < 0.01f);
+		EngineDriver.Frame();
+		Assert.Null(island.transform.Find("Rope(Clone)"));
+	}
 }
