@@ -50,6 +50,10 @@ public static class BootScene
 		{ "infoBattle.prefabs", 59 },
 		{ "IslandsData.units", 0 }, { "IslandsData.islands", 0 }, { "IslandsData.stones", 1 }, { "IslandsData.revealers", 0 },
 		{ "sWin.myWindowGameProcessing", 37 },
+		{ "mTeleport.cells", 12 }, { "mAlmanach.infoDescription", 68 },
+		{ "Battle.myCaveEnemy", 1 }, { "Battle.points", 2 }, { "PointBattleObject.RailPoints", 2 }, { "Battle.finishEffect", 4 },
+		{ "Battle.resourceobject", 1 }, { "Battle.startTurret", 0 }, { "Battle.resourceinfo", 0 }, { "Battle.pointsDragon", 0 },
+		{ "Battle.crystalsEvil", 0 }, { "Battle.animTree", 0 }, { "Battle._editMonsters", 0 }, { "Battle.VisiblePath", 0 },
 	};
 
 	// Fields that hold prefabs (assets the scripts instantiate), not objects of the scene.
@@ -101,13 +105,13 @@ public static class BootScene
 		return root;
 	}
 
-	static Component Add(GameObject owner, Type type)
+	internal static Component Add(GameObject owner, Type type)
 	{
 		MethodInfo add = typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(type);
 		return (Component)add.Invoke(owner, null);
 	}
 
-	static void Fill(object target, GameObject owner, int depth)
+	internal static void Fill(object target, GameObject owner, int depth)
 	{
 		for (Type type = target.GetType(); type != null && type.Assembly != typeof(Object).Assembly; type = type.BaseType)
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -173,7 +177,7 @@ public static class BootScene
 			Fill(dragon, dragon.gameObject, 1);
 		}
 		else if (name == "infoBattle.enemies") ((UnitEnemy)placeholder).typeMonstres = (Monsters)index;
-		return placeholder;
+		return BattleLevels.Dress(name, index, placeholder);
 	}
 
 	// A prefab field's placeholder lives in an asset of its own; other placeholders are children of the holder.

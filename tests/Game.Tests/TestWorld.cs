@@ -65,23 +65,25 @@ static class TestWorld
 		return dir;
 	}
 
-	// The menu's buttons are missing prefab content: one collider on the menu's layer in front of its camera, named as clicked.
-	static GameObject menuButton;
+	// Buttons are missing prefab content: one collider on the buttons' layer in front of their camera, named as clicked.
+	static GameObject button;
 
-	public static void ClickMenu(string name)
+	static void ClickButton(Camera camera, int layer, string name)
 	{
-		Camera menu = Manager.MainMenuGUI.myCamera;
-		if (menuButton == null)
-		{
-			menuButton = new GameObject(name) { layer = 14 };
-			menuButton.AddComponent<BoxCollider>().size = new Vector3(10000, 10000, 1);
-		}
-		menuButton.name = name;
-		menuButton.active = true;
-		menuButton.transform.position = menu.transform.position + menu.transform.forward * 5f;
+		if (button == null) button = new GameObject(name);
+		if (button.GetComponent<BoxCollider>() == null) button.AddComponent<BoxCollider>().size = new Vector3(10000, 10000, 1);
+		button.name = name;
+		button.layer = layer;
+		button.active = true;
+		button.transform.position = camera.transform.position + camera.transform.forward * 5f;
 		Click(new Vector3(Screen.width / 2, Screen.height / 2, 0));
-		menuButton.active = false;
+		button.active = false;
 	}
+
+	public static void ClickMenu(string name) { ClickButton(Manager.MainMenuGUI.myCamera, 14, name); }
+
+	// A button of the game's GUI, routed by InputControl.
+	public static void ClickGui(string name) { ClickButton(Get<Camera>(sWin.use, "cGui"), BootScene.GuiLayer, name); }
 
 	// A click at a screen point: pressed for one frame, released the next.
 	public static void Click(Vector3 screen)
@@ -106,5 +108,19 @@ static class TestWorld
 		if (!EngineDriver.RunUntil(() => { if (++frame % 20 == 0 && Manager.MainMenuGUI.playStartStory) ClickMenu("Next_0"); return Manager.isStartingGame && !Manager.isChange; }, 3000))
 			throw new Exception("Play did not start the game");
 		return sWin.use;
+	}
+
+	// Battle 1 as a player enters it from the game: the story read, the teleport (as the world's teleport icon opens
+	// it), battle 1, the dragon, start.
+	public static Battle ToBattle(int dragon = 0)
+	{
+		Play();
+		EngineDriver.DeltaTime = 0.1f;
+		for (int i = 0; i < 100 && sWin.ShowWindow; i++) ClickGui("Ac_0");
+		sWin.enabledTeleport = true;
+		ClickGui("Tl_0");
+		ClickGui("Tl_2" + dragon);
+		ClickGui("Tl_40");
+		return Battle.current;
 	}
 }

@@ -1,0 +1,130 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The battle part of the DataControl prefab, as blank as its scripts allow: each level placeholder is named as its
+/// settings row and laid out to run (route, turret spots with rally points, a cave, wave icons, ground for casts);
+/// the tower, enemy and pop-up prefabs are of the classes the scripts take them for.
+/// </summary>
+static class BattleLevels
+{
+	// Clicks on battle objects go through the world camera on this layer; spells are cast on the ground's.
+	const int BattleLayer = 29, GroundLayer = 30;
+	static readonly Type[] towers = { typeof(Lookout), typeof(ArcanePillar), typeof(Cannon) };
+
+	public static object Dress(string name, int index, object placeholder)
+	{
+		if (name == "infoBattle.battles") Level((Battle)placeholder, index);
+		else if (name == "infoBattle.turrets")
+		{
+			// A tower of the class of its index, the first subtype of its line, clicked on the battle layer.
+			GameObject g = ((Component)placeholder).gameObject;
+			Object.DestroyImmediate((Object)placeholder);
+			Turret t = (Turret)BootScene.Add(g, towers[index]);
+			BootScene.Fill(t, g, 1);
+			t.type = (Turret.listTurret)index;
+			t.subtype = (Turret.listSubTypeTurret)(index * 6);
+			t.register = true;
+			Box(g, BattleLayer);
+			return t;
+		}
+		else if (name == "infoBattle.details") Script((GameObject)placeholder, typeof(InfoFiringTurret));
+		else if (name == "infoBattle.prefabs" && index == 3) Script((GameObject)placeholder, typeof(FireballScroll));
+		else if (name == "infoBattle.prefabs" && index == 49) Script((GameObject)placeholder, typeof(Vortex));
+		else if (name == "infoBattle.prefabs" && index == 50) Script((GameObject)placeholder, typeof(pLabelNumber));
+		else if (name == "sWin.myWindowGameProcessing" && index == 13)
+		{
+			// The teleport window's difficulty buttons and dragon icons (issue 14's window content, as little as entering needs).
+			mTeleport teleport = Get<mTeleport>(placeholder, "myScript");
+			GameObject hard = Get<UISprite>(teleport, "backgroundMaxLevel").cachedTransform.parent.gameObject;
+			hard.AddComponent<UIButton>();
+			hard.AddComponent<UIButtonScale>();
+			foreach (UISprite icon in Get<UISprite[]>(teleport, "iconDragons")) Box(icon.gameObject, BootScene.IgnoreRaycast);
+		}
+		else if (name == "mAlmanach.infoDescription")
+			// The almanach's entries by id (issue 14's content, as little as a battle needs): enemies from 20, towers from 50.
+			Set(placeholder, "id", index >= 50 ? ((Turret.listSubTypeTurret)(index - 50)).ToString() : index >= 20 && index < 34 ? ((Monsters)(index - 20)).ToString() : "");
+		else if (name == "infoBattle.enemies") Get<Transform>(placeholder, "centrTarget").gameObject.AddComponent<Renderer>();
+		return placeholder;
+	}
+
+	static void Script(GameObject g, Type type) { BootScene.Fill(BootScene.Add(g, type), g, 1); }
+
+	static BoxCollider Box(GameObject g, int layer)
+	{
+		g.layer = layer;
+		return g.AddComponent<BoxCollider>();
+	}
+
+	static T Get<T>(object o, string field) { return (T)Field(o, field).GetValue(o); }
+
+	static void Set(object o, string field, object value) { Field(o, field).SetValue(o, value); }
+
+	static FieldInfo Field(object o, string field)
+	{
+		return o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+	}
+
+	// Level i behind the GUI camera, seen from positionCamera along z: the route runs from the gate (point 0) and the
+	// cave (point 2) to the princess (point 1) over the ground; the two turret spots lie before it, each with two rally
+	// points on it.
+	static void Level(Battle b, int i)
+	{
+		GameObject level = b.gameObject;
+		// The route table with a slot for each place, which a level fills with its route when it opens.
+		if (i == 0) Set(level.transform.parent.gameObject.AddComponent<MapRoutes>(), "list", new MotionMap[Enum.GetValues(typeof(MapRoutes.Location)).Length - 1]);
+		level.name = "Battle" + i;
+		Transform t = level.transform;
+		t.position = new Vector3(0, 0, -100);
+		b.positionCamera = t.position + new Vector3(2, 0, -10);
+		MapRoutes.Location location = MapRoutes.Location.Battle0 + i;
+		Set(b, "currentLocation", location);
+		Vector3[] route = { Vector3.zero, new Vector3(4, 0, 0), new Vector3(0, 0, 3) };
+		int[][] links = { new[] { 1, 2 }, new[] { 0 }, new[] { 0 } };
+		InfoPointMap[] points = new InfoPointMap[route.Length];
+		for (int p = 0; p < route.Length; p++)
+		{
+			points[p] = new InfoPointMap { pos = t.position + route[p], count = links[p].Length, isVisible = true, neighbors = new neighborsInfo[links[p].Length] };
+			for (int n = 0; n < links[p].Length; n++) points[p].neighbors[n] = new neighborsInfo { index = links[p][n], distance = Vector3.Distance(route[p], route[links[p][n]]) };
+		}
+		MotionMap map = Get<MotionMap>(b, "mapMotion");
+		map.listPoint = points;
+		Get<mPlayAnim>(b, "animPrincess").transform.position = points[1].pos;
+		PointBattleObject[] spots = Get<PointBattleObject[]>(b, "points");
+		for (int s = 0; s < spots.Length; s++)
+		{
+			spots[s].transform.localPosition = new Vector3(1 + 2 * s, 0, -2);
+			Box(spots[s].gameObject, BattleLayer);
+			RallyPoint[] rails = Get<RallyPoint[]>(spots[s], "RailPoints");
+			for (int r = 0; r < rails.Length; r++)
+			{
+				rails[r].transform.position = t.position + new Vector3(2 * s + 2 * r, 0, 0);
+				BootScene.Fill(rails[r], rails[r].gameObject, 1); // below the depth the level's own fill reaches
+				Box(rails[r].gameObject, BattleLayer);
+			}
+		}
+		EnemiesCave cave = Get<EnemiesCave[]>(b, "myCaveEnemy")[0];
+		cave.transform.localPosition = route[2];
+		cave.startIndex = 2;
+		cave.currentLocation = location;
+		cave.updatePath(map, b.startIndex); // the cave's path, baked as the editor does
+		Get<Renderer>(cave, "myRend").gameObject.AddComponent<MeshFilter>();
+		Box(Get<pSprite>(cave, "iconStartWave").gameObject, BootScene.IgnoreRaycast);
+		Set(b, "attackedFind", new ActiveBattleObject[] { cave });
+		GameObject icon = Get<pSprite>(b, "iconStartWave").gameObject;
+		icon.transform.localPosition = new Vector3(-2, -3, 0);
+		Box(icon, BattleLayer);
+		icon.AddComponent<BattleGUIIcon>();
+		ResourceBattle resource = Get<ResourceBattle[]>(b, "resourceobject")[0];
+		resource.transform.localPosition = new Vector3(0, 4, 1);
+		BootScene.Fill(Get<HealthBar>(resource, "healthBar"), resource.gameObject, 1);
+		GameObject ground = new GameObject("Ground");
+		ground.transform.parent = t;
+		ground.transform.localPosition = new Vector3(2, 0, 0.5f);
+		Box(ground, GroundLayer).size = new Vector3(20, 20, 1);
+		// Inactive all the way down, as a level prefab is, until the teleport activates it.
+		level.SetActiveRecursively(false);
+	}
+}
