@@ -27,7 +27,8 @@ static class BattleLevels
 			t.type = (Turret.listTurret)index;
 			t.subtype = (Turret.listSubTypeTurret)(index * 6);
 			t.register = true;
-			Box(g, BattleLayer);
+			Box(g, BattleLayer).enabled = false; // clicked once it stands
+
 			return t;
 		}
 		else if (name == "infoBattle.details") Script((GameObject)placeholder, typeof(InfoFiringTurret));
@@ -46,6 +47,7 @@ static class BattleLevels
 		else if (name == "mAlmanach.infoDescription")
 			// The almanach's entries by id (issue 14's content, as little as a battle needs): enemies from 20, towers from 50.
 			Set(placeholder, "id", index >= 50 ? ((Turret.listSubTypeTurret)(index - 50)).ToString() : index >= 20 && index < 34 ? ((Monsters)(index - 20)).ToString() : "");
+		else if (name == "mAwards.cells") Set(placeholder, "requiredAmount", 1000); // issue 14's content: no award pops up at a battle's first counts
 		else if (name == "infoBattle.enemies") Get<Transform>(placeholder, "centrTarget").gameObject.AddComponent<Renderer>();
 		return placeholder;
 	}
@@ -97,6 +99,7 @@ static class BattleLevels
 		{
 			spots[s].transform.localPosition = new Vector3(1 + 2 * s, 0, -2);
 			Box(spots[s].gameObject, BattleLayer);
+			Set(spots[s], "obj", spots[s].gameObject); // the spot shows and hides itself
 			RallyPoint[] rails = Get<RallyPoint[]>(spots[s], "RailPoints");
 			for (int r = 0; r < rails.Length; r++)
 			{

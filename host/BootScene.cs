@@ -51,6 +51,7 @@ public static class BootScene
 		{ "IslandsData.units", 0 }, { "IslandsData.islands", 0 }, { "IslandsData.stones", 1 }, { "IslandsData.revealers", 0 },
 		{ "sWin.myWindowGameProcessing", 37 },
 		{ "mTeleport.cells", 12 }, { "mAlmanach.infoDescription", 68 },
+		{ "ActionDialogPanel.posShowRequest1", 1 }, { "ActionDialogPanel.posShowRequest2", 2 }, { "ActionDialogPanel.posShowRequest3", 3 },
 		{ "Battle.myCaveEnemy", 1 }, { "Battle.points", 2 }, { "PointBattleObject.RailPoints", 2 }, { "Battle.finishEffect", 4 },
 		{ "Battle.resourceobject", 1 }, { "Battle.startTurret", 0 }, { "Battle.resourceinfo", 0 }, { "Battle.pointsDragon", 0 },
 		{ "Battle.crystalsEvil", 0 }, { "Battle.animTree", 0 }, { "Battle._editMonsters", 0 }, { "Battle.VisiblePath", 0 },
@@ -123,9 +124,10 @@ public static class BootScene
 				if (fieldType.IsArray)
 				{
 					Type element = fieldType.GetElementType();
-					if (!Placeable(element) && !Serializable(element)) continue;
+					bool named = lengths.TryGetValue(type.Name + "." + field.Name, out int length);
+					if (!Placeable(element) && !Serializable(element) && !named) continue;
 					Array array = (Array)value;
-					if (!lengths.TryGetValue(type.Name + "." + field.Name, out int length) && array == null) length = DefaultLength;
+					if (!named && array == null) length = DefaultLength;
 					if (array == null || array.Length < length)
 					{
 						Array sized = Array.CreateInstance(element, Math.Max(length, array == null ? 0 : array.Length));
@@ -198,8 +200,9 @@ public static class BootScene
 	{
 		if (Serializable(type))
 		{
-			if (type.GetConstructor(Type.EmptyTypes) == null) return null;
-			object value = Activator.CreateInstance(type);
+			// Unity's serializer makes a serializable class whatever its constructor's access.
+			if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+			object value = Activator.CreateInstance(type, true);
 			if (depth < MaxDepth) Fill(value, owner, depth + 1);
 			return value;
 		}

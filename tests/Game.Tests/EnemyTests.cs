@@ -7,8 +7,7 @@ public class EnemyTests
 	[Fact]
 	public void MinionsWalkThePathToHurtThePrincessAndAKilledOneGivesItsAward()
 	{
-		BattleWorld.Build();
-		BattleWorld.Enter();
+		TestWorld.ToBattle();
 		Assert.True(EngineDriver.RunUntil(() => infoBattle.balanceHealthPrincess < 100, 400));
 		UnitEnemy last = Battle.monstr.Last();
 		Assert.True(Battle.monstr[0].isDead && !last.isDead);
@@ -18,6 +17,5 @@ public class EnemyTests
 		Assert.True(last.isDead);
 		Assert.Equal(energy + last.Award, infoBattle.energy);
 		Assert.Equal(1, infoBattle.countKillMonsters);
-		BattleWorld.End();
 	}
 }

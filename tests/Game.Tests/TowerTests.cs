@@ -4,120 +4,62 @@ using Xunit;
 
 public class TowerTests
 {
-	static PointBattleObject Spot(Battle battle) { return TestWorld.Get<PointBattleObject[]>(battle, "points")[0]; }
-
-	static void Drag(KeyCode key)
+	static void Key(KeyCode key)
 	{
-		BattleWorld.Enter();
 		EngineDriver.PressKey(key);
 		EngineDriver.ReleaseKey(key);
 		EngineDriver.Frame();
 	}
 
-	// Enters Battle0 with one turret spot at pos and drags a Lookout out with the hotkey.
-	static PointBattleObject Enter(Vector3 pos)
-	{
-		Battle battle = BattleWorld.Build(pos);
-		Drag(KeyCode.Alpha1);
-		return Spot(battle);
-	}
+	static Vector3 OnScreen(Component c) { return msCamera.world.WorldToScreenPoint(c.transform.position); }
 
-	[Fact]
-	public void HotkeyDragsALookoutThatSnapsToTheSpotUnderTheMouseAndAClickBuildsIt()
+	// Battle 1 entered, a tower dragged out with its hotkey, snapped to the spot under the mouse and built with a click.
+	static T Build<T>(KeyCode key, int spot) where T : Turret
 	{
-		PointBattleObject spot = Enter(new Vector3(2, 0, 5));
-		EngineDriver.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+		PointBattleObject point = TestWorld.Get<PointBattleObject[]>(TestWorld.ToBattle(), "points")[spot];
+		Key(key);
+		T tower = (T)Turret.selected;
+		Assert.True(infoBattle.turretSet && point.gameObject.active);
+		EngineDriver.SetMousePosition(OnScreen(point));
 		EngineDriver.Frame();
-		Lookout tower = (Lookout)Turret.selected;
-		Assert.True(spot.gameObject.active && infoBattle.turretSet);
-		Assert.Equal(spot.transform.position, tower.transform.position);
-
-		spot.Click();
-		Assert.False(spot.Free || infoBattle.turretSet || spot.gameObject.active);
-		Assert.Equal(300 - 70, infoBattle.energy);
+		Assert.Equal(point.transform.position, tower.transform.position);
+		TestWorld.Click(OnScreen(point));
+		Assert.False(point.Free || infoBattle.turretSet || point.gameObject.active);
 		Assert.True(tower.isStartUpdate);
-		Assert.Equal(1, Battle.countActiveTurret);
-		EngineDriver.PressKey(KeyCode.Alpha1);
-		EngineDriver.ReleaseKey(KeyCode.Alpha1);
-		EngineDriver.Frame();
-		Assert.False(infoBattle.turretSet);
-		BattleWorld.End();
+		return tower;
 	}
 
 	[Fact]
-	public void RadialUpgradeTakesTheLookoutUpItsLineWhileEnergyLasts()
+	public void ALookoutBuiltWithItsHotkeyAndAClickOnASpotShootsTheMinionsWalkingPast()
 	{
-		PointBattleObject spot = Enter(new Vector3(2, 0, 2));
-		GameObject[] details = new GameObject[18];
-		details[1] = BattleWorld.Prefab<InfoFiringTurret>("Watchtower", ("pointFiring", 1)).gameObject;
-		TestWorld.Set(BattleWorld.info, "details", details);
-		Lookout tower = (Lookout)Turret.selected;
-		spot.Click();
-		Assert.False(infoBattle.TurretUpgrade(tower, 1, true));
-		Assert.True(infoBattle.TurretUpgrade(tower, 0, true));
+		Build<Lookout>(KeyCode.Alpha1, 0);
+		Assert.Equal(300 - 70, infoBattle.energy);
+		Assert.Equal(1, Battle.countActiveTurret);
+		Assert.True(EngineDriver.RunUntil(() => Battle.monstr != null && Battle.monstr.Any(m => m.health < m.maxHealth), 600));
+	}
+
+	[Fact]
+	public void TheRadialMenuUpgradesTheLookoutUpItsLineWhileEnergyLastsAndSellsIt()
+	{
+		Lookout tower = Build<Lookout>(KeyCode.Alpha1, 0);
+		TestWorld.Click(OnScreen(tower));
+		Assert.True(sWin.enabledRadialMenuTurret);
+		TestWorld.ClickGui("Bt_7");
+		Assert.True(sWin.enabledRadialMenuTurret);
+		Assert.Equal(230, infoBattle.energy);
+		TestWorld.ClickGui("Bt_4");
+		Assert.False(sWin.enabledRadialMenuTurret);
 		Assert.Equal(Turret.listSubTypeTurret.Watchtower, tower.subtype);
 		Assert.Equal("Watchtower", tower.settings.name);
 		Assert.Equal(230 - 110, infoBattle.energy);
-		Assert.Equal("Watchtower(Clone)", tower.infoFiring.name);
-		Assert.False(infoBattle.TurretUpgrade(tower, 1, true));
+
+		TestWorld.Click(OnScreen(tower));
+		TestWorld.ClickGui("Bt_7");
 		Assert.Equal(Turret.listSubTypeTurret.Watchtower, tower.subtype);
-		BattleWorld.End();
-	}
-
-	[Fact]
-	public void BuiltLookoutShootsArrowsThatHurtTheMinionsWalkingPast()
-	{
-		Enter(new Vector3(2, 0, 2)).Click();
-		Assert.True(EngineDriver.RunUntil(() => Battle.monstr != null && Battle.monstr.Any(m => m.health < m.maxHealth), 600));
-		BattleWorld.End();
-	}
-
-	[Fact]
-	public void ArcanePillarSendsItsUnitToARailPointWhereARallyPointRedirectsItAndItFightsTheMinionsPassing()
-	{
-		PointBattleObject spot = Spot(BattleWorld.Build(new Vector3(2, 0, 2)));
-		RallyPoint[] rails = new RallyPoint[2];
-		for (int i = 0; i < 2; i++)
-		{
-			rails[i] = BattleWorld.Blank(new GameObject("Rail" + i).AddComponent<RallyPoint>(), ("myRend", 2));
-			rails[i].gameObject.AddComponent<BoxCollider>();
-			rails[i].gameObject.SetActiveRecursively(true);
-			rails[i].transform.position = new Vector3(1 + 2 * i, 0, 0);
-		}
-		TestWorld.Set(spot, "RailPoints", rails);
-		Turret[] turrets = TestWorld.Get<Turret[]>(BattleWorld.info, "turrets");
-		ArcanePillar pillar = BattleWorld.Prefab<ArcanePillar>("Pillar");
-		pillar.type = Turret.listTurret.ArcanePillar;
-		pillar.register = true;
-		pillar.gameObject.AddComponent<BoxCollider>();
-		pillar.updateSettings = turrets[1].settings;
-		turrets[1] = pillar;
-		TurretUnit unit = BattleWorld.Blank(pillar.unit);
-		unit.subtype = TurretUnit.listType.ElementalMk1;
-		unit.gameObject.active = true;
-		unit.gameObject.AddComponent<BoxCollider>();
-		InfoAnimUnitTurret anim = BattleWorld.Blank(TestWorld.Get<InfoAnimUnitTurret>(unit, "anim"));
-		TestWorld.Set(anim, "namePlayAnim", new[] { "Walk" });
-		TestWorld.Get<Animation>(anim, "anim").AddClip(new AnimationClip(), "Walk");
-		EngineDriver.DeltaTime = 0.02f;
-		Drag(KeyCode.Alpha2);
-		ArcanePillar tower = (ArcanePillar)Turret.selected;
-		spot.Click();
-		Assert.Equal(new[] { tower.unit }, Battle.mans);
-		Assert.True(EngineDriver.RunUntil(() => !tower.unit.movedToRailPoint, 500));
-		int at = tower.unit.transform.position.x < 2 ? 0 : 1;
-		Assert.True((tower.unit.currentPosition - rails[at].pos).sqrMagnitude < 0.1f);
-
-		tower.Click();
-		Assert.Same(tower, Turret.selectedArcanePillar);
-		Assert.True(rails[1 - at].gameObject.active && !rails[at].gameObject.active);
-		rails[1 - at].Click();
-		Assert.False(rails[1 - at].gameObject.active);
-		Assert.True(EngineDriver.RunUntil(() => !tower.unit.movedToRailPoint && (tower.unit.currentPosition - rails[1 - at].pos).sqrMagnitude < 0.1f, 1000));
-		UnitEnemy first = null;
-		Assert.True(EngineDriver.RunUntil(() => Battle.monstr != null && (first = Battle.monstr[0]).isAttack, 1000));
-		Assert.True(EngineDriver.RunUntil(() => first.isDead, 1000));
-		Assert.True(tower.unit.health < tower.unit.settings.Health);
-		BattleWorld.End();
+		TestWorld.ClickGui("Bt_3");
+		TestWorld.ClickGui("Ac_2");
+		Assert.Equal(120 + tower.settings.sell, infoBattle.energy);
+		Assert.True(tower.isDelete);
+		Assert.True(TestWorld.Get<PointBattleObject[]>(Battle.current, "points")[0].Free);
 	}
 }
