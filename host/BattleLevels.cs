@@ -28,6 +28,15 @@ static class BattleLevels
 			t.subtype = (Turret.listSubTypeTurret)(index * 6);
 			t.register = true;
 			Box(g, BattleLayer).enabled = false; // clicked once it stands
+			if (t is ArcanePillar pillar)
+			{
+				// The pillar's elemental, with the one clip its animation plays.
+				pillar.unit.subtype = TurretUnit.listType.ElementalMk1;
+				Box(pillar.unit.gameObject, BootScene.IgnoreRaycast);
+				InfoAnimUnitTurret anim = Get<InfoAnimUnitTurret>(pillar.unit, "anim");
+				Set(anim, "namePlayAnim", new[] { "Walk" });
+				Get<Animation>(anim, "anim").AddClip(new AnimationClip(), "Walk");
+			}
 
 			return t;
 		}
@@ -52,6 +61,16 @@ static class BattleLevels
 		return placeholder;
 	}
 
+	static T Piece<T>(Transform level, Vector3 at) where T : ActiveBattleObject
+	{
+		T piece = new GameObject(typeof(T).Name).AddComponent<T>();
+		BootScene.Fill(piece, piece.gameObject, 2);
+		piece.transform.parent = level;
+		piece.transform.localPosition = at;
+		Get<Renderer>(piece, "myRend").gameObject.AddComponent<MeshFilter>();
+		return piece;
+	}
+
 	static void Script(GameObject g, Type type) { BootScene.Fill(BootScene.Add(g, type), g, 1); }
 
 	static BoxCollider Box(GameObject g, int layer)
@@ -70,8 +89,8 @@ static class BattleLevels
 	}
 
 	// Level i behind the GUI camera, seen from positionCamera along z: the route runs from the gate (point 0) and the
-	// cave (point 2) to the princess (point 1) over the ground; the two turret spots lie before it, each with two rally
-	// points on it.
+	// cave (point 2) to the princess (point 1) over the ground; the two turret spots lie above it and before it, clear
+	// of the line of sight to the two rally points on it that each spot has.
 	static void Level(Battle b, int i)
 	{
 		GameObject level = b.gameObject;
@@ -97,13 +116,13 @@ static class BattleLevels
 		PointBattleObject[] spots = Get<PointBattleObject[]>(b, "points");
 		for (int s = 0; s < spots.Length; s++)
 		{
-			spots[s].transform.localPosition = new Vector3(1 + 2 * s, 0, -2);
+			spots[s].transform.localPosition = new Vector3(1 + 2 * s, 1.5f, -1);
 			Box(spots[s].gameObject, BattleLayer);
 			Set(spots[s], "obj", spots[s].gameObject); // the spot shows and hides itself
 			RallyPoint[] rails = Get<RallyPoint[]>(spots[s], "RailPoints");
 			for (int r = 0; r < rails.Length; r++)
 			{
-				rails[r].transform.position = t.position + new Vector3(2 * s + 2 * r, 0, 0);
+				rails[r].transform.position = t.position + new Vector3(1 + 2 * r, 0, 0);
 				BootScene.Fill(rails[r], rails[r].gameObject, 1); // below the depth the level's own fill reaches
 				Box(rails[r].gameObject, BattleLayer);
 			}
@@ -115,7 +134,14 @@ static class BattleLevels
 		cave.updatePath(map, b.startIndex); // the cave's path, baked as the editor does
 		Get<Renderer>(cave, "myRend").gameObject.AddComponent<MeshFilter>();
 		Box(Get<pSprite>(cave, "iconStartWave").gameObject, BootScene.IgnoreRaycast);
-		Set(b, "attackedFind", new ActiveBattleObject[] { cave });
+		// Before the ground, out of the dragon's reach: a rock that hides a landing point for the dragon, and a well.
+		RockDragonPoint rock = Piece<RockDragonPoint>(t, new Vector3(4, 1, -0.5f));
+		Set(rock, "myCol", Box(rock.gameObject, BattleLayer));
+		GameObject landing = Get<PointTargetStayDragon>(rock, "pointDragon").gameObject;
+		Box(landing, BattleLayer);
+		landing.AddComponent<Renderer>();
+		WellEnergy well = Piece<WellEnergy>(t, new Vector3(4, -1, -0.5f));
+		Set(b, "attackedFind", new ActiveBattleObject[] { cave, rock, well });
 		GameObject icon = Get<pSprite>(b, "iconStartWave").gameObject;
 		icon.transform.localPosition = new Vector3(-2, -3, 0);
 		Box(icon, BattleLayer);

@@ -67,7 +67,7 @@ public static class BootScene
 	static readonly Dictionary<string, string> shipped = new Dictionary<string, string> { { "mData.dataIslandWorld", "XML/BalanceData" } };
 
 	// Scene objects that wait inactive until the game activates them.
-	static readonly HashSet<Type> inactive = new HashSet<Type> { typeof(Battle) };
+	static readonly HashSet<Type> inactive = new HashSet<Type> { typeof(Battle), typeof(mFinishBattle) };
 
 	/// <summary>Registers the prefabs, opens the boot scene and returns its Manager.</summary>
 	public static Manager Open()
@@ -218,6 +218,7 @@ public static class BootScene
 			if (inactive.Contains(type)) child.active = false;
 			Component component = type == typeof(Transform) ? child.transform : Add(child, type);
 			if (type.Assembly != typeof(Object).Assembly) Fill(component, child, depth + 1);
+			if (inactive.Contains(type)) child.SetActiveRecursively(false);
 			if (component is Collider) child.layer = IgnoreRaycast;
 			// A widget's event receiver is the object whose script holds the widget.
 			FieldInfo receiver = type.GetField("eventReceiver");

@@ -6,14 +6,8 @@ public class DragonTests
 	[Fact]
 	public void QDragsTheLightningDragonsVortexAndAReleaseOnTheGroundCastsItOnTheMinionThere()
 	{
-		BattleWorld.Build();
-		TestWorld.Get<GameObject[]>(BattleWorld.info, "prefabs")[49].AddComponent<Vortex>();
-		GameObject ground = new GameObject("Ground");
-		ground.AddComponent<BoxCollider>();
-		ground.transform.position = new Vector3(2, 0, 0.5f);
-		ground.layer = 30;
-		mTeleport.selectDragonIndex = 1;
-		BattleWorld.Enter();
+		TestWorld.ToBattle(1);
+		Assert.Equal(1, mTeleport.selectDragonIndex);
 		Assert.True(EngineDriver.RunUntil(() => Battle.monstr != null && Battle.monstr[0].pos.x > 1.8f, 400));
 		UnitEnemy minion = Battle.monstr[0];
 
@@ -24,7 +18,7 @@ public class DragonTests
 		Assert.True(infoBattle.skillSet && Battle.draggableSkillTrans != null);
 		Assert.Equal(300 - cost, infoBattle.energy);
 
-		EngineDriver.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+		EngineDriver.SetMousePosition(msCamera.world.WorldToScreenPoint(minion.pos));
 		EngineDriver.PressMouse(0);
 		EngineDriver.Frames(2);
 		EngineDriver.ReleaseMouse(0);
@@ -37,27 +31,18 @@ public class DragonTests
 		EngineDriver.Frame();
 		Assert.False(infoBattle.skillSet);
 		Assert.Equal(300 - cost, infoBattle.energy);
-		mTeleport.selectDragonIndex = 0;
-		BattleWorld.End();
 	}
 
 	[Fact]
 	public void DragonShootsANearbyResourceToPiecesForItsEnergyAndARestartBringsItBack()
 	{
-		Battle battle = BattleWorld.Build();
-		ResourceBattle res = new GameObject("Crystal").AddComponent<ResourceBattle>();
-		BattleWorld.Blank(TestWorld.Get<HealthBar>(BattleWorld.Blank(res), "healthBar"), ("rendHealthBar", 2));
-		res.transform.position = new Vector3(0, 4, 1);
-		res.health = 20;
-		TestWorld.Set(battle, "resourceobject", new[] { res });
-		EngineDriver.DeltaTime = 0.02f;
-		BattleWorld.Enter();
-		Assert.True(EngineDriver.RunUntil(() => !res.isVisible, 500));
+		ResourceBattle res = TestWorld.Get<ResourceBattle[]>(TestWorld.ToBattle(), "resourceobject")[0];
+		EngineDriver.DeltaTime = 0.02f; // the dragon's shots fly in steps short enough to meet it
+		Assert.True(EngineDriver.RunUntil(() => !res.isVisible, 1000));
 		Assert.Equal(300 + 50, infoBattle.energy);
 
 		infoBattle.Restart();
 		Assert.True(res.isVisible && res.gameObject.active);
 		Assert.Equal(300, infoBattle.energy);
-		BattleWorld.End();
 	}
 }

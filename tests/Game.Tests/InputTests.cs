@@ -63,20 +63,17 @@ public class InputTests
 	[Fact]
 	public void BattleButtonsBoostAndPauseOnRealTimeWhileTheBattlePlays()
 	{
-		Transform gui = Scene();
-		Box("Bt_8", new Vector3(1000, 0, 10), 10, gui);
-		Box("Bt_9", new Vector3(1000, 3, 10), 10, gui);
-		Battle.Starting = Battle.isPlay = true;
-		Click(500, 500, 1);
+		TestWorld.ToBattle();
+		TestWorld.ClickGui("Bt_8");
 		Assert.Equal(2f, Time.timeScale);
-		Click(500, 800, 1);
+		TestWorld.ClickGui("Bt_9");
 		Assert.True(infoBattle.isPause);
 		Assert.Equal(0f, Time.timeScale);
-		Click(500, 800, 1);
+		TestWorld.ClickGui("Bt_9");
 		Assert.False(infoBattle.isPause);
 		Assert.Equal(2f, Time.timeScale);
 		sWin.Stopped = true;
-		Click(500, 500, 1);
+		TestWorld.ClickGui("Bt_8");
 		Assert.Equal(2f, Time.timeScale);
 	}
 

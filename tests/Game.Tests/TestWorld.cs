@@ -111,10 +111,11 @@ static class TestWorld
 	}
 
 	// Battle 1 as a player enters it from the game: the story read, the teleport (as the world's teleport icon opens
-	// it), battle 1, the dragon, start.
-	public static Battle ToBattle(int dragon = 0)
+	// it), battle 1, the dragon, start; prepare sets up the player before.
+	public static Battle ToBattle(int dragon = 0, Action prepare = null)
 	{
 		Play();
+		prepare?.Invoke();
 		EngineDriver.DeltaTime = 0.1f;
 		for (int i = 0; i < 100 && sWin.ShowWindow; i++) ClickGui("Ac_0");
 		sWin.enabledTeleport = true;

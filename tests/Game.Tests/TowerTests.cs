@@ -62,4 +62,24 @@ public class TowerTests
 		Assert.True(tower.isDelete);
 		Assert.True(TestWorld.Get<PointBattleObject[]>(Battle.current, "points")[0].Free);
 	}
+
+	[Fact]
+	public void APillarsUnitStepsToARallyPointOfItsSpotAndAClickOnAnotherSendsItThereToFightTheMinions()
+	{
+		ArcanePillar tower = Build<ArcanePillar>(KeyCode.Alpha2, 0);
+		RallyPoint[] rails = TestWorld.Get<RallyPoint[]>(tower.placementCurrent, "RailPoints");
+		Assert.Equal(new[] { tower.unit }, Battle.mans);
+		Assert.True(EngineDriver.RunUntil(() => !tower.unit.movedToRailPoint, 500));
+		int at = (tower.unit.currentPosition - rails[0].pos).sqrMagnitude < 0.1f ? 0 : 1;
+		Assert.True((tower.unit.currentPosition - rails[at].pos).sqrMagnitude < 0.1f);
+
+		TestWorld.Click(OnScreen(tower));
+		Assert.Same(tower, Turret.selectedArcanePillar);
+		Assert.True(rails[1 - at].gameObject.active && !rails[at].gameObject.active);
+		TestWorld.Click(OnScreen(rails[1 - at]));
+		Assert.False(rails[1 - at].gameObject.active);
+		Assert.True(EngineDriver.RunUntil(() => !tower.unit.movedToRailPoint && (tower.unit.currentPosition - rails[1 - at].pos).sqrMagnitude < 0.1f, 1000));
+		Assert.True(EngineDriver.RunUntil(() => tower.unit.health < tower.unit.settings.Health, 1500));
+		Assert.Contains(Battle.monstr, m => m.isAttack);
+	}
 }
