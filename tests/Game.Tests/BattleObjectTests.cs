@@ -11,13 +11,8 @@ public class BattleObjectTests
 		ActiveBattleObject[] objects = TestWorld.Get<ActiveBattleObject[]>(battle, "attackedFind");
 		RockDragonPoint rock = objects.OfType<RockDragonPoint>().Single();
 		WellEnergy well = objects.OfType<WellEnergy>().Single();
-		EngineDriver.PressKey(KeyCode.F);
-		EngineDriver.ReleaseKey(KeyCode.F);
-		EngineDriver.Frame();
-		EngineDriver.SetMousePosition(msCamera.world.WorldToScreenPoint((rock.pos + well.pos) / 2));
-		EngineDriver.PressMouse(0);
-		EngineDriver.Frames(2);
-		EngineDriver.ReleaseMouse(0);
+		TestWorld.Key(KeyCode.F);
+		TestWorld.Drop(msCamera.world.WorldToScreenPoint((rock.pos + well.pos) / 2));
 		Assert.True(EngineDriver.RunUntil(() => rock.isDestroyed && well.isDestroyed, 50));
 		Assert.Equal(300 + 50 + 50, infoBattle.energy);
 		Assert.True(EngineDriver.RunUntil(() => infoBattle.energy == 400 + well.bonusEnergy, 200));

@@ -11,24 +11,17 @@ public class DragonTests
 		Assert.True(EngineDriver.RunUntil(() => Battle.monstr != null && Battle.monstr[0].pos.x > 1.8f, 400));
 		UnitEnemy minion = Battle.monstr[0];
 
-		EngineDriver.PressKey(KeyCode.Q);
-		EngineDriver.ReleaseKey(KeyCode.Q);
-		EngineDriver.Frame();
+		TestWorld.Key(KeyCode.Q);
 		int cost = infoBattle.skillsDragon.Vortex.Cost;
 		Assert.True(infoBattle.skillSet && Battle.draggableSkillTrans != null);
 		Assert.Equal(300 - cost, infoBattle.energy);
 
-		EngineDriver.SetMousePosition(msCamera.world.WorldToScreenPoint(minion.pos));
-		EngineDriver.PressMouse(0);
-		EngineDriver.Frames(2);
-		EngineDriver.ReleaseMouse(0);
-		EngineDriver.Frames(5);
+		TestWorld.Drop(msCamera.world.WorldToScreenPoint(minion.pos));
+		EngineDriver.Frames(4);
 		Assert.False(infoBattle.skillSet);
 		Assert.True(minion.health < minion.maxHealth && minion.isFreeze);
 
-		EngineDriver.PressKey(KeyCode.Q);
-		EngineDriver.ReleaseKey(KeyCode.Q);
-		EngineDriver.Frame();
+		TestWorld.Key(KeyCode.Q);
 		Assert.False(infoBattle.skillSet);
 		Assert.Equal(300 - cost, infoBattle.energy);
 	}

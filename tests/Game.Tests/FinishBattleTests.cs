@@ -13,14 +13,8 @@ public class FinishBattleTests
 		Array windows = TestWorld.Get<Array>(sWin.use, "myWindowGameProcessing");
 		TestWorld.Set(windows.GetValue(3), "myParent", finish.gameObject);
 		TestWorld.Set(windows.GetValue(4), "myParent", TestWorld.Get<GameObject>(finish, "losingWin"));
-		EngineDriver.PressKey(KeyCode.F);
-		EngineDriver.ReleaseKey(KeyCode.F);
-		EngineDriver.Frame();
-		EngineDriver.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
-		EngineDriver.PressMouse(0);
-		EngineDriver.Frames(2);
-		EngineDriver.ReleaseMouse(0);
-		EngineDriver.Frame();
+		TestWorld.Key(KeyCode.F);
+		TestWorld.Drop(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
 		return finish;
 	}
 
@@ -50,9 +44,7 @@ public class FinishBattleTests
 		mFinishBattle finish = Enter();
 		GameObject losing = TestWorld.Get<GameObject>(finish, "losingWin");
 		int money = Player.Money;
-		EngineDriver.PressKey(KeyCode.Escape);
-		EngineDriver.ReleaseKey(KeyCode.Escape);
-		EngineDriver.Frame();
+		TestWorld.Key(KeyCode.Escape);
 		TestWorld.ClickGui("Op_1");
 		TestWorld.ClickGui("Ac_2");
 		Assert.True(EngineDriver.RunUntil(() => losing.active, 10));

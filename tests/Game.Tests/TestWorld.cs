@@ -85,6 +85,24 @@ static class TestWorld
 	// A button of the game's GUI, routed by InputControl.
 	public static void ClickGui(string name) { ClickButton(Get<Camera>(sWin.use, "cGui"), BootScene.GuiLayer, name); }
 
+	// A key pressed and released in one frame.
+	public static void Key(KeyCode key)
+	{
+		EngineDriver.PressKey(key);
+		EngineDriver.ReleaseKey(key);
+		EngineDriver.Frame();
+	}
+
+	// What is dragged (a spell, a consumable) dropped at a screen point: the mouse held two frames, released the next.
+	public static void Drop(Vector3 screen)
+	{
+		EngineDriver.SetMousePosition(screen);
+		EngineDriver.PressMouse(0);
+		EngineDriver.Frames(2);
+		EngineDriver.ReleaseMouse(0);
+		EngineDriver.Frame();
+	}
+
 	// A click at a screen point: pressed for one frame, released the next.
 	public static void Click(Vector3 screen)
 	{

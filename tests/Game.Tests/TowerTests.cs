@@ -4,20 +4,13 @@ using Xunit;
 
 public class TowerTests
 {
-	static void Key(KeyCode key)
-	{
-		EngineDriver.PressKey(key);
-		EngineDriver.ReleaseKey(key);
-		EngineDriver.Frame();
-	}
-
 	static Vector3 OnScreen(Component c) { return msCamera.world.WorldToScreenPoint(c.transform.position); }
 
-	// Battle 1 entered, a tower dragged out with its hotkey, snapped to the spot under the mouse and built with a click.
+	// In the battle: a tower dragged out with its hotkey, snapped to the spot under the mouse and built with a click.
 	static T Build<T>(KeyCode key, int spot) where T : Turret
 	{
-		PointBattleObject point = TestWorld.Get<PointBattleObject[]>(TestWorld.ToBattle(), "points")[spot];
-		Key(key);
+		PointBattleObject point = TestWorld.Get<PointBattleObject[]>(Battle.current, "points")[spot];
+		TestWorld.Key(key);
 		T tower = (T)Turret.selected;
 		Assert.True(infoBattle.turretSet && point.gameObject.active);
 		EngineDriver.SetMousePosition(OnScreen(point));
@@ -30,17 +23,22 @@ public class TowerTests
 	}
 
 	[Fact]
-	public void ALookoutBuiltWithItsHotkeyAndAClickOnASpotShootsTheMinionsWalkingPast()
+	public void LookoutsBuiltWithTheirHotkeyAndAClickOnASpotUntilNoneIsFreeShootTheMinionsWalkingPast()
 	{
+		TestWorld.ToBattle();
 		Build<Lookout>(KeyCode.Alpha1, 0);
-		Assert.Equal(300 - 70, infoBattle.energy);
-		Assert.Equal(1, Battle.countActiveTurret);
+		Build<Lookout>(KeyCode.Alpha1, 1);
+		Assert.Equal(300 - 70 - 70, infoBattle.energy);
+		Assert.Equal(2, Battle.countActiveTurret);
+		TestWorld.Key(KeyCode.Alpha1);
+		Assert.False(infoBattle.turretSet);
 		Assert.True(EngineDriver.RunUntil(() => Battle.monstr != null && Battle.monstr.Any(m => m.health < m.maxHealth), 600));
 	}
 
 	[Fact]
 	public void TheRadialMenuUpgradesTheLookoutUpItsLineWhileEnergyLastsAndSellsIt()
 	{
+		TestWorld.ToBattle();
 		Lookout tower = Build<Lookout>(KeyCode.Alpha1, 0);
 		TestWorld.Click(OnScreen(tower));
 		Assert.True(sWin.enabledRadialMenuTurret);
@@ -51,6 +49,7 @@ public class TowerTests
 		Assert.False(sWin.enabledRadialMenuTurret);
 		Assert.Equal(Turret.listSubTypeTurret.Watchtower, tower.subtype);
 		Assert.Equal("Watchtower", tower.settings.name);
+		Assert.Equal("details1(Clone)", tower.infoFiring.name);
 		Assert.Equal(230 - 110, infoBattle.energy);
 
 		TestWorld.Click(OnScreen(tower));
@@ -66,6 +65,7 @@ public class TowerTests
 	[Fact]
 	public void APillarsUnitStepsToARallyPointOfItsSpotAndAClickOnAnotherSendsItThereToFightTheMinions()
 	{
+		TestWorld.ToBattle();
 		ArcanePillar tower = Build<ArcanePillar>(KeyCode.Alpha2, 0);
 		RallyPoint[] rails = TestWorld.Get<RallyPoint[]>(tower.placementCurrent, "RailPoints");
 		Assert.Equal(new[] { tower.unit }, Battle.mans);
