@@ -37,7 +37,6 @@ static class BattleLevels
 				Set(anim, "namePlayAnim", new[] { "Walk" });
 				Get<Animation>(anim, "anim").AddClip(new AnimationClip(), "Walk");
 			}
-
 			return t;
 		}
 		else if (name == "infoBattle.details") Script((GameObject)placeholder, typeof(InfoFiringTurret));
