@@ -50,6 +50,11 @@ public static partial class BootScene
 		{ "infoBattle.prefabs", 59 },
 		{ "IslandsData.units", 0 }, { "IslandsData.islands", 0 }, { "IslandsData.stones", 1 }, { "IslandsData.revealers", 0 },
 		{ "sWin.myWindowGameProcessing", 37 },
+		{ "mTeleport.cells", 12 }, { "mAlmanach.infoDescription", 68 },
+		{ "ActionDialogPanel.posShowRequest1", 1 }, { "ActionDialogPanel.posShowRequest2", 2 }, { "ActionDialogPanel.posShowRequest3", 3 },
+		{ "Battle.myCaveEnemy", 1 }, { "Battle.points", 2 }, { "PointBattleObject.RailPoints", 2 }, { "Battle.finishEffect", 4 },
+		{ "Battle.resourceobject", 1 }, { "Battle.startTurret", 0 }, { "Battle.resourceinfo", 0 }, { "Battle.pointsDragon", 0 },
+		{ "Battle.crystalsEvil", 0 }, { "Battle.animTree", 0 }, { "Battle._editMonsters", 0 }, { "Battle.VisiblePath", 0 },
 	};
 
 	// Fields that hold prefabs (assets the scripts instantiate), not objects of the scene.
@@ -62,7 +67,7 @@ public static partial class BootScene
 	static readonly Dictionary<string, string> shipped = new Dictionary<string, string> { { "mData.dataIslandWorld", "XML/BalanceData" } };
 
 	// Scene objects that wait inactive until the game activates them.
-	static readonly HashSet<Type> inactive = new HashSet<Type> { typeof(Battle) };
+	static readonly HashSet<Type> inactive = new HashSet<Type> { typeof(Battle), typeof(mFinishBattle) };
 
 	/// <summary>Registers the prefabs, opens the boot scene and returns its Manager.</summary>
 	public static Manager Open()
@@ -102,13 +107,13 @@ public static partial class BootScene
 		return root;
 	}
 
-	static Component Add(GameObject owner, Type type)
+	internal static Component Add(GameObject owner, Type type)
 	{
 		MethodInfo add = typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(type);
 		return (Component)add.Invoke(owner, null);
 	}
 
-	static void Fill(object target, GameObject owner, int depth)
+	internal static void Fill(object target, GameObject owner, int depth)
 	{
 		for (Type type = target.GetType(); type != null && type.Assembly != typeof(Object).Assembly; type = type.BaseType)
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -120,9 +125,10 @@ public static partial class BootScene
 				if (fieldType.IsArray)
 				{
 					Type element = fieldType.GetElementType();
-					if (!Placeable(element) && !Serializable(element)) continue;
+					bool named = lengths.TryGetValue(type.Name + "." + field.Name, out int length);
+					if (!Placeable(element) && !Serializable(element) && !named) continue;
 					Array array = (Array)value;
-					if (!lengths.TryGetValue(type.Name + "." + field.Name, out int length) && array == null) length = DefaultLength;
+					if (!named && array == null) length = DefaultLength;
 					if (array == null || array.Length < length)
 					{
 						Array sized = Array.CreateInstance(element, Math.Max(length, array == null ? 0 : array.Length));
@@ -174,7 +180,7 @@ public static partial class BootScene
 			Fill(dragon, dragon.gameObject, 1);
 		}
 		else if (name == "infoBattle.enemies") ((UnitEnemy)placeholder).typeMonstres = (Monsters)index;
-		return placeholder;
+		return BattleLevels.Dress(name, index, placeholder);
 	}
 
 	// A prefab field's placeholder lives in an asset of its own; other placeholders are children of the holder.
@@ -195,8 +201,9 @@ public static partial class BootScene
 	{
 		if (Serializable(type))
 		{
-			if (type.GetConstructor(Type.EmptyTypes) == null) return null;
-			object value = Activator.CreateInstance(type);
+			// Unity's serializer makes a serializable class whatever its constructor's access.
+			if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+			object value = Activator.CreateInstance(type, true);
 			if (depth < MaxDepth) Fill(value, owner, depth + 1);
 			return value;
 		}
@@ -212,6 +219,7 @@ public static partial class BootScene
 			if (inactive.Contains(type)) child.active = false;
 			Component component = type == typeof(Transform) ? child.transform : Add(child, type);
 			if (type.Assembly != typeof(Object).Assembly) Fill(component, child, depth + 1);
+			if (inactive.Contains(type)) child.SetActiveRecursively(false);
 			if (component is Collider) child.layer = IgnoreRaycast;
 			// A widget's event receiver is the object whose script holds the widget.
 			FieldInfo receiver = type.GetField("eventReceiver");
