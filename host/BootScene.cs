@@ -67,7 +67,7 @@ public static partial class BootScene
 	static readonly Dictionary<string, string> shipped = new Dictionary<string, string> { { "mData.dataIslandWorld", "XML/BalanceData" } };
 
 	// Scene objects that wait inactive until the game activates them.
-	static readonly HashSet<Type> inactive = new HashSet<Type> { typeof(Battle), typeof(mFinishBattle) };
+	static readonly HashSet<Type> inactive = new HashSet<Type> { typeof(Battle) };
 
 	/// <summary>Registers the prefabs, opens the boot scene and returns its Manager.</summary>
 	public static Manager Open()
@@ -156,7 +156,7 @@ public static partial class BootScene
 	// The window scripts in sWin's panel slots.
 	static readonly Dictionary<int, Type> windows = new Dictionary<int, Type>
 	{
-		{ 0, typeof(mShop) }, { 1, typeof(mStorage) }, { 2, typeof(ActionDialogPanel) }, { 6, typeof(mVehicle) }, { 8, typeof(mSale) }, { 9, typeof(mInfoBuild) }, { 12, typeof(mSkills) },
+		{ 0, typeof(mShop) }, { 1, typeof(mStorage) }, { 2, typeof(ActionDialogPanel) }, { 3, typeof(mFinishBattle) }, { 6, typeof(mVehicle) }, { 8, typeof(mSale) }, { 9, typeof(mInfoBuild) }, { 12, typeof(mSkills) },
 		{ 13, typeof(mTeleport) }, { 15, typeof(mOptions) }, { 16, typeof(mLevelInfo) }, { 20, typeof(mHelp) }, { 21, typeof(mCollections) },
 		{ 22, typeof(mAwards) }, { 23, typeof(mStory) }, { 27, typeof(mQuest) },
 	};
@@ -168,7 +168,10 @@ public static partial class BootScene
 		{
 			// A window's script is on the window, which starts closed.
 			GameObject window = (GameObject)placeholder.GetType().GetField("myParent").GetValue(placeholder);
-			window.name = "Window" + index;
+			// The battle's losing window (slot 4) is a part of its result window (slot 3).
+			if (index == 4) placeholder.GetType().GetField("myParent").SetValue(placeholder, window = (GameObject)typeof(mFinishBattle)
+				.GetField("losingWin", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner.GetComponentsInChildren<mFinishBattle>(true)[0]));
+			else window.name = "Window" + index;
 			if (windows.TryGetValue(index, out Type script))
 				placeholder.GetType().GetField("myScript").SetValue(placeholder, Make(script, window, script.Name, depth));
 			window.SetActiveRecursively(false);

@@ -36,7 +36,8 @@ public class infoBattle : MonoBehaviour
 	[SerializeField] Turret[] turrets;           // by Turret.listTurret
 	[SerializeField] GameObject[] details;       // turret models by Turret.listSubTypeTurret
 	[SerializeField] Vector3[] cameraAfterWin = new Vector3[12];
-	[SerializeField] mFinishBattle finishWindow;
+	// The result window is the game GUI's window in sWin's slots 3 (win) and 4 (its losing part).
+	mFinishBattle finishWindow { get { return sWin.use.GetComponentsInChildren<mFinishBattle>(true)[0]; } }
 	[SerializeField] Tip[] tips;
 	[SerializeField] pLabelNumber[] numbers;     // 0 energy, 1 princess, 2 waves run, 3 time, 4 dragon level, 5-9 consumables
 	[SerializeField] pFilledS[] coolDowns;       // slots: 1 and 2 dragon skills, 4-8 consumables

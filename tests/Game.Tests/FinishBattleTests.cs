@@ -4,15 +4,11 @@ using Xunit;
 
 public class FinishBattleTests
 {
-	// Battle 1 entered by a player holding 3 fireball scrolls, who casts one on the ground. The DataControl's result
-	// window is the one in sWin's slots 3 (win) and 4 (loss), as the game's scene links the two prefabs.
+	// Battle 1 entered by a player holding 3 fireball scrolls, who casts one on the ground; the result window is the game GUI's.
 	static mFinishBattle Enter()
 	{
 		TestWorld.ToBattle(0, () => Player.AddResource((int)GameResources.FireballScroll, 3));
-		mFinishBattle finish = TestWorld.Get<mFinishBattle>(TestWorld.Get<infoBattle>(typeof(infoBattle), "use"), "finishWindow");
-		Array windows = TestWorld.Get<Array>(sWin.use, "myWindowGameProcessing");
-		TestWorld.Set(windows.GetValue(3), "myParent", finish.gameObject);
-		TestWorld.Set(windows.GetValue(4), "myParent", TestWorld.Get<GameObject>(finish, "losingWin"));
+		mFinishBattle finish = sWin.use.GetComponentsInChildren<mFinishBattle>(true)[0];
 		TestWorld.Key(KeyCode.F);
 		TestWorld.Drop(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
 		return finish;
