@@ -19,6 +19,8 @@ public static class BootScene
 	const int DefaultLength = 32;
 	// The layer of the game GUI's buttons; blank colliders sit on Unity's "Ignore Raycast" layer, out of the rays.
 	public const int GuiLayer = 10, IgnoreRaycast = 2;
+	// A serializable record may keep its constructor private (AwardsInit); the engine makes it all the same.
+	const BindingFlags AnyCtor = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 	// Arrays that the scripts index and the prefabs would fill: "Type.field" -> length.
 	static readonly Dictionary<string, int> lengths = new Dictionary<string, int>
@@ -50,6 +52,17 @@ public static class BootScene
 		{ "infoBattle.prefabs", 59 },
 		{ "IslandsData.units", 0 }, { "IslandsData.islands", 0 }, { "IslandsData.stones", 1 }, { "IslandsData.revealers", 0 },
 		{ "sWin.myWindowGameProcessing", 37 },
+		{ "mTeleport.cells", 12 }, { "mCollections.cells", 14 }, { "mAlmanach.infoDescription", 68 }, { "mShop.cells", 6 },
+		{ "myBonus.myNumInit", 6 }, { "myBonus.transNUm", 7 }, { "sWin.levelNewRank", 32 }, { "mCellCollection.indexXML", 6 },
+		{ "InfoStory.message", 1 }, { "ActionDialogPanel.posShowRequest3", 3 }, { "ActionDialogPanel.posShowRequest2", 2 }, { "ActionDialogPanel.posShowRequest1", 1 },
+	};
+
+	// Values that the prefabs hold in fields of plain types, by element index: level thresholds rise, awards count to ten, a
+	// collection cell's labels are DefaultLoc's 3-8 ("Title.Description" for the artefacts).
+	static readonly Dictionary<string, Func<int, object>> values = new Dictionary<string, Func<int, object>>
+	{
+		{ "sWin.levelNewRank", i => 500f * i * (i - 1) }, { "mCellAward.requiredAmount", i => 10 }, { "mCellCollection.indexXML", i => 7 + i },
+		{ "ActionDialogPanel.posShowRequest3", i => Vector3.zero }, { "ActionDialogPanel.posShowRequest2", i => Vector3.zero }, { "ActionDialogPanel.posShowRequest1", i => Vector3.zero },
 	};
 
 	// Fields that hold prefabs (assets the scripts instantiate), not objects of the scene.
@@ -60,6 +73,9 @@ public static class BootScene
 
 	// Serialized data that a prefab holds, shipped under Assets/Resources in the XML form of its class: "Type.field" -> path.
 	static readonly Dictionary<string, string> shipped = new Dictionary<string, string> { { "mData.dataIslandWorld", "XML/BalanceData" } };
+
+	// Fields that point at their own object (a pop-up moves and destroys itself).
+	static readonly HashSet<string> selves = new HashSet<string> { "myBonus.myTrans", "myBonus.myLink" };
 
 	// Scene objects that wait inactive until the game activates them.
 	static readonly HashSet<Type> inactive = new HashSet<Type> { typeof(Battle) };
@@ -97,6 +113,9 @@ public static class BootScene
 			// The GUI ray's mask (its float is the ray's length) and the world layers that the world click switches on.
 			input.maskNGUI = 1 << GuiLayer;
 			input.maskInput = 1 << 8 | 1 << 19 | 1 << 21 | 1 << 22 | 1 << 23 | 1 << 25 | 1 << 28 | 1 << 29;
+			// The button prefixes the prefab sets (Cl_N closes window N).
+			InputControl.PrefixWindowGame prefix = input.PrefixTouch;
+			prefix.CloseWindow = "Cl"; prefix.InputDownPanel = "Dp"; prefix.InputShop = "Sh"; prefix.BuyStorage = "St"; prefix.ActiveGameElements = "Sa";
 		}
 		return root;
 	}
@@ -116,12 +135,21 @@ public static class BootScene
 				if (field.Name == "eventReceiver") continue;
 				Type fieldType = field.FieldType;
 				object value = field.GetValue(target);
+				string key = type.Name + "." + field.Name;
+				if (values.TryGetValue(key, out Func<int, object> held))
+				{
+					if (!fieldType.IsArray) { field.SetValue(target, held(0)); continue; }
+					Array plain = Array.CreateInstance(fieldType.GetElementType(), lengths[key]);
+					for (int i = 0; i < plain.Length; i++) plain.SetValue(held(i), i);
+					field.SetValue(target, plain);
+					continue;
+				}
 				if (fieldType.IsArray)
 				{
 					Type element = fieldType.GetElementType();
 					if (!Placeable(element) && !Serializable(element)) continue;
 					Array array = (Array)value;
-					if (!lengths.TryGetValue(type.Name + "." + field.Name, out int length) && array == null) length = DefaultLength;
+					if (!lengths.TryGetValue(key, out int length) && array == null) length = DefaultLength;
 					if (array == null || array.Length < length)
 					{
 						Array sized = Array.CreateInstance(element, Math.Max(length, array == null ? 0 : array.Length));
@@ -129,18 +157,19 @@ public static class BootScene
 						field.SetValue(target, array = sized);
 					}
 					for (int i = 0; i < array.Length; i++)
-						if (array.GetValue(i) == null) array.SetValue(Dress(type.Name + "." + field.Name, i, Make(element, Owner(type, field, owner, i), field.Name + i, depth), owner, depth), i);
+						if (array.GetValue(i) == null) array.SetValue(Dress(key, i, Make(element, Owner(type, field, owner, i), field.Name + i, depth), owner, depth), i);
 						else if (Serializable(element)) Fill(array.GetValue(i), owner, depth + 1);
 				}
 				else if (Placeable(fieldType))
 				{
-					if (value as Object == null) field.SetValue(target, Make(fieldType, Owner(type, field, owner, 0), field.Name, depth));
+					if (selves.Contains(key)) field.SetValue(target, fieldType == typeof(Transform) ? owner.transform : (object)owner);
+					else if (value as Object == null) field.SetValue(target, Dress(key, 0, Make(fieldType, Owner(type, field, owner, 0), field.Name, depth), owner, depth));
 				}
-				else if (shipped.TryGetValue(type.Name + "." + field.Name, out string path))
+				else if (shipped.TryGetValue(key, out string path))
 					field.SetValue(target, new XmlSerializer(fieldType).Deserialize(new MemoryStream((Resources.Load(path) as TextAsset).bytes)));
 				else if (Serializable(fieldType) && depth < MaxDepth)
 				{
-					if (value == null && fieldType.GetConstructor(Type.EmptyTypes) != null) field.SetValue(target, value = Activator.CreateInstance(fieldType));
+					if (value == null && fieldType.GetConstructor(AnyCtor, null, Type.EmptyTypes, null) != null) field.SetValue(target, value = Activator.CreateInstance(fieldType, true));
 					if (value != null) Fill(value, owner, depth + 1);
 				}
 			}
@@ -151,7 +180,7 @@ public static class BootScene
 	{
 		{ 0, typeof(mShop) }, { 1, typeof(mStorage) }, { 2, typeof(ActionDialogPanel) }, { 8, typeof(mSale) }, { 12, typeof(mSkills) },
 		{ 13, typeof(mTeleport) }, { 15, typeof(mOptions) }, { 16, typeof(mLevelInfo) }, { 20, typeof(mHelp) }, { 21, typeof(mCollections) },
-		{ 22, typeof(mAwards) }, { 23, typeof(mStory) }, { 27, typeof(mQuest) },
+		{ 22, typeof(mAwards) }, { 23, typeof(mStory) }, { 24, typeof(mAlmanach) }, { 27, typeof(mQuest) },
 	};
 
 	// Placeholders whose scripts tell themselves apart by a type that the prefab would set.
@@ -162,10 +191,32 @@ public static class BootScene
 			// A window's script is on the window, which starts closed.
 			GameObject window = (GameObject)placeholder.GetType().GetField("myParent").GetValue(placeholder);
 			window.name = "Window" + index;
-			if (windows.TryGetValue(index, out Type script))
-				placeholder.GetType().GetField("myScript").SetValue(placeholder, Make(script, window, script.Name, depth));
+			object made = windows.TryGetValue(index, out Type script) ? Make(script, window, script.Name, depth) : null;
+			placeholder.GetType().GetField("myScript").SetValue(placeholder, made);
+			// sWin reaches the almanach (slot 24) through a field of its own.
+			if (made is mAlmanach) typeof(sWin).GetField("almanach", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner.GetComponent<sWin>(), made);
 			window.SetActiveRecursively(false);
 		}
+		else if (name == "mAlmanach.infoDescription")
+		{
+			// Spells 0-17 (a dragon's first at 0, 6, 12), monsters from 20, towers from 50: the ids the scans compare.
+			string id = index < 18 && index % 6 == 0 ? ((typeDragon)(index / 6)).ToString() : index > 19 && index < 34 ? ((Monsters)(index - 20)).ToString()
+				: index > 49 ? ((Turret.listSubTypeTurret)(index - 50)).ToString() : "";
+			// A monster's texts are '#'-lists: DefaultLoc's 13 and 14.
+			foreach ((string field, object v) in new (string, object)[] { ("id", id), ("spriteName", id), ("indexXML", index > 19 && index < 42 ? new[] { 13, 14 } : new[] { 0, 0 }) })
+				placeholder.GetType().GetField(field).SetValue(placeholder, v);
+		}
+		else if (name == "mTeleport.iconDragons") Add(((Component)placeholder).gameObject, typeof(BoxCollider)).gameObject.layer = IgnoreRaycast;
+		else if (name == "mTeleport.backgroundMaxLevel")
+		{
+			// The Hard button: the sprite's parent, a button that scales.
+			GameObject hard = Child(owner, "Hard");
+			((Component)placeholder).transform.parent = hard.transform;
+			Add(hard, typeof(UIButton));
+			Add(hard, typeof(UIButtonScale));
+		}
+		else if (name == "mOptions.sliders") ((UISlider)placeholder).functionName = index == 0 ? "OnSliderSoundChange" : "OnSliderMusicChange";
+		else if (name == "cEffects.prefabsEffect" && index == 4) Add((GameObject)placeholder, typeof(ArrowHelp));
 		else if (name == "infoBattle.dragons")
 		{
 			battleDragon dragon = Add((GameObject)placeholder, typeof(battleDragon)) as battleDragon;
@@ -194,8 +245,8 @@ public static class BootScene
 	{
 		if (Serializable(type))
 		{
-			if (type.GetConstructor(Type.EmptyTypes) == null) return null;
-			object value = Activator.CreateInstance(type);
+			if (type.GetConstructor(AnyCtor, null, Type.EmptyTypes, null) == null) return null;
+			object value = Activator.CreateInstance(type, true);
 			if (depth < MaxDepth) Fill(value, owner, depth + 1);
 			return value;
 		}

@@ -7,12 +7,6 @@ using UnityEngine;
 
 static class TestWorld
 {
-	// Profiles outside the editor go to the user's application data: keep the tests' in a temp folder.
-	static TestWorld()
-	{
-		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "game-test-config-" + Path.GetRandomFileName()));
-	}
-
 	// The game's static state as it was before any test ran: each test starts from it, as a fresh start of the game would.
 	static List<(FieldInfo field, object value)> pristine;
 	static List<object> emptyCollections;
@@ -29,12 +23,12 @@ static class TestWorld
 				{
 					if (f.IsLiteral) continue;
 					object v = f.GetValue(null);
-					if (!f.IsInitOnly) pristine.Add((f, v));
+					if (!f.IsInitOnly) pristine.Add((f, v is Array a ? a.Clone() : v));
 					else if (v is ICollection c && c.Count == 0 && !(v is Array)) emptyCollections.Add(v);
 				}
 			}
 		}
-		foreach ((FieldInfo f, object v) in pristine) f.SetValue(null, v);
+		foreach ((FieldInfo f, object v) in pristine) f.SetValue(null, v is Array a ? a.Clone() : v); // an array's items as they were
 		foreach (object c in emptyCollections) c.GetType().GetMethod("Clear")?.Invoke(c, null);
 	}
 
@@ -52,59 +46,82 @@ static class TestWorld
 
 	public static T Get<T>(object o, string field) { return (T)Field(o, field).GetValue(o is Type ? null : o); }
 
-	// Empty scene and fresh game statics; Application.dataPath is a fresh empty temp folder, Resources.Load reads the repo's Assets/Resources.
-	public static string Begin()
+	// Empty scene and fresh game statics; Application.dataPath is a fresh empty temp folder (or the given one, kept), Resources.Load
+	// reads the repo's Assets/Resources. Profiles outside the editor go to the user's application data: the test's own, in that folder.
+	public static string Begin(string keep = null)
 	{
 		EngineDriver.Reset();
 		Restore();
 		string resources = Path.Combine(EngineDriver.DataPath, "Resources");
-		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Path.GetRandomFileName());
+		string dir = keep ?? Path.Combine(Path.GetTempPath(), "game-test-" + Path.GetRandomFileName());
 		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(dir, "config"));
 		EngineDriver.DataPath = dir;
 		EngineDriver.ResourcesPath = resources;
 		return dir;
 	}
 
-	// The menu's buttons are missing prefab content: one collider on the menu's layer in front of its camera, named as clicked.
-	static GameObject menuButton;
+	// Buttons are missing prefab content: one collider on the menu's or the game GUI's layer in front of its camera, named as the game's input routes it.
+	static GameObject button;
 
-	public static void ClickMenu(string name)
+	static void ClickButton(string name, Camera camera, int layer, int mouse = 0)
 	{
-		Camera menu = Manager.MainMenuGUI.myCamera;
-		if (menuButton == null)
-		{
-			menuButton = new GameObject(name) { layer = 14 };
-			menuButton.AddComponent<BoxCollider>().size = new Vector3(10000, 10000, 1);
-		}
-		menuButton.name = name;
-		menuButton.active = true;
-		menuButton.transform.position = menu.transform.position + menu.transform.forward * 5f;
-		Click(new Vector3(Screen.width / 2, Screen.height / 2, 0));
-		menuButton.active = false;
+		if (button == null) (button = new GameObject(name)).AddComponent<BoxCollider>().size = new Vector3(10000, 10000, 1);
+		button.name = name;
+		button.layer = layer;
+		button.active = true;
+		button.transform.position = camera.transform.position + camera.transform.forward * 5f;
+		Click(new Vector3(Screen.width / 2, Screen.height / 2, 0), mouse);
+		button.active = false;
 	}
+
+	public static void ClickMenu(string name) { ClickButton(name, Manager.MainMenuGUI.myCamera, 14); }
+
+	public static void ClickGui(string name, int mouse = 0) { ClickButton(name, Get<Camera>(sWin.use, "cGui"), BootScene.GuiLayer, mouse); }
 
 	// A click at a screen point: pressed for one frame, released the next.
-	public static void Click(Vector3 screen)
+	public static void Click(Vector3 screen, int mouse = 0)
 	{
 		EngineDriver.SetMousePosition(screen);
-		EngineDriver.PressMouse(0);
+		EngineDriver.PressMouse(mouse);
 		EngineDriver.Frame();
-		EngineDriver.ReleaseMouse(0);
+		EngineDriver.ReleaseMouse(mouse);
 		EngineDriver.Frame();
 	}
+
+	// The game started (again, on the same machine when the data folder is kept) up to the main menu.
+	public static string Boot(string keep = null)
+	{
+		string dir = Begin(keep);
+		BootScene.Open();
+		EngineDriver.DeltaTime = 0.1f;
+		bool loaded = EngineDriver.RunUntil(() => Manager.isLoadingGame, 1000);
+		EngineDriver.DeltaTime = 0.02f;
+		if (!loaded) throw new Exception("the boot did not load");
+		return dir;
+	}
+
+	// The script in sWin's window slot.
+	public static T Window<T>(int slot) { return (T)Get<object>(((Array)Get<object>(sWin.use, "myWindowGameProcessing")).GetValue(slot), "myScript"); }
 
 	// The game as a player starts it: the boot scene, a new profile, Play, the intro comic; returns in the game.
 	public static sWin Play()
 	{
-		Begin();
-		BootScene.Open();
-		if (!EngineDriver.RunUntil(() => Manager.isLoadingGame, 3000)) throw new Exception("the boot did not load");
+		Boot();
 		Manager.MainMenuGUI.uiEnterName.text = "Ann";
 		ClickMenu("OkEn");
+		return PlayFromMenu();
+	}
+
+	// Play in the main menu; the intro comic shows while the story has not begun (Next on each frame).
+	public static sWin PlayFromMenu()
+	{
 		ClickMenu("BtnPlay");
 		int frame = 0;
-		if (!EngineDriver.RunUntil(() => { if (++frame % 20 == 0 && Manager.MainMenuGUI.playStartStory) ClickMenu("Next_0"); return Manager.isStartingGame && !Manager.isChange; }, 3000))
-			throw new Exception("Play did not start the game");
+		EngineDriver.DeltaTime = 0.1f;
+		bool started = EngineDriver.RunUntil(() => { if (++frame % 5 == 0 && Manager.MainMenuGUI.playStartStory) ClickMenu("Next_0"); return Manager.isStartingGame && !Manager.isChange; }, 1000);
+		EngineDriver.DeltaTime = 0.02f;
+		if (!started) throw new Exception("Play did not start the game");
 		return sWin.use;
 	}
 }
