@@ -1,103 +1,79 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
-public class ShopTests : System.IDisposable
+public class ShopTests
 {
-	public void Dispose() { WindowWorld.End(); }
-
-	// The shop (slot 0), first opened this game, and the picker (slot 8); energy (cell 2) costs 50.
-	static mShop Shop()
+	// In the game, the story read (Ac_0), with money; the shop opened from the down panel (Dp_0).
+	static mShop Shop(int money)
 	{
-		WindowWorld.Add<mSale>(WindowWorld.Window(8), 1).StartInit();
-		mShop shop = WindowWorld.Window(0).AddComponent<mShop>();
-		shop.cells = new mCellShop[6];
-		for (int i = 0; i < 6; i++)
-			shop.cells[i] = WindowWorld.Add<mCellShop>(new GameObject("Cell" + i), 1);
-		TestWorld.Set(shop.cells[2], "reqInfo", new[] { new mXMLInfoSettings.CostsCellShop(GameResources.Money, 50) });
-		shop.StartInit();
-		TestWorld.Set(typeof(mShop), "firstUpdateCellArtefacts", false);
-		return shop;
+		Play();
+		ClickGui("Ac_0");
+		Player.Money = money;
+		ClickGui("Dp_0");
+		return Window<mShop>(0);
 	}
 
 	[Fact]
 	public void ShopSellsThroughThePickerAndSellsOfferedArtefacts()
 	{
-		WindowWorld.Begin("", "Leaf#A leaf");
-		mCollections.ApplySave = new int[56];
-		WindowWorld.Collections();
-		mShop shop = Shop();
-		Player.Money = 30000;
+		mShop shop = Shop(30000);
+		Assert.True(sWin.isActivePanel(0));
+		mCollections.typeArtefactId offered = Enum.Parse<mCollections.typeArtefactId>(Get<UISprite>(shop.cells[3], "fIcon").spriteName);
+		Assert.Contains(shop.cells[3].description, new[] { "An old amulet", "A small ring", "A worn coin", "A bright shard" });
 
-		sWin.enabledShop = true;
-		Assert.True(WindowWorld.Window(0).active);
-		mCollections.typeArtefactId offered = Enum.Parse<mCollections.typeArtefactId>(((UISprite)WindowWorld.Get(shop.cells[3], "fIcon")).spriteName);
-		Assert.Equal("A leaf", shop.cells[3].description);
-
-		mShop.Input = 2;
-		Assert.False(WindowWorld.Window(0).active);
-		Assert.True(WindowWorld.Window(8).active);
-		mSale.Input = 2;
-		mSale.Input = 2;
-		mSale.Input = 3;
+		ClickGui("Sh_2");
+		Assert.False(sWin.isActivePanel(0));
+		Assert.True(sWin.isActivePanel(8));
+		ClickGui("Sa_2");
+		ClickGui("Sa_2");
+		ClickGui("Sa_3");
 		Assert.Equal(2, Player.CountResource(GameResources.Ammunition));
-		Assert.Equal(29900, Player.Money);
-		Assert.False(WindowWorld.Window(8).active);
-		Assert.True(WindowWorld.Window(0).active);
+		Assert.Equal(29998, Player.Money);
+		Assert.True(sWin.isActivePanel(0) && !sWin.isActivePanel(8));
 
 		int cost = shop.cells[3].Cost;
-		mShop.Input = 3;
+		ClickGui("Sh_3");
 		Assert.True(mCollections.isGetArtefact(offered));
-		Assert.Equal(29900 - cost, Player.Money);
-		Assert.True(WindowWorld.Window(19).active);
+		Assert.Equal(29998 - cost, Player.Money);
+		Assert.True(sWin.isActivePanel(19));
 		Assert.False(shop.cells[5].Show);
-		Assert.NotEqual(offered.ToString(), ((UISprite)WindowWorld.Get(shop.cells[3], "fIcon")).spriteName);
+		Assert.NotEqual(offered.ToString(), Get<UISprite>(shop.cells[3], "fIcon").spriteName);
 	}
 
 	[Fact]
 	public void ShopRefusesWhatThePlayerCannotAfford()
 	{
-		WindowWorld.Begin("", "Leaf#A leaf");
-		mCollections.ApplySave = new int[56];
-		WindowWorld.Collections();
-		Shop();
-		Player.Money = 40;
-		sWin.enabledShop = true;
-		mShop.Input = 2;
-		Assert.True(WindowWorld.Window(0).active);
-		Assert.False(WindowWorld.Window(8).active);
+		Shop(0);
+		ClickGui("Sh_2");
+		Assert.True(sWin.isActivePanel(0));
+		Assert.False(sWin.isActivePanel(8));
 		Assert.Equal(0, Player.Exp);
 	}
 
+	// The picker's count follows its buttons (Sa_1 less, Sa_2 more) and its slider (dragged from Sa_0) within what is available.
 	[Fact]
 	public void PickerCountFollowsSliderAndButtonsWithinWhatIsAvailable()
 	{
-		WindowWorld.Begin();
-		mSale sale = WindowWorld.Add<mSale>(WindowWorld.Window(8), 1);
-		sale.StartInit();
-		UISlider slider = (UISlider)WindowWorld.Get(sale, "slider");
-		UILabel count = (UILabel)WindowWorld.Get(sale, "txtCount");
-		mSale.PanelInit(10, 25, "Ammo", "Buy");
-		Assert.True(WindowWorld.Window(8).active);
-		mSale.Input = 1;
+		Shop(25);
+		ClickGui("Sh_2");
+		mSale sale = Window<mSale>(8);
+		UISlider slider = Get<UISlider>(sale, "slider");
+		UILabel count = Get<UILabel>(sale, "txtCount");
+		ClickGui("Sa_1");
 		Assert.Equal("0", count.text);
+		ClickGui("Sa_0");
 		slider.sliderValue = 0.5f;
-		mSale.UpdateSlider();
+		EngineDriver.Frame();
 		Assert.Equal("12", count.text);
-		mSale.Input = 2;
+		ClickGui("Sa_2");
 		Assert.Equal("13", count.text);
 		Assert.Equal(0.52f, slider.sliderValue, 4);
+		ClickGui("Sa_0");
 		slider.sliderValue = 1;
-		mSale.UpdateSlider();
-		mSale.Input = 2;
+		EngineDriver.Frame();
+		ClickGui("Sa_2");
 		Assert.Equal("25", count.text);
-
-		mSale.PanelInit(10, 0, "", "");
-		slider.sliderValue = 0.5f;
-		mSale.UpdateSlider();
-		mSale.Input = 2;
-		mSale.Input = 4;
-		Assert.Equal(0f, slider.sliderValue);
-		Assert.Equal("0", count.text);
 	}
 }

@@ -1,34 +1,38 @@
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
-public class StorageTests : System.IDisposable
+public class StorageTests
 {
-	public void Dispose() { WindowWorld.End(); }
-
+	// Cell 4 holds ammunition at 30 (the prefab's content); selling all of it empties the cell, and the picker then has nothing to count.
 	[Fact]
 	public void StorageSellsAllOfAResourceThroughThePicker()
 	{
-		WindowWorld.Begin();
-		mSale sale = WindowWorld.Add<mSale>(WindowWorld.Window(8), 1);
-		sale.StartInit();
-		mStorage storage = WindowWorld.Window(1).AddComponent<mStorage>();
-		storage.cells = new mCellStorage[8];
-		storage.cells[4] = WindowWorld.Add<mCellStorage>(new GameObject("Cell4"), 1);
-		storage.cells[4].resourceType = GameResources.Ammunition;
-		storage.cells[4].infoData = new mXMLInfoSettings.CellInfo("Ammo", 30, 1, 0, 0);
-		storage.StartInit();
+		Play();
+		ClickGui("Ac_0");
+		mCellStorage cell = Window<mStorage>(1).cells[4];
+		cell.resourceType = GameResources.Ammunition;
+		cell.infoData = new mXMLInfoSettings.CellInfo("Ammo", 30, 1, 0, 0);
 		Player.AddResource(GameResources.Ammunition, 5);
+		int money = Player.Money;
 
-		sWin.enabledStorage = true;
-		Assert.True(WindowWorld.Window(1).active);
-		mStorage.tInput = 4;
-		Assert.False(WindowWorld.Window(1).active);
-		Assert.True(WindowWorld.Window(8).active);
-		mSale.Input = 4;
-		mSale.Input = 3;
+		ClickGui("Dp_2");
+		Assert.True(sWin.isActivePanel(1));
+		ClickGui("St_4");
+		Assert.False(sWin.isActivePanel(1));
+		Assert.True(sWin.isActivePanel(8));
+		ClickGui("Sa_4");
+		ClickGui("Sa_3");
 		Assert.Equal(0, Player.CountResource(GameResources.Ammunition));
-		Assert.Equal(150, Player.Money);
-		Assert.True(WindowWorld.Window(1).active);
-		Assert.False(((Collider[])WindowWorld.Get(storage.cells[4], "myColBut"))[0].enabled);
+		Assert.Equal(money + 150, Player.Money);
+		Assert.True(sWin.isActivePanel(1));
+		Assert.False(Get<Collider[]>(cell, "myColBut")[0].enabled);
+
+		ClickGui("St_4");
+		UILabel count = Get<UILabel>(Window<mSale>(8), "txtCount");
+		ClickGui("Sa_2");
+		ClickGui("Sa_4");
+		Assert.Equal("0", count.text);
+		Assert.Equal(0f, Get<UISlider>(Window<mSale>(8), "slider").sliderValue);
 	}
 }
