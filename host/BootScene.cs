@@ -215,6 +215,14 @@ public static class BootScene
 			Add(hard, typeof(UIButton));
 			Add(hard, typeof(UIButtonScale));
 		}
+		else if (name == "InfoHelp.arrow")
+		{
+			// A help's arrow points at the HUD, outside the help window; it starts hidden.
+			Transform root = owner.transform;
+			while (root.parent != null) root = root.parent;
+			((GameObject)placeholder).transform.parent = root;
+			((GameObject)placeholder).active = false;
+		}
 		else if (name == "mOptions.sliders") ((UISlider)placeholder).functionName = index == 0 ? "OnSliderSoundChange" : "OnSliderMusicChange";
 		else if (name == "cEffects.prefabsEffect" && index == 4) Add((GameObject)placeholder, typeof(ArrowHelp));
 		else if (name == "infoBattle.dragons")
