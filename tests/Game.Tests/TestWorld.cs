@@ -54,8 +54,9 @@ static class TestWorld
 		Restore();
 		string resources = Path.Combine(EngineDriver.DataPath, "Resources");
 		string dir = keep ?? Path.Combine(Path.GetTempPath(), "game-test-" + Path.GetRandomFileName());
-		Directory.CreateDirectory(dir);
-		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(dir, "config"));
+		// (.NET gives the application data folder only when it exists.) The player prefs are kept there too.
+		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(dir, "config")).FullName);
+		EngineDriver.PlayerPrefsFile = Path.Combine(dir, "config", "prefs.txt");
 		EngineDriver.DataPath = dir;
 		EngineDriver.ResourcesPath = resources;
 		return dir;
