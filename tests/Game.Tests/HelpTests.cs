@@ -1,93 +1,62 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class HelpTests
 {
-	// Help entries 0..5 each with an arrow; entry 5 has no label and must not show.
-	static mHelp HelpWindow()
+	// In the game, the opening story leads to help entry `id` (the stories' data is prefab content); entry 5 has no label.
+	static mHelp HelpAfterStory(int id)
 	{
-		Hud.Open();
-		mHelp help = Hud.Blank(WindowWorld.Window(20).AddComponent<mHelp>(), 23);
-		Type infoType = typeof(mHelp).GetNestedType("InfoHelp", BindingFlags.NonPublic);
-		Array helps = Array.CreateInstance(infoType, 6);
-		for (int i = 0; i < 6; i++)
-		{
-			object info = Activator.CreateInstance(infoType);
-			GameObject arrow = new GameObject("Arrow" + i);
-			arrow.active = false;
-			TestWorld.Set(info, "arrow", arrow);
-			TestWorld.Set(info, "text", "Help " + i);
-			TestWorld.Set(info, "indexXMLLabel", i < 5 ? 100000 : -1);
-			helps.SetValue(info, i);
-		}
-		TestWorld.Set(help, "helps", helps);
-		help.StartInit();
+		Play();
+		foreach (object story in Get<Array>(Window<mStory>(23), "listStories")) Set(story, "idHelpShow", id);
+		mHelp help = Window<mHelp>(20);
+		Set(Get<Array>(help, "helps").GetValue(5), "indexXMLLabel", -1);
+		ClickGui("Ac_0");
 		return help;
 	}
 
-	static GameObject Arrow(mHelp help, int i)
-	{
-		return (GameObject)WindowWorld.Get(((Array)WindowWorld.Get(help, "helps")).GetValue(i), "arrow");
-	}
+	static GameObject Arrow(mHelp help, int i) { return Get<GameObject>(Get<Array>(help, "helps").GetValue(i), "arrow"); }
 
 	[Fact]
 	public void HelpOpensAnEntryWithItsArrowAndClosingHidesIt()
 	{
-		mHelp help = HelpWindow();
-		sWin.enabledHelpId = 1;
+		mHelp help = HelpAfterStory(1);
 		Assert.True(sWin.isActivePanel(20) && mHelp.isShow && Arrow(help, 1).active);
 		Assert.False(sWin.ShowWindow);
-		Assert.Equal("Help 1", ((UILabel)WindowWorld.Get(help, "label")).text);
-		Assert.True(((Collider)WindowWorld.Get(help, "closeCollider")).enabled);
-		sWin.enabledHelpId = -1;
+		Assert.Equal("Ok", Get<UILabel>(help, "label").text);
+		Assert.True(Get<Collider>(help, "closeCollider").enabled);
+		ClickGui("Cl_20");
 		Assert.False(sWin.isActivePanel(20) || mHelp.isShow || Arrow(help, 1).active);
 	}
 
+	// In a battle, closing one of the first pages opens the next instead.
 	[Fact]
 	public void HelpSkipsUnlabelledEntriesAndChainsTheFirstPagesInBattle()
 	{
-		mHelp help = HelpWindow();
-		sWin.enabledHelpId = 5;
+		mHelp help = HelpAfterStory(5);
 		Assert.False(sWin.isActivePanel(20));
 		Battle.isPlay = true;
 		sWin.enabledHelpId = 1;
-		sWin.DisablePanel(20);
+		ClickGui("Cl_20");
 		Assert.True(sWin.isActivePanel(20) && Arrow(help, 2).active && !Arrow(help, 1).active);
 		Assert.Equal(2, mHelp.idLastOpen);
-		sWin.DisablePanel(20);
-		sWin.DisablePanel(20);
+		ClickGui("Cl_20");
+		ClickGui("Cl_20");
 		Assert.False(sWin.isActivePanel(20));
 	}
 
+	// The game's tooltip window shows a world object's tooltip after the delay under the mouse and hides on exit.
 	[Fact]
 	public void TooltipShowsAfterTheDelayUnderTheMouseAndHidesOnExit()
 	{
-		TestWorld.Begin();
-		EngineDriver.SetScreen(1000, 1000);
-		Camera cam = new GameObject("Camera").AddComponent<Camera>();
-		cam.orthographic = true;
-		msCamera.world = cam;
-		msCamera.SetGameGUI(cam, null);
-
-		mHelpPromt promt = new GameObject("Promt").AddComponent<mHelpPromt>();
-		Type winType = typeof(mHelpPromt).GetNestedType("structHelpWin", BindingFlags.NonPublic);
-		object win = Activator.CreateInstance(winType);
-		GameObject parent = new GameObject("Tooltip");
-		parent.transform.parent = promt.transform;
-		foreach (string f in new[] { "title", "description", "param1Txt", "param2Txt", "param3Txt", "param1Val", "param2Val", "param3Val" })
-			TestWorld.Set(win, f, new GameObject(f).AddComponent<UILabel>());
-		TestWorld.Set(win, "parent", parent);
-		Array wins = Array.CreateInstance(winType, 1);
-		wins.SetValue(win, 0);
-		TestWorld.Set(promt, "PromtHelp", wins);
-		TestWorld.Set(promt, "currentPromtHelp", win);
-		TestWorld.Set(promt, "_use", promt);
-		promt.StartInit();
-
+		Play();
+		ClickGui("Ac_0");
+		object win = Get<Array>(Get<mHelpPromt>(sWin.use, "toolTip"), "PromtHelp").GetValue(0);
+		GameObject parent = Get<GameObject>(win, "parent");
+		Camera world = msCamera.world;
 		GameObject target = new GameObject("Cell");
-		target.transform.position = new Vector3(0, 0, 10);
+		target.transform.position = world.transform.position + world.transform.forward * 10f;
 		target.AddComponent<BoxCollider>();
 		mTooltip tip = target.AddComponent<mTooltip>();
 		tip.useXML = false;
@@ -95,14 +64,14 @@ public class HelpTests
 		tip.param1Txt = "Damage";
 		tip.valTxt1 = "12";
 		tip.param2Txt = tip.param3Txt = string.Empty;
-		EngineDriver.SetMousePosition(new Vector3(500, 500, 0));
+		EngineDriver.SetMousePosition(world.WorldToScreenPoint(target.transform.position));
 		EngineDriver.Frames(10);
-		Assert.False(parent.active && ((UILabel)WindowWorld.Get(win, "title")).text == "Tower");
+		Assert.False(parent.active && Get<UILabel>(win, "title").text == "Tower");
 		EngineDriver.Frames(10);
 		Assert.True(parent.active);
-		Assert.Equal("Tower", ((UILabel)WindowWorld.Get(win, "title")).text);
-		Assert.Equal("12", ((UILabel)WindowWorld.Get(win, "param1Val")).text);
-		Assert.False(((UILabel)WindowWorld.Get(win, "param2Txt")).enabled);
+		Assert.Equal("Tower", Get<UILabel>(win, "title").text);
+		Assert.Equal("12", Get<UILabel>(win, "param1Val").text);
+		Assert.False(Get<UILabel>(win, "param2Txt").enabled);
 		EngineDriver.SetMousePosition(new Vector3(10, 10, 0));
 		EngineDriver.Frame();
 		Assert.False(parent.active);

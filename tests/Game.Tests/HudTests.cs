@@ -1,73 +1,46 @@
 using System;
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
-
-// The main GUI of WindowWorld with the level brackets 100, 300, 600, the level-up window in slot 16 and the ticker started.
-static class Hud
-{
-	public const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-	public static T Blank<T>(T c, int n) where T : Component
-	{
-		return WindowWorld.Fill(c, c.transform, n);
-	}
-
-	public static sWin Open()
-	{
-		sWin gui = WindowWorld.Begin();
-		TestWorld.Set(gui, "levelNewRank", new float[] { 0, 100, 300, 600 });
-		((BrameroSpeak)WindowWorld.Get(gui, "messageControl")).StartInit();
-		WindowWorld.Add<mLevelInfo>(WindowWorld.Window(16), 3, ("localizeTxt", 8)).StartInit();
-		return gui;
-	}
-}
+using static TestWorld;
 
 public class HudTests
 {
+	// Levels begin at 0, 1000, 3000 exp (the host's thresholds). Two level-ups behind the opening story wait as one
+	// level-up window, which opens when the story is read; closing it leaves no window.
 	[Fact]
-	public void ExpRaisesTheLevelAndOpensTheLevelUpWindow()
+	public void ExpRaisesTheLevelAndTheLevelUpWindowWaitsOnceForTheStory()
 	{
-		sWin gui = Hud.Open();
+		sWin gui = Play();
 		int stars = mSkills.CountStar;
 		Player.Money = 1234567;
-		Assert.Equal("1 234 567", ((UILabel)WindowWorld.Get(gui, "myMoneyTxt")).text);
-		Player.Exp = 150;
+		Assert.Equal("1 234 567", Get<UILabel>(gui, "myMoneyTxt").text);
+		Player.Exp = 900;
+		Assert.Equal(1, Player.Level);
+		Player.Exp = 1500;
+		Assert.Equal("Level 2", Get<UILabel>(gui, "myLevelTxt").text);
+		Assert.Equal(0.25f, Get<UISlider>(gui, "indicatorLevel").sliderValue, 4);
+		Player.Exp = 3500;
+		Assert.Equal(3, Player.Level);
+		Assert.Equal(stars + 2, mSkills.CountStar);
 		Assert.False(sWin.isActivePanel(16));
-		Player.Exp = 350;
-		Assert.Equal(2, Player.Level);
-		Assert.EndsWith(" 2", ((UILabel)WindowWorld.Get(gui, "myLevelTxt")).text);
-		Assert.Equal(50f / 300f, ((UISlider)WindowWorld.Get(gui, "indicatorLevel")).sliderValue, 4);
-		Assert.True(sWin.isActivePanel(16) && sWin.ShowWindow);
-		Assert.Equal("2", ((UILabel[])WindowWorld.Get(WindowWorld.Window(16).GetComponent<mLevelInfo>(), "localizeTxt"))[6].text);
-		Assert.Equal(stars + 1, mSkills.CountStar);
-	}
 
-	[Fact]
-	public void WindowOpenedOverAnotherWaitsOnceAndOpensWhenItCloses()
-	{
-		Hud.Open();
-		sWin.ActivatedPanel(7);
-		sWin.ActivatedPanel(5);
-		sWin.ActivatedPanel(5);
-		Assert.True(WindowWorld.Window(7).active && !WindowWorld.Window(5).active);
-		sWin.DisablePanel(7);
-		Assert.True(WindowWorld.Window(5).active && sWin.ShowWindow && !WindowWorld.Window(7).active);
-		sWin.DisablePanel(5);
+		ClickGui("Ac_0");
+		Assert.True(sWin.isActivePanel(16) && sWin.ShowWindow);
+		Assert.Equal("3", Get<UILabel[]>(Window<mLevelInfo>(16), "localizeTxt")[6].text);
+		ClickGui("Cl_16");
 		Assert.False(sWin.atLeastOneShow || sWin.ShowWindow || DragCamera.ShowWindow);
 	}
 
 	[Fact]
 	public void TickerShowsABurstOnceAfterTheFirstMessageFadesThenSleeps()
 	{
-		Hud.Open();
+		Play();
+		ClickGui("Ac_0");
 		EngineDriver.DeltaTime = 0.1f;
-		EngineDriver.Frames(5);
-		BrameroSpeak speak = (BrameroSpeak)WindowWorld.Get(typeof(BrameroSpeak), "use");
+		BrameroSpeak speak = Get<BrameroSpeak>(typeof(BrameroSpeak), "use");
 		GameObject ticker = speak.gameObject;
 		UILabel[] labels = speak.arLabels;
-		Assert.False(ticker.active);
+		Assert.True(EngineDriver.RunUntil(() => !ticker.active, 200));
 		BrameroSpeak.ShowMessage("a");
 		BrameroSpeak.ShowMessage("b");
 		BrameroSpeak.ShowMessage("b");
@@ -81,26 +54,22 @@ public class HudTests
 		Assert.Equal("", labels[2].text);
 	}
 
+	// A reward pop-up (the game's AwardsShow, as a delivery calls it) pays, shows its digits right-aligned or its icon, rises, fades and goes.
 	[Fact]
-	public void AwardPopupShowsItsNumberRisesAndVanishes()
+	public void RewardPopupPaysShowsItsNumberRisesAndVanishes()
 	{
-		Hud.Open();
+		Play();
 		EngineDriver.DeltaTime = 0.1f;
-		GameObject asset = EngineDriver.NewPrefab("Test/Bonus", "Bonus");
-		myBonus bonus = Hud.Blank(asset.AddComponent<myBonus>(), 6);
-		pSprite[] digits = (pSprite[])WindowWorld.Get(bonus, "myNumInit");
-		TestWorld.Set(bonus, "transNUm", Array.ConvertAll(digits, d => d.transform).Append(((pSprite)WindowWorld.Get(bonus, "iconBonus")).transform).ToArray());
-		TestWorld.Set(bonus, "myTrans", asset.transform);
-		TestWorld.Set(bonus, "myLink", asset);
-		AwardsShow show = new GameObject("Awards").AddComponent<AwardsShow>();
-		show.numberPrefab = bonus;
-		show.StartInit();
-		AwardsShow.use.GetShortBonus(25, "Gold", Vector3.zero, -1);
-		GameObject popup = GameObject.Find("Bonus(Clone)");
-		digits = (pSprite[])WindowWorld.Get(popup.GetComponent<myBonus>(), "myNumInit");
+		AwardsShow.use.GetShortBonus(25, "Gold", new Vector3(1, 2, 3), -1);
+		AwardsShow.use.GetShortBonus(4, "Apples", Vector3.zero, (int)GameResources.Apples);
+		Assert.Equal(4, Player.CountResource(GameResources.Apples));
+		GameObject popup = GameObject.Find("numberPrefab(Clone)");
+		Assert.Equal(new Vector3(1, 2, 3), popup.transform.position);
+		pSprite[] digits = Get<pSprite[]>(popup.GetComponent<myBonus>(), "myNumInit");
 		Assert.Equal(new[] { "2", "5" }, new[] { digits[4].spriteName, digits[5].spriteName });
+		Assert.Equal("Gold", Get<pSprite>(popup.GetComponent<myBonus>(), "iconBonus").spriteName);
 		EngineDriver.Frames(25);
-		Assert.True(popup.transform.position.y > 1f);
+		Assert.True(popup.transform.position.y > 3f);
 		Assert.True(digits[5].alpha < 1f);
 		Assert.True(EngineDriver.RunUntil(() => !popup, 20));
 	}

@@ -4,11 +4,14 @@ using static TestWorld;
 
 public class TeleportTests
 {
-	// In the game with the story read, the island's teleport (a world icon on layer 21) clicked through the world camera.
+	// In the game with the story read, a star won on level 2 and the boulder dragon found, the island's teleport (a world icon on
+	// layer 21) clicked through the world camera.
 	static mTeleport Teleport(int openLevels)
 	{
 		Play();
 		ClickGui("Ac_0");
+		mFinishBattle.Stars[1] = 1;
+		mSkills.isDiscoveredBoulder = true;
 		mTeleport.maxOpenLevel = openLevels;
 		Camera world = msCamera.world;
 		GameObject icon = new GameObject("Teleport") { layer = 21 };
@@ -22,8 +25,6 @@ public class TeleportTests
 	[Fact]
 	public void TeleportPicksBattleDragonAndDifficultyAndStartsHardOnlyWithEnoughStars()
 	{
-		mFinishBattle.Stars[1] = 1;
-		mSkills.isDiscoveredBoulder = true;
 		mTeleport teleport = Teleport(3);
 		Assert.True(sWin.isActivePanel(13));
 		Assert.True(Get<Collider>(teleport.cells[2], "buttonCol").enabled);

@@ -5,6 +5,26 @@ using System.Reflection;
 using UnityEngine;
 using static TestWorld;
 
+// The main GUI of WindowWorld with the level brackets 100, 300, 600, the level-up window in slot 16 and the ticker started.
+static class Hud
+{
+	public const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+	public static T Blank<T>(T c, int n) where T : Component
+	{
+		return WindowWorld.Fill(c, c.transform, n);
+	}
+
+	public static sWin Open()
+	{
+		sWin gui = WindowWorld.Begin();
+		TestWorld.Set(gui, "levelNewRank", new float[] { 0, 100, 300, 600 });
+		((BrameroSpeak)WindowWorld.Get(gui, "messageControl")).StartInit();
+		WindowWorld.Add<mLevelInfo>(WindowWorld.Window(16), 3, ("localizeTxt", 8)).StartInit();
+		return gui;
+	}
+}
+
 // The main GUI as the prefab would hold it: sWin with blank widgets and 28 window slots; window scripts get blank widgets.
 static class WindowWorld
 {
