@@ -20,22 +20,13 @@ public class BootTests : System.IDisposable
 		Assert.Equal(listCursor.Main, mControl.cursor);
 	}
 
+	// A new profile plays: the intro comic, then the game with its opening story.
 	[Fact]
 	public void PlayFromTheMenuRunsTheIntroComicAndStartsTheGame()
 	{
-		TestWorld.Begin();
-		BootScene.Open();
-		Assert.True(EngineDriver.RunUntil(() => Manager.isLoadingGame, 3000));
-		MySaveData.MainDataGame.Current = "Ann";
-		Manager.MainMenu = false;
-		Camera menu = Manager.MainMenuGUI.myCamera;
-		GameObject next = new GameObject("Next_0");
-		next.layer = 14;
-		next.transform.position = menu.transform.position + menu.transform.forward * 5f;
-		next.AddComponent<BoxCollider>().size = new Vector3(1000, 1000, 1);
-		EngineDriver.SetMousePosition(new Vector3(Screen.width / 2, Screen.height / 2, 0));
-		int frame = 0;
-		Assert.True(EngineDriver.RunUntil(() => { if (++frame % 20 == 0) EngineDriver.PressMouse(0); else EngineDriver.ReleaseMouse(0); return Manager.isStartingGame; }, 1500));
+		TestWorld.Play();
 		Assert.True(sWin.isStarting && !Manager.isMainMenu && !Manager.MainMenuGUI.playStartStory);
+		Assert.True(sWin.isActivePanel(23));
+		Assert.Equal("Ann", Player.Name);
 	}
 }

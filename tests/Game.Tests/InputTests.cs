@@ -43,21 +43,25 @@ public class InputTests
 		return gui.transform;
 	}
 
+	// In the game: a world icon (layer 21) in front of the world camera opens its window on a tap, not on a long press; a GUI button
+	// over it (the window's close button) takes the click from the world; the cheat panel's money button pays.
 	[Fact]
 	public void WorldIconOpensItsWindowGuiButtonsShieldTheWorldAndTheCheatPanelPays()
 	{
-		Transform gui = Scene();
-		Box("Teleport", new Vector3(0, 0, 10), 21, null).AddComponent<mActiveWin>().indexWindowOpen = 7;
-		Box("Cl_7", new Vector3(1000, 0, 10), 10, WindowWorld.Window(7).transform);
-		Box("Db_11", new Vector3(1000, 3, 10), 10, gui);
-		Click(500, 500, 20);
-		Assert.False(WindowWorld.Window(7).active);
-		Click(500, 500, 1);
-		Assert.True(WindowWorld.Window(7).active && sWin.ShowWindow && DragCamera.ShowWindow);
-		Click(500, 500, 1);
-		Assert.False(WindowWorld.Window(7).active || sWin.ShowWindow);
-		Click(500, 800, 1);
-		Assert.Equal(100000, Player.Money);
+		TestWorld.Play();
+		TestWorld.ClickGui("Ac_0");
+		Camera world = msCamera.world;
+		Box("Traider", world.transform.position + world.transform.forward * 10f, 21, null).AddComponent<mActiveWin>().indexWindowOpen = 7;
+		Vector3 screen = world.WorldToScreenPoint(world.transform.position + world.transform.forward * 10f);
+		Click(screen.x, screen.y, 20);
+		Assert.False(sWin.isActivePanel(7));
+		Click(screen.x, screen.y, 1);
+		Assert.True(sWin.isActivePanel(7) && sWin.ShowWindow && DragCamera.ShowWindow);
+		TestWorld.ClickGui("Cl_7");
+		Assert.False(sWin.isActivePanel(7) || sWin.ShowWindow);
+		int money = Player.Money;
+		TestWorld.ClickGui("Db_11");
+		Assert.Equal(money + 100000, Player.Money);
 	}
 
 	[Fact]

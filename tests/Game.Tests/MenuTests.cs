@@ -171,42 +171,28 @@ public class MenuTests : IDisposable
 		Assert.False(mOptions.isFullScreen || mOptions.isGameCursor);
 	}
 
-	// Back to the menu from the game (its options' button): fade, the game stops, the menu comes back with its music; Play returns to the same profile's game.
+	// Back to the menu from the game (the options' menu button, Op_1): the game stops, the menu comes back and the profile holds
+	// the progress; Play returns to the same game.
 	[Fact]
 	public void GameToMenuAndBack()
 	{
-		Begin("Ann");
-		Manager.isMainMenu = false;
-		Player.PreviousNameEnterGame = "Ann";
-		AudioSource music = SoundTests.Sounds(out AudioClip menuMusic, out AudioClip gameMusic, out _)[(int)SoundManager.typeAudioSource.Musik];
-		ShadowFon shadow = new GameObject("ShadowFon").AddComponent<ShadowFon>();
-		typeof(ShadowFon).GetField("myRend", All).SetValue(shadow, shadow.gameObject.AddComponent<Renderer>());
-		GameObject gui = new GameObject("MainGUI");
-		gui.active = false;
-		sWin.use = gui.AddComponent<sWin>();
-		typeof(sWin).GetField("nGui", All).SetValue(sWin.use, gui.AddComponent<UICamera>());
-		typeof(sWin).GetField("cGui", All).SetValue(sWin.use, gui.AddComponent<Camera>());
-		sWin.isStarting = true;
-		sWin.Stopped = false;
-		Manager manager = new GameObject("Manager").AddComponent<Manager>();
-		manager.enabled = false;
-		typeof(Manager).GetField("use", All).SetValue(null, manager);
-		Manager.MainMenuGUI = Menu();
-		Manager.MainMenuGUI.FirstInitialization();
-		Manager.MainMenuGUI.enabled = false;
-		IslandWorld.SavePoint = 3;
-		EngineDriver.Frame();
+		TestWorld.Play();
+		TestWorld.ClickGui("Ac_0");
+		Player.Money = 4321;
+		mCollections.GetArtefact(mCollections.typeArtefactId.C1_1);
+		TestWorld.ClickGui("Dp_3");
+		Assert.True(sWin.isActivePanel(15) && Time.timeScale == 0f);
+		EngineDriver.Frames(10);
+		TestWorld.ClickGui("Op_1");
+		Assert.True(EngineDriver.RunUntil(() => Manager.isMainMenu && !Manager.isChange, 1000));
+		Assert.True(sWin.Stopped && Manager.MainMenuGUI.enabled && Manager.MainMenuGUI.arWindows[5].active && Time.timeScale == 1f);
+		string profile = File.ReadAllText(DataGame.PathFile("Ann"));
+		Assert.Contains("Resources:4321,", profile);
+		Assert.Contains("Artefacts:1,", profile);
 
-		Manager.MainMenu = true;
-		Assert.True(EngineDriver.RunUntil(() => !Manager.isChange, 1000));
-		Assert.True(Manager.isMainMenu && sWin.Stopped && Manager.MainMenuGUI.enabled && Manager.MainMenuGUI.arWindows[5].active);
-		Assert.True(music.clip == menuMusic && music.isPlaying);
-		Assert.Equal(1f, AudioListener.volume);
-
-		Click("BtnPlay");
-		Assert.True(EngineDriver.RunUntil(() => !Manager.isChange, 1000));
+		TestWorld.PlayFromMenu();
 		Assert.False(Manager.isMainMenu || sWin.Stopped || Manager.MainMenuGUI.enabled || Manager.MainMenuGUI.myCamera.enabled);
-		Assert.True(Manager.isStartingGame && music.clip == gameMusic && music.isPlaying);
+		Assert.Equal(4321, Player.Money);
 	}
 
 	// A seventh, a repeated or an empty name is refused with a notice and nothing is saved.

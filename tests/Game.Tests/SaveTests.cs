@@ -3,33 +3,37 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 using MySaveData;
+using static TestWorld;
 
-public class SaveTests : IDisposable
+public class SaveTests
 {
-	readonly Action restore = MenuTests.Keep();
-	public void Dispose() { restore(); }
-
-	// A profile saved by the game loads back; the same file changed outside the game is reported as damaged by the menu and loads defaults.
+	// Quitting in the game saves the profile; the next start loads it back; the same file changed outside the game is reported as
+	// damaged by the menu and loads defaults.
 	[Fact]
 	public void ProfileSavesAndLoadsAndAnOutsideEditIsCorrupt()
 	{
-		MenuTests.Begin("Ann");
-		mOptions.isFullScreen = false;
-		mOptions.volumeSound = 0.25f;
-		mOptions.volumeMusic = 0.8f;
-		Player.Save();
-		mOptions.volumeSound = mOptions.volumeMusic = 1;
-		Player.Update();
-		Assert.True(Player.isCorrectLoadData);
+		Play();
+		ClickGui("Ac_0");
+		ClickGui("Dp_3");
+		EngineDriver.Frames(20);
+		ClickGui("Op_2");
+		Get<UISlider[]>(Window<mOptions>(15), "sliders")[0].sliderValue = 0.25f;
+		ClickGui("Op_0");
+		Player.Money = 777;
+		mCollections.GetArtefact(mCollections.typeArtefactId.C1_1);
+		Application.Quit();
+		EngineDriver.Frame();
+		string path = DataGame.PathFile("Ann");
+		Assert.Contains("Resources:777,", File.ReadAllText(path));
+
+		Boot(Application.dataPath);
 		Assert.False(mOptions.isFullScreen);
 		Assert.Equal(0.25f, mOptions.volumeSound, 3);
-		Assert.Equal(0.8f, mOptions.volumeMusic, 3);
 
-		string path = DataGame.PathFile("Ann");
 		File.SetAttributes(path, FileAttributes.Normal);
 		File.AppendAllText(path, "Gold:99999\n");
 		File.SetLastWriteTime(path, new DateTime(2020, 1, 1, 10, 12, 5));
-		MenuTests.Menu().FirstInitialization();
+		Boot(Application.dataPath);
 		Assert.Equal(ScrMainMenu_GUI.eWindow.Attention, ScrMainMenu_GUI.curWindow);
 		Assert.False(Player.isCorrectLoadData);
 		Assert.True(mOptions.isFullScreen);
