@@ -57,12 +57,12 @@ public static class BootScene
 		{ "InfoStory.message", 1 }, { "ActionDialogPanel.posShowRequest3", 3 }, { "ActionDialogPanel.posShowRequest2", 2 }, { "ActionDialogPanel.posShowRequest1", 1 },
 	};
 
-	// Values that the prefabs hold in fields of plain types, by element index: level thresholds rise, awards count to ten, a
-	// collection cell's labels are DefaultLoc's 3-8 ("Title.Description" for the artefacts).
+	// Values that the prefabs hold in fields of plain types, by element index (arrays of plain types get their length above, with
+	// these values or blank): level thresholds rise, awards count to ten, a collection cell's labels are DefaultLoc's 7-12
+	// ("Title.Description" for the artefacts).
 	static readonly Dictionary<string, Func<int, object>> values = new Dictionary<string, Func<int, object>>
 	{
 		{ "sWin.levelNewRank", i => 500f * i * (i - 1) }, { "mCellAward.requiredAmount", i => 10 }, { "mCellCollection.indexXML", i => 7 + i },
-		{ "ActionDialogPanel.posShowRequest3", i => Vector3.zero }, { "ActionDialogPanel.posShowRequest2", i => Vector3.zero }, { "ActionDialogPanel.posShowRequest1", i => Vector3.zero },
 	};
 
 	// Fields that hold prefabs (assets the scripts instantiate), not objects of the scene.
@@ -136,18 +136,19 @@ public static class BootScene
 				Type fieldType = field.FieldType;
 				object value = field.GetValue(target);
 				string key = type.Name + "." + field.Name;
-				if (values.TryGetValue(key, out Func<int, object> held))
-				{
-					if (!fieldType.IsArray) { field.SetValue(target, held(0)); continue; }
-					Array plain = Array.CreateInstance(fieldType.GetElementType(), lengths[key]);
-					for (int i = 0; i < plain.Length; i++) plain.SetValue(held(i), i);
-					field.SetValue(target, plain);
-					continue;
-				}
-				if (fieldType.IsArray)
+				values.TryGetValue(key, out Func<int, object> held);
+				if (held != null && !fieldType.IsArray) field.SetValue(target, held(0));
+				else if (fieldType.IsArray)
 				{
 					Type element = fieldType.GetElementType();
-					if (!Placeable(element) && !Serializable(element)) continue;
+					if (!Placeable(element) && !Serializable(element))
+					{
+						if (!lengths.TryGetValue(key, out int count)) continue;
+						Array plain = Array.CreateInstance(element, count);
+						for (int i = 0; held != null && i < count; i++) plain.SetValue(held(i), i);
+						field.SetValue(target, plain);
+						continue;
+					}
 					Array array = (Array)value;
 					if (!lengths.TryGetValue(key, out int length) && array == null) length = DefaultLength;
 					if (array == null || array.Length < length)
@@ -183,7 +184,7 @@ public static class BootScene
 		{ 22, typeof(mAwards) }, { 23, typeof(mStory) }, { 24, typeof(mAlmanach) }, { 27, typeof(mQuest) },
 	};
 
-	// Placeholders whose scripts tell themselves apart by a type that the prefab would set.
+	// Placeholders as the prefab holds them: window scripts in their slots, the types and ids the scripts tell apart, parts around.
 	static object Dress(string name, int index, object placeholder, GameObject owner, int depth)
 	{
 		if (name == "sWin.myWindowGameProcessing")
