@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -178,6 +179,13 @@ public class MenuTests : IDisposable
 	{
 		TestWorld.Play();
 		TestWorld.ClickGui("Ac_0");
+		// The sound manager's first two blocks are the menu's and the game's music (prefab content).
+		SoundManager sound = TestWorld.Get<SoundManager>(typeof(SoundManager), "use");
+		Array blocks = TestWorld.Get<Array>(sound, "listInfoPlayedAudio");
+		TestWorld.Set(blocks.GetValue(0), "name", "MainMenu");
+		TestWorld.Set(blocks.GetValue(1), "name", "Game");
+		AudioSource music = TestWorld.Get<AudioSource[]>(sound, "listAudioSources")[(int)SoundManager.typeAudioSource.Musik];
+		Func<int, bool> plays = b => music.isPlaying && TestWorld.Get<Array>(blocks.GetValue(b), "listAudioClip").Cast<object>().Any(c => TestWorld.Get<AudioClip>(c, "clip") == music.clip);
 		Player.Money = 4321;
 		mCollections.GetArtefact(mCollections.typeArtefactId.C1_1);
 		TestWorld.ClickGui("Dp_3");
@@ -186,6 +194,7 @@ public class MenuTests : IDisposable
 		TestWorld.ClickGui("Op_1");
 		Assert.True(EngineDriver.RunUntil(() => Manager.isMainMenu && !Manager.isChange, 1000));
 		Assert.True(sWin.Stopped && Manager.MainMenuGUI.enabled && Manager.MainMenuGUI.arWindows[5].active && Time.timeScale == 1f);
+		Assert.True(plays(0));
 		string profile = File.ReadAllText(DataGame.PathFile("Ann"));
 		Assert.Contains("Resources:4321,", profile);
 		Assert.Contains("Artefacts:1,", profile);
@@ -193,6 +202,7 @@ public class MenuTests : IDisposable
 		TestWorld.PlayFromMenu();
 		Assert.False(Manager.isMainMenu || sWin.Stopped || Manager.MainMenuGUI.enabled || Manager.MainMenuGUI.myCamera.enabled);
 		Assert.Equal(4321, Player.Money);
+		Assert.True(plays(1));
 	}
 
 	// A seventh, a repeated or an empty name is refused with a notice and nothing is saved.
