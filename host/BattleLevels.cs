@@ -43,19 +43,6 @@ static class BattleLevels
 		else if (name == "infoBattle.prefabs" && index == 3) Script((GameObject)placeholder, typeof(FireballScroll));
 		else if (name == "infoBattle.prefabs" && index == 49) Script((GameObject)placeholder, typeof(Vortex));
 		else if (name == "infoBattle.prefabs" && index == 50) Script((GameObject)placeholder, typeof(pLabelNumber));
-		else if (name == "sWin.myWindowGameProcessing" && index == 13)
-		{
-			// The teleport window's difficulty buttons and dragon icons (issue 14's window content, as little as entering needs).
-			mTeleport teleport = Get<mTeleport>(placeholder, "myScript");
-			GameObject hard = Get<UISprite>(teleport, "backgroundMaxLevel").cachedTransform.parent.gameObject;
-			hard.AddComponent<UIButton>();
-			hard.AddComponent<UIButtonScale>();
-			foreach (UISprite icon in Get<UISprite[]>(teleport, "iconDragons")) Box(icon.gameObject, BootScene.IgnoreRaycast);
-		}
-		else if (name == "mAlmanach.infoDescription")
-			// The almanach's entries by id (issue 14's content, as little as a battle needs): enemies from 20, towers from 50.
-			Set(placeholder, "id", index >= 50 ? ((Turret.listSubTypeTurret)(index - 50)).ToString() : index >= 20 && index < 34 ? ((Monsters)(index - 20)).ToString() : "");
-		else if (name == "mAwards.cells") Set(placeholder, "requiredAmount", 1000); // issue 14's content: no award pops up at a battle's first counts
 		else if (name == "infoBattle.enemies") Get<Transform>(placeholder, "centrTarget").gameObject.AddComponent<Renderer>();
 		return placeholder;
 	}

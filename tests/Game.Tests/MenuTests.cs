@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -171,42 +172,37 @@ public class MenuTests : IDisposable
 		Assert.False(mOptions.isFullScreen || mOptions.isGameCursor);
 	}
 
-	// Back to the menu from the game (its options' button): fade, the game stops, the menu comes back with its music; Play returns to the same profile's game.
+	// Back to the menu from the game (the options' menu button, Op_1): the game stops, the menu comes back and the profile holds
+	// the progress; Play returns to the same game.
 	[Fact]
 	public void GameToMenuAndBack()
 	{
-		Begin("Ann");
-		Manager.isMainMenu = false;
-		Player.PreviousNameEnterGame = "Ann";
-		AudioSource music = SoundTests.Sounds(out AudioClip menuMusic, out AudioClip gameMusic, out _)[(int)SoundManager.typeAudioSource.Musik];
-		ShadowFon shadow = new GameObject("ShadowFon").AddComponent<ShadowFon>();
-		typeof(ShadowFon).GetField("myRend", All).SetValue(shadow, shadow.gameObject.AddComponent<Renderer>());
-		GameObject gui = new GameObject("MainGUI");
-		gui.active = false;
-		sWin.use = gui.AddComponent<sWin>();
-		typeof(sWin).GetField("nGui", All).SetValue(sWin.use, gui.AddComponent<UICamera>());
-		typeof(sWin).GetField("cGui", All).SetValue(sWin.use, gui.AddComponent<Camera>());
-		sWin.isStarting = true;
-		sWin.Stopped = false;
-		Manager manager = new GameObject("Manager").AddComponent<Manager>();
-		manager.enabled = false;
-		typeof(Manager).GetField("use", All).SetValue(null, manager);
-		Manager.MainMenuGUI = Menu();
-		Manager.MainMenuGUI.FirstInitialization();
-		Manager.MainMenuGUI.enabled = false;
-		IslandWorld.SavePoint = 3;
-		EngineDriver.Frame();
+		TestWorld.Play();
+		TestWorld.ClickGui("Ac_0");
+		// The sound manager's first two blocks are the menu's and the game's music (prefab content).
+		SoundManager sound = TestWorld.Get<SoundManager>(typeof(SoundManager), "use");
+		Array blocks = TestWorld.Get<Array>(sound, "listInfoPlayedAudio");
+		TestWorld.Set(blocks.GetValue(0), "name", "MainMenu");
+		TestWorld.Set(blocks.GetValue(1), "name", "Game");
+		AudioSource music = TestWorld.Get<AudioSource[]>(sound, "listAudioSources")[(int)SoundManager.typeAudioSource.Musik];
+		Func<int, bool> plays = b => music.isPlaying && TestWorld.Get<Array>(blocks.GetValue(b), "listAudioClip").Cast<object>().Any(c => TestWorld.Get<AudioClip>(c, "clip") == music.clip);
+		Player.Money = 4321;
+		mCollections.GetArtefact(mCollections.typeArtefactId.C1_1);
+		TestWorld.ClickGui("Dp_3");
+		Assert.True(sWin.isActivePanel(15) && Time.timeScale == 0f);
+		EngineDriver.Frames(10);
+		TestWorld.ClickGui("Op_1");
+		Assert.True(EngineDriver.RunUntil(() => Manager.isMainMenu && !Manager.isChange, 1000));
+		Assert.True(sWin.Stopped && Manager.MainMenuGUI.enabled && Manager.MainMenuGUI.arWindows[5].active && Time.timeScale == 1f);
+		Assert.True(plays(0));
+		string profile = File.ReadAllText(DataGame.PathFile("Ann"));
+		Assert.Contains("Resources:4321,", profile);
+		Assert.Contains("Artefacts:1,", profile);
 
-		Manager.MainMenu = true;
-		Assert.True(EngineDriver.RunUntil(() => !Manager.isChange, 1000));
-		Assert.True(Manager.isMainMenu && sWin.Stopped && Manager.MainMenuGUI.enabled && Manager.MainMenuGUI.arWindows[5].active);
-		Assert.True(music.clip == menuMusic && music.isPlaying);
-		Assert.Equal(1f, AudioListener.volume);
-
-		Click("BtnPlay");
-		Assert.True(EngineDriver.RunUntil(() => !Manager.isChange, 1000));
+		TestWorld.PlayFromMenu();
 		Assert.False(Manager.isMainMenu || sWin.Stopped || Manager.MainMenuGUI.enabled || Manager.MainMenuGUI.myCamera.enabled);
-		Assert.True(Manager.isStartingGame && music.clip == gameMusic && music.isPlaying);
+		Assert.Equal(4321, Player.Money);
+		Assert.True(plays(1));
 	}
 
 	// A seventh, a repeated or an empty name is refused with a notice and nothing is saved.
