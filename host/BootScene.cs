@@ -232,6 +232,7 @@ public static partial class BootScene
 			((GameObject)placeholder).active = false;
 		}
 		else if (name == "mOptions.sliders") ((UISlider)placeholder).functionName = index == 0 ? "OnSliderSoundChange" : "OnSliderMusicChange";
+		else if (name.StartsWith("ScrMainMenu_GUI.slider")) ((UISlider)placeholder).functionName = name.EndsWith("Sound") ? "OnSliderSoundChange" : "OnSliderMusicChange";
 		else if (name == "cEffects.prefabsEffect" && index == 4) Add((GameObject)placeholder, typeof(ArrowHelp));
 		else if (name == "infoBattle.dragons")
 		{
