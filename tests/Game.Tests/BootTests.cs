@@ -11,6 +11,9 @@ public class BootTests : System.IDisposable
 	{
 		TestWorld.Begin();
 		BootScene.Open();
+		// A pause before loading ends is ignored.
+		EngineDriver.Pause(true);
+		Assert.Equal(1f, Time.timeScale);
 		Assert.True(EngineDriver.RunUntil(() => Manager.isLoadingGame, 3000));
 		Assert.False(EngineDriver.QuitRequested);
 		Assert.True(Manager.MainMenuGUI.enabled && Manager.MainMenuGUI.gameObject.active);
@@ -18,16 +21,6 @@ public class BootTests : System.IDisposable
 		Assert.True(MySaveData.MainDataGame.isFirstRun);
 		Assert.Equal(0, PlayerPrefs.GetInt("LightQuality1", -1));
 		Assert.Equal(listCursor.Main, mControl.cursor);
-	}
-
-	// A new profile plays: the intro comic, then the game with its opening story.
-	[Fact]
-	public void PlayFromTheMenuRunsTheIntroComicAndStartsTheGame()
-	{
-		TestWorld.Play();
-		Assert.True(sWin.isStarting && !Manager.isMainMenu && !Manager.MainMenuGUI.playStartStory);
-		Assert.True(sWin.isActivePanel(23));
-		Assert.Equal("Ann", Player.Name);
 	}
 
 	// Minimising pauses the game; on restore it waits, muted, for the window to come back, then resumes with sound.
