@@ -62,10 +62,11 @@ public static partial class BootScene
 
 	// Values that the prefabs hold in fields of plain types, by element index (arrays of plain types get their length above, with
 	// these values or blank): level thresholds rise, awards count to ten, a collection cell's labels are DefaultLoc's 7-12
-	// ("Title.Description" for the artefacts).
+	// ("Title.Description" for the artefacts), an airship order costs 15.
 	static readonly Dictionary<string, Func<int, object>> values = new Dictionary<string, Func<int, object>>
 	{
 		{ "sWin.levelNewRank", i => 500f * i * (i - 1) }, { "mCellAward.requiredAmount", i => 10 }, { "mCellCollection.indexXML", i => 7 + i },
+		{ "mCellVehicle.Cost", i => 15 },
 	};
 
 	// Fields that hold prefabs (assets the scripts instantiate), not objects of the scene.
@@ -124,13 +125,13 @@ public static partial class BootScene
 		return root;
 	}
 
-	internal static Component Add(GameObject owner, Type type)
+	public static Component Add(GameObject owner, Type type)
 	{
 		MethodInfo add = typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(type);
 		return (Component)add.Invoke(owner, null);
 	}
 
-	internal static void Fill(object target, GameObject owner, int depth)
+	public static void Fill(object target, GameObject owner, int depth)
 	{
 		for (Type type = target.GetType(); type != null && type.Assembly != typeof(Object).Assembly; type = type.BaseType)
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

@@ -1,42 +1,41 @@
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
-public class BuildTests : System.IDisposable
+public class BuildTests
 {
-	public void Dispose() { WindowWorld.End(); Manager.isMainMenu = true; }
-
+	// In the game with the story read, the island scene's house under construction (missing content: a placeholder filled by
+	// the host, its model and collider off until built, one level of 1 s titled by label 6) in front of the world camera.
+	// Nothing in the game clicks a house whose collider is off: its construction is started by a click of its own.
 	[Fact]
 	public void ConstructionEndsWhenItsProgressIconRunsOutAndABuiltHouseShowsItsInfo()
 	{
-		WindowWorld.Begin("", "Tower");
-		WindowWorld.Add<mInfoBuild>(WindowWorld.Window(9), 1).StartInit();
-		Manager.isMainMenu = false;
-		IslandClickTests.WorldInput(19, Vector3.zero);
-		GameObject house = new GameObject("House");
-		house.layer = 19;
+		Play();
+		for (int i = 0; i < 100 && sWin.ShowWindow; i++) ClickGui("Ac_0");
+		Camera world = msCamera.world;
+		GameObject house = new GameObject("House") { layer = 19 };
+		house.transform.position = world.transform.position + world.transform.forward * 10f;
 		house.AddComponent<Renderer>().enabled = false;
 		house.AddComponent<BoxCollider>().enabled = false;
 		Build build = house.AddComponent<Build>();
-		build.foundationBuild = new GameObject("Foundation");
-		GameObject icon = new GameObject("Icon");
-		icon.transform.parent = house.transform;
-		build.myOnIcon = icon.AddComponent<ProcessProgress>();
-		initInfoBuild info = new initInfoBuild { infoUpgrade = new[] { new initInfoUpgrade { timeprocess = 1f } } };
-		TestWorld.Set(info, "indexTitle", 1);
-		TestWorld.Set(build, "initPanelInfoBuild", info);
+		BootScene.Fill(build, house, 1);
+		initInfoBuild info = Get<initInfoBuild>(build, "initPanelInfoBuild");
+		info.infoUpgrade[0].timeprocess = 1f;
+		Set(info, "indexTitle", 6);
+		build.currentState = BuildingState.Build;
+		float start = Time.time;
 
-		build.ToState(BuildingState.Build);
 		build.Click();
 		EngineDriver.Frames(25);
 		build.Click();
 		Assert.False(build.StayFixed);
 		Assert.True(EngineDriver.RunUntil(() => build.StayFixed, 100));
-		Assert.InRange(Time.time, 0.99f, 1.1f);
+		Assert.InRange(Time.time - start, 0.99f, 1.1f);
 		Assert.True(house.renderer.enabled && house.collider.enabled);
 		Assert.False(build.foundationBuild);
 		Assert.True(build.myOnIcon.StoppedProcess());
-		IslandClickTests.Tap();
-		Assert.True(WindowWorld.Window(9).active);
-		Assert.Equal("Tower", ((UILabel)WindowWorld.Get(WindowWorld.Window(9).GetComponent<mInfoBuild>(), "txtTitle")).text);
+		Click(world.WorldToScreenPoint(house.transform.position));
+		Assert.True(sWin.isActivePanel(9));
+		Assert.Equal("Level", Get<UILabel>(Window<mInfoBuild>(9), "txtTitle").text);
 	}
 }
