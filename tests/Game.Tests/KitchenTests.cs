@@ -1,18 +1,19 @@
 using UnityEngine;
 using Xunit;
 
-public class KitchenTests : System.IDisposable
+public class KitchenTests
 {
-	public void Dispose() { WindowWorld.End(); }
-
+	// The kitchen is left unjoined (no panel slot, no input route, nothing starts it): in the game its script sits on a blank
+	// object filled by the host, the test starts it and gives its cell 0 a recipe; its input cooks only from enough ingredients.
 	[Fact]
 	public void RecipeCooksItsProductOnlyFromEnoughIngredients()
 	{
-		WindowWorld.Begin();
-		mKitchen kitchen = new GameObject("Kitchen").AddComponent<mKitchen>();
-		mCellKitchen cell = WindowWorld.Add<mCellKitchen>(new GameObject("Recipe_0"), 1);
+		TestWorld.Play();
+		GameObject g = new GameObject("Kitchen");
+		mKitchen kitchen = g.AddComponent<mKitchen>();
+		BootScene.Fill(kitchen, g, 1);
+		mCellKitchen cell = kitchen.kitchenCells[0];
 		cell.info = new mXMLInfoSettings.CellInfoKitchen { product1 = GameResources.Apples, countProduct1 = 2, product2 = GameResources.EnergyPoition, countProduct2 = 1, productFinish = GameResources.HealingSalve, countProductFinish = 1 };
-		kitchen.kitchenCells = new[] { cell };
 		kitchen.StartInit();
 		Player.AddResource(GameResources.Apples, 3);
 		Player.AddResource(GameResources.EnergyPoition, 2);
