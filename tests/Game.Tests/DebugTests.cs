@@ -40,7 +40,7 @@ public class DebugTests : System.IDisposable
 		GameObject gui = new GameObject("MainGUI");
 		gui.active = false;
 		sWin win = gui.AddComponent<sWin>();
-		PropertyInfo key = typeof(sWin).GetProperty("DebugKey", Hud.All);
+		PropertyInfo key = typeof(sWin).GetProperty("DebugKey", TestWorld.All);
 		Assert.True((bool)key.GetValue(win));
 		TestWorld.Set(win, "LoadDebugKey", true);
 		Assert.False((bool)key.GetValue(win));
@@ -58,14 +58,14 @@ public class DebugTests : System.IDisposable
 		FPS fps = cam.AddComponent<FPS>();
 		EffectsEnable effects = cam.AddComponent<EffectsEnable>();
 		EngineDriver.Frames(26);
-		Assert.Equal("50.00 FPS", WindowWorld.Get(fps, "format"));
-		Assert.Equal(Color.green, WindowWorld.Get(fps, "myColor"));
+		Assert.Equal("50.00 FPS", TestWorld.Get<string>(fps, "format"));
+		Assert.Equal(Color.green, TestWorld.Get<Color>(fps, "myColor"));
 		EngineDriver.DeltaTime = 0.05f;
-		Assert.True(EngineDriver.RunUntil(() => (string)WindowWorld.Get(fps, "format") == "20.00 FPS", 30));
-		Assert.Equal(Color.yellow, WindowWorld.Get(fps, "myColor"));
+		Assert.True(EngineDriver.RunUntil(() => TestWorld.Get<string>(fps, "format") == "20.00 FPS", 30));
+		Assert.Equal(Color.yellow, TestWorld.Get<Color>(fps, "myColor"));
 		EngineDriver.DeltaTime = 0.2f;
-		Assert.True(EngineDriver.RunUntil(() => (string)WindowWorld.Get(fps, "format") == "5.00 FPS", 30));
-		Assert.Equal(Color.red, WindowWorld.Get(fps, "myColor"));
-		Assert.Equal(new[] { " FPS", " EffectsEnable" }, WindowWorld.Get(effects, "sh"));
+		Assert.True(EngineDriver.RunUntil(() => TestWorld.Get<string>(fps, "format") == "5.00 FPS", 30));
+		Assert.Equal(Color.red, TestWorld.Get<Color>(fps, "myColor"));
+		Assert.Equal(new[] { " FPS", " EffectsEnable" }, TestWorld.Get<string[]>(effects, "sh"));
 	}
 }

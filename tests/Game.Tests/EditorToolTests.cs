@@ -49,7 +49,9 @@ public class EditorToolTests
 		Settings settings = new GameObject("Settings").AddComponent<Settings>();
 		mKitchen kitchen = new GameObject("Kitchen").AddComponent<mKitchen>();
 		TestWorld.Set(settings, "mControlKitchen", kitchen);
-		TestWorld.Set(settings, "cloneCellKitchen", Hud.Blank(EngineDriver.NewPrefab("CellsGUI/cellKitchen", "cellKitchen").AddComponent<mCellKitchen>(), 1));
+		mCellKitchen cell = EngineDriver.NewPrefab("CellsGUI/cellKitchen", "cellKitchen").AddComponent<mCellKitchen>();
+		BootScene.Fill(cell, cell.gameObject, 1);
+		TestWorld.Set(settings, "cloneCellKitchen", cell);
 		settings.UpdateKitchen();
 		Assert.Equal(3, kitchen.kitchenCells.Length);
 		Assert.Null(kitchen.kitchenCells[1]);
@@ -70,7 +72,7 @@ public class EditorToolTests
 			"<infoWaveEnemy Задержка_перед_стартом_волны=\"5\"><Список_монстров><Monsters>Baloon</Monsters><Monsters>AcidCrab</Monsters></Список_монстров></infoWaveEnemy>" +
 			"<infoWaveEnemy Время_между_инстантами_монстров=\"1.5\"><Список_монстров /></infoWaveEnemy>" +
 			"</Описание_волн></infoInstantEnemy>");
-		typeof(Battle).GetMethod("LoadInfFromXML", Hud.All).Invoke(battle, null);
+		typeof(Battle).GetMethod("LoadInfFromXML", TestWorld.All).Invoke(battle, null);
 		Battle.infoInstantEnemy waves = battle.wavesenemy;
 		Assert.True(waves.repeat);
 		Assert.Equal(3, waves.number);
@@ -79,7 +81,7 @@ public class EditorToolTests
 		Assert.Equal(2f, waves.listwave[0].timebetweeninstant);
 		Assert.Equal(1.5f, waves.listwave[1].timebetweeninstant);
 		level.name = "Battle4";
-		typeof(Battle).GetMethod("LoadInfFromXML", Hud.All).Invoke(battle, null);
+		typeof(Battle).GetMethod("LoadInfFromXML", TestWorld.All).Invoke(battle, null);
 		Assert.Same(waves, battle.wavesenemy);
 	}
 
@@ -99,8 +101,8 @@ public class EditorToolTests
 			marks[i] = new GameObject("Point" + i).AddComponent<PointMotionMap>();
 		}
 		map.StartInit(false);
-		typeof(MotionMap).GetMethod("GetTransformPoints", Hud.All).Invoke(map, null);
-		typeof(MotionMap).GetMethod("UpdatePos", Hud.All).Invoke(map, null);
+		typeof(MotionMap).GetMethod("GetTransformPoints", TestWorld.All).Invoke(map, null);
+		typeof(MotionMap).GetMethod("UpdatePos", TestWorld.All).Invoke(map, null);
 		Assert.Equal(new Vector3(2, 0, 4), map.listPoint[2].pos);
 		Assert.Equal(0, map.transform.childCount);
 

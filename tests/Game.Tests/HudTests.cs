@@ -78,8 +78,10 @@ public class HudTests
 	public void LabelNumberAlignsDigitsAndShowsNegativeAsZero()
 	{
 		TestWorld.Begin();
-		pLabelNumber label = Hud.Blank(new GameObject("Number").AddComponent<pLabelNumber>(), 5);
-		pSprite[] icons = (pSprite[])WindowWorld.Get(label, "icons");
+		pLabelNumber label = new GameObject("Number").AddComponent<pLabelNumber>();
+		pSprite[] icons = new pSprite[5];
+		Set(label, "icons", icons);
+		BootScene.Fill(label, label.gameObject, 1);
 		label.numberInt = 42;
 		Assert.Equal("FFFTT", string.Concat(Array.ConvertAll(icons, i => i.enabled ? "T" : "F")));
 		Assert.Equal("42", icons[3].spriteName + icons[4].spriteName);

@@ -7,7 +7,8 @@ public class MarketTests
 	{
 		TestWorld.Begin();
 		ShopRes.arShopRes = new ShopRes[12];
-		AdminResources market = Hud.Blank(new GameObject("Market").AddComponent<AdminResources>(), 24);
+		AdminResources market = new GameObject("Market").AddComponent<AdminResources>();
+		BootScene.Fill(market, market.gameObject, 1);
 		market.arStrProgress = new[] { "up", "flat", "down" };
 		return market;
 	}
@@ -84,12 +85,12 @@ public class MarketTests
 		TestWorld.Begin();
 		GameObject window = new GameObject("MineGUI");
 		window.active = false;
-		BrameroGui.use = Hud.Blank(window.AddComponent<BrameroGui>(), 5);
+		BootScene.Fill(BrameroGui.use = window.AddComponent<BrameroGui>(), window, 1);
 		BrameroGui.use.Status = eStatusWindow.FinishWindow;
 		AdmNumber number = new GameObject("Number").AddComponent<AdmNumber>();
 		number.trans = number.transform;
-		number.scr = Hud.Blank(number.gameObject.AddComponent<BrameroScores>(), 4);
-		typeof(AdmNumber).GetMethod("Run", Hud.All).Invoke(number, new object[] { 50, true });
+		BootScene.Fill(number.scr = number.gameObject.AddComponent<BrameroScores>(), number.gameObject, 1);
+		typeof(AdmNumber).GetMethod("Run", TestWorld.All).Invoke(number, new object[] { 50, true });
 		Assert.Equal(10f, number.trans.localScale.x);
 		Assert.True(EngineDriver.RunUntil(() => number.GetComponent<ChangeScale>() != null, 30));
 		Assert.Equal(0.25f, number.trans.localScale.x);

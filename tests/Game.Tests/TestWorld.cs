@@ -32,6 +32,8 @@ static class TestWorld
 		foreach (object c in emptyCollections) c.GetType().GetMethod("Clear")?.Invoke(c, null);
 	}
 
+	public const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
 	// A field of o, or a static one when o is a Type.
 	public static FieldInfo Field(object o, string field)
 	{
