@@ -3,27 +3,23 @@ using Xunit;
 
 public class CameraTests
 {
+	// In the game with the story read: the boot scene's world camera back at its start (the mouse rested in the corner and
+	// scrolled it to the bounds), the mouse mid-screen.
 	static Transform WorldCamera()
 	{
-		Hud.Open();
+		TestWorld.Play();
+		for (int i = 0; i < 100 && sWin.ShowWindow; i++) TestWorld.ClickGui("Ac_0");
 		EngineDriver.SetScreen(1000, 1000);
 		EngineDriver.SetMousePosition(new Vector3(500, 500, 0));
-		GameObject gui = new GameObject("GUICamera");
-		msCamera.SetGameGUI(gui.AddComponent<Camera>(), gui.AddComponent<UICamera>());
-		GameObject cam = new GameObject("Camera");
-		cam.AddComponent<Camera>();
-		DragCamera drag = cam.AddComponent<DragCamera>();
-		TestWorld.Set(drag, "rendBackground", new GameObject("Background").AddComponent<Renderer>());
-		drag.InGame = true;
-		EngineDriver.Frame();
-		return cam.transform;
+		msCamera.transfromWorld.position = new Vector3(-15.36436f, 17.5f, -16.73651f);
+		EngineDriver.Frames(30); // the smoothed frame time settles at 0.02 s
+		return msCamera.transfromWorld;
 	}
 
 	[Fact]
 	public void DragMovesTheCameraAndInertiaCarriesItOnThenStops()
 	{
 		Transform cam = WorldCamera();
-		Assert.Equal(cam, msCamera.transfromWorld);
 		Vector3 start = cam.position;
 		EngineDriver.PressMouse(0);
 		EngineDriver.SetAxis("Mouse X", 0.5f);

@@ -22,27 +22,6 @@ public class InputTests
 		EngineDriver.Frame();
 	}
 
-	// The world and the GUI cameras look down +z side by side; a screen point casts through both, the GUI first.
-	static Transform Scene()
-	{
-		Hud.Open();
-		EngineDriver.SetScreen(1000, 1000);
-		GameObject world = new GameObject("WorldCamera");
-		msCamera.world = world.AddComponent<Camera>();
-		msCamera.world.orthographic = true;
-		GameObject gui = new GameObject("GUICamera");
-		gui.transform.position = new Vector3(1000, 0, 0);
-		Camera guiCam = gui.AddComponent<Camera>();
-		guiCam.orthographic = true;
-		msCamera.SetGameGUI(guiCam, gui.AddComponent<UICamera>());
-		InputControl input = new GameObject("Input").AddComponent<InputControl>();
-		input.maskNGUI = 1 << 10;
-		input.maskInput = 1 << 21;
-		input.PrefixTouch = new InputControl.PrefixWindowGame { CloseWindow = "Cl" };
-		Manager.isMainMenu = false;
-		return gui.transform;
-	}
-
 	// In the game: a world icon (layer 21) in front of the world camera opens its window on a tap, not on a long press; a GUI button
 	// over it (the window's close button) takes the click from the world; the cheat panel's money button pays.
 	[Fact]
