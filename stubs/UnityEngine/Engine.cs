@@ -389,6 +389,7 @@ namespace UnityEngine
 			dataPath = resourcesPath = null;
 			AudioListener.pause = false; AudioListener.volume = 1;
 			Shader.globalMaximumLOD = int.MaxValue;
+			Random.rng = new System.Random(1); // a fresh scene replays the same random numbers
 			prefsFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "standin-playerprefs-" + Environment.ProcessId + ".txt");
 			System.IO.File.Delete(prefsFile);
 			PlayerPrefs.Reload();
