@@ -7,10 +7,10 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The engine's part of the start: the boot scene (Manager, its logo, ShadowFon and loading-progress object) and the
-/// four prefabs that the boot loads by path. Their content (widgets, art) is missing, so every object their scripts
-/// reference is a blank placeholder: a child object with the referenced component, or a blank asset; arrays get the
-/// lengths that the scripts index.
+/// The engine's part of the start: the boot scene (Manager, its logo, ShadowFon, loading-progress object and the island
+/// world's camera) and the prefabs that the scripts load by path (the boot's four here, the game's in InGamePrefabs.cs).
+/// Their content (widgets, art) is missing, so every object their scripts reference is a blank placeholder: a child
+/// object with the referenced component, or a blank asset; arrays get the lengths that the scripts index.
 /// </summary>
 public static partial class BootScene
 {
