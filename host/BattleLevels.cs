@@ -1,6 +1,6 @@
 using System;
-using System.Reflection;
 using UnityEngine;
+using static BootScene;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -63,15 +63,6 @@ static class BattleLevels
 	{
 		g.layer = layer;
 		return g.AddComponent<BoxCollider>();
-	}
-
-	static T Get<T>(object o, string field) { return (T)Field(o, field).GetValue(o); }
-
-	static void Set(object o, string field, object value) { Field(o, field).SetValue(o, value); }
-
-	static FieldInfo Field(object o, string field)
-	{
-		return o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 	}
 
 	// Level i behind the GUI camera, seen from positionCamera along z: the route runs from the gate (point 0) and the

@@ -101,7 +101,7 @@ public static partial class BootScene
 		Fill(drag, camera, 1);
 		drag.blockedMask = 1 << GuiLayer;
 		drag.InGame = true;
-		typeof(DragCamera).GetField("myTrans", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(drag, null); // it takes its own
+		Set(drag, "myTrans", null); // it takes its own
 		Transform progress = scene.transform.Find("ProgressLoading");
 		if (progress != null) Add(progress.gameObject, typeof(LoadProgress));
 		return (Object.Instantiate(scene) as GameObject).GetComponent<Manager>();
@@ -195,15 +195,14 @@ public static partial class BootScene
 		if (name == "sWin.myWindowGameProcessing")
 		{
 			// A window's script is on the window, which starts closed.
-			GameObject window = (GameObject)placeholder.GetType().GetField("myParent").GetValue(placeholder);
+			GameObject window = Get<GameObject>(placeholder, "myParent");
 			// The battle's losing window (slot 4) is a part of its result window (slot 3).
-			if (index == 4) placeholder.GetType().GetField("myParent").SetValue(placeholder, window = (GameObject)typeof(mFinishBattle)
-				.GetField("losingWin", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner.GetComponentsInChildren<mFinishBattle>(true)[0]));
+			if (index == 4) Set(placeholder, "myParent", window = Get<GameObject>(owner.GetComponentsInChildren<mFinishBattle>(true)[0], "losingWin"));
 			else window.name = "Window" + index;
 			object made = windows.TryGetValue(index, out Type script) ? Make(script, window, script.Name, depth) : null;
-			placeholder.GetType().GetField("myScript").SetValue(placeholder, made);
+			Set(placeholder, "myScript", made);
 			// sWin reaches the almanach (slot 24) through a field of its own.
-			if (made is mAlmanach) typeof(sWin).GetField("almanach", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner.GetComponent<sWin>(), made);
+			if (made is mAlmanach) Set(owner.GetComponent<sWin>(), "almanach", made);
 			window.SetActiveRecursively(false);
 		}
 		else if (name == "mAlmanach.infoDescription")
@@ -213,7 +212,7 @@ public static partial class BootScene
 				: index > 49 ? ((Turret.listSubTypeTurret)(index - 50)).ToString() : "";
 			// A monster's texts are '#'-lists: DefaultLoc's 13 and 14.
 			foreach ((string field, object v) in new (string, object)[] { ("id", id), ("spriteName", id), ("indexXML", index > 19 && index < 42 ? new[] { 13, 14 } : new[] { 0, 0 }) })
-				placeholder.GetType().GetField(field).SetValue(placeholder, v);
+				Set(placeholder, field, v);
 		}
 		else if (name == "mTeleport.iconDragons") Add(((Component)placeholder).gameObject, typeof(BoxCollider)).gameObject.layer = IgnoreRaycast;
 		else if (name == "mTeleport.backgroundMaxLevel")
@@ -251,6 +250,13 @@ public static partial class BootScene
 		string name = type.Name + "." + field.Name;
 		return assets.Contains(name) ? EngineDriver.NewPrefab("Placeholders/" + name + "/" + index, field.Name) : owner;
 	}
+
+	// A field of the object's own class, public or not.
+	static FieldInfo Field(object o, string field) { return o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic); }
+
+	internal static T Get<T>(object o, string field) { return (T)Field(o, field).GetValue(o); }
+
+	internal static void Set(object o, string field, object value) { Field(o, field).SetValue(o, value); }
 
 	static bool Placeable(Type type) { return typeof(Object).IsAssignableFrom(type); }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -22,11 +21,6 @@ public static partial class BootScene
 		Add(heap, typeof(Renderer));
 		Prefab("CellsGUI/cloneCell", typeof(mCellStorage));
 		Prefab("CellsGUI/cellShop", typeof(mCellShop));
-	}
-
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 	}
 
 	// The player's dragon: it flies and sits by its clips, and docks islands with its hand.
