@@ -10,7 +10,7 @@ public class AirshipTests
 	public void AirshipTakesOrdersDockedFliesOutWaitsAndComesBackOnItsOwn()
 	{
 		Play();
-		for (int i = 0; i < 100 && sWin.ShowWindow; i++) ClickGui("Ac_0");
+		ReadStory();
 		Camera world = msCamera.world;
 		Vector3 at = world.transform.position + world.transform.forward * 10f;
 		GameObject ship = new GameObject("AirShip") { layer = 19 };

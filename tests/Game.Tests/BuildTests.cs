@@ -11,7 +11,7 @@ public class BuildTests
 	public void ConstructionEndsWhenItsProgressIconRunsOutAndABuiltHouseShowsItsInfo()
 	{
 		Play();
-		for (int i = 0; i < 100 && sWin.ShowWindow; i++) ClickGui("Ac_0");
+		ReadStory();
 		Camera world = msCamera.world;
 		GameObject house = new GameObject("House") { layer = 19 };
 		house.transform.position = world.transform.position + world.transform.forward * 10f;

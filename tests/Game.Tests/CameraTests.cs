@@ -8,7 +8,7 @@ public class CameraTests
 	static Transform WorldCamera()
 	{
 		TestWorld.Play();
-		for (int i = 0; i < 100 && sWin.ShowWindow; i++) TestWorld.ClickGui("Ac_0");
+		TestWorld.ReadStory();
 		EngineDriver.SetScreen(1000, 1000);
 		EngineDriver.SetMousePosition(new Vector3(500, 500, 0));
 		msCamera.transfromWorld.position = new Vector3(-15.36436f, 17.5f, -16.73651f);

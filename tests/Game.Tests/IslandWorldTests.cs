@@ -8,8 +8,6 @@ using MySaveData;
 
 public class IslandWorldTests
 {
-	const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
 	static T Add<T>(string name, Transform parent = null) where T : Component
 	{
 		GameObject g = new GameObject(name);

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +14,7 @@ public class NguiTests
 		AudioSource[] sources = new AudioSource[4];
 		for (int i = 0; i < 4; i++)
 			sources[i] = new GameObject("Source" + i).AddComponent<AudioSource>();
-		typeof(SoundManager).GetField("listAudioSources", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, sources);
+		TestWorld.Set(manager, "listAudioSources", sources);
 		sounds.active = true;
 		EngineDriver.Frame();
 

@@ -125,6 +125,9 @@ static class TestWorld
 	// The script in sWin's window slot.
 	public static T Window<T>(int slot) { return (T)Get<object>(((Array)Get<object>(sWin.use, "myWindowGameProcessing")).GetValue(slot), "myScript"); }
 
+	// The opening story read to its end with its reply button, until no window is shown.
+	public static void ReadStory() { for (int i = 0; i < 100 && sWin.ShowWindow; i++) ClickGui("Ac_0"); }
+
 	// The game as a player starts it: the boot scene, a new profile, Play, the intro comic; returns in the game.
 	public static sWin Play()
 	{
@@ -153,7 +156,7 @@ static class TestWorld
 		Play();
 		prepare?.Invoke();
 		EngineDriver.DeltaTime = 0.1f;
-		for (int i = 0; i < 100 && sWin.ShowWindow; i++) ClickGui("Ac_0");
+		ReadStory();
 		sWin.enabledTeleport = true;
 		ClickGui("Tl_0");
 		ClickGui("Tl_2" + dragon);

@@ -1,13 +1,10 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using static TestWorld;
 using Xunit;
 
 public class WorldUnitTests
 {
-	const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
 	internal static Animation Anim(GameObject g, params string[] clips)
 	{
 		Animation a = g.AddComponent<Animation>();
@@ -59,7 +56,7 @@ public class WorldUnitTests
 		Set(build, "initPanelInfoBuild", new initInfoBuild { infoUpgrade = new[] { new initInfoUpgrade { timeprocess = 2f } } });
 		build.StartInit(0, unit);
 
-		Assert.True(EngineDriver.RunUntil(() => (bool)typeof(UnitMan).GetField("process", All).GetValue(unit), 400));
+		Assert.True(EngineDriver.RunUntil(() => Get<bool>(unit, "process"), 400));
 		Assert.True((man.transform.position - new Vector3(3, 0, 0)).sqrMagnitude < 0.1f);
 		float start = Time.time;
 		Assert.True(EngineDriver.RunUntil(() => build.myOnIcon.StoppedProcess(), 200));
@@ -115,7 +112,7 @@ public class WorldUnitTests
 	public void UpgradeRaisesTheLevelLightsItsStarAndSellsForTheNewLevel()
 	{
 		TestWorld.Begin();
-		typeof(BrameroSpeak).GetField("use", All).SetValue(null, new GameObject("Speak").AddComponent<BrameroSpeak>());
+		Set(typeof(BrameroSpeak), "use", new GameObject("Speak").AddComponent<BrameroSpeak>());
 		Build build = new GameObject("House").AddComponent<Build>();
 		pSprite[] stars = new pSprite[2];
 		for (int i = 0; i < 2; i++)
