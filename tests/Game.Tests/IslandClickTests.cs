@@ -1,67 +1,41 @@
-using System.Reflection;
 using UnityEngine;
 using static TestWorld;
 using Xunit;
 
 public class IslandClickTests
 {
-	internal static void Tap()
-	{
-		EngineDriver.PressMouse(0);
-		EngineDriver.Frame();
-		EngineDriver.ReleaseMouse(0);
-		EngineDriver.Frame();
-	}
-
-	// The world camera looks at a along +z, the mouse sits mid-screen, world clicks hit the layer.
-	internal static InputControl WorldInput(int layer, Vector3 at)
-	{
-		GameObject gui = new GameObject("GuiCamera");
-		gui.transform.position = new Vector3(0, 100, 0);
-		msCamera.SetGameGUI(gui.AddComponent<Camera>(), null);
-		GameObject cam = new GameObject("WorldCamera");
-		cam.transform.position = at - new Vector3(0, 0, 10);
-		msCamera.world = cam.AddComponent<Camera>();
-		InputControl input = new GameObject("Input").AddComponent<InputControl>();
-		input.maskInput = 1 << layer;
-		EngineDriver.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
-		return input;
-	}
+	// A world click, through the game's world camera, at what the island scene holds at a world point.
+	static void ClickAt(Vector3 world) { Click(msCamera.world.WorldToScreenPoint(world)); }
 
 	[Fact]
 	public void LeechTakesItsClicksThroughTheWorldInputAndDies()
 	{
-		TestWorld.Begin();
-		Manager.isMainMenu = false;
-		IslandWorld.SavePoint = 0;
-		WorldInput(19, Vector3.zero);
+		Play();
+		ReadStory();
 		GameObject g = new GameObject("Leech");
 		g.layer = 19;
+		g.transform.position = msCamera.world.transform.position + msCamera.world.transform.forward * 10f;
 		g.AddComponent<BoxCollider>();
 		LeechIsland leech = g.AddComponent<LeechIsland>();
 		leech.value = 2;
 		Set(leech, "effect", new GameObject("Splash"));
 		Set(leech, "effectDie", new GameObject("Death"));
-		try
-		{
-			Tap();
-			Assert.Equal(1, leech.value);
-			Assert.NotNull(GameObject.Find("Splash(Clone)"));
-			Assert.Null(GameObject.Find("Death(Clone)"));
-			Tap();
-			EngineDriver.Frame();
-			Assert.False(g);
-			Assert.NotNull(GameObject.Find("Death(Clone)"));
-			Assert.True(EngineDriver.RunUntil(() => GameObject.Find("Death(Clone)") == null, 120));
-		}
-		finally { Manager.isMainMenu = true; }
+		ClickAt(g.transform.position);
+		Assert.Equal(1, leech.value);
+		Assert.NotNull(GameObject.Find("Splash(Clone)"));
+		Assert.Null(GameObject.Find("Death(Clone)"));
+		ClickAt(g.transform.position);
+		EngineDriver.Frame();
+		Assert.False(g);
+		Assert.NotNull(GameObject.Find("Death(Clone)"));
+		Assert.True(EngineDriver.RunUntil(() => GameObject.Find("Death(Clone)") == null, 120));
 	}
 
 	[Fact]
 	public void FlyingStoneComesAndIsPickedUpForItsApples()
 	{
-		TestWorld.Begin();
-		Manager.isMainMenu = false;
+		Play();
+		ReadStory();
 		GameObject stone = EngineDriver.NewPrefab("Test/Stone", "Stone");
 		stone.layer = 22;
 		stone.AddComponent<BoxCollider>();
@@ -70,23 +44,18 @@ public class IslandClickTests
 		Set(sky, "InstFly", stone.AddComponent<FlyEnvir>());
 		Set(sky, "MaxTime", 1f);
 		Set(sky, "CountMax", 2);
-		Player.Clear();
-		try
-		{
-			EngineDriver.Frames(45);
-			Assert.Null(GameObject.Find("Stone(Clone)"));
-			Assert.True(EngineDriver.RunUntil(() => GameObject.Find("Stone(Clone)") != null, 10));
-			GameObject flying = GameObject.Find("Stone(Clone)");
-			Assert.Equal(40f, (flying.transform.position - new Vector3(-9.6f, 11f, -7.97f)).magnitude, 1);
-			EngineDriver.Frames(10);
-			Assert.NotEqual(40f, (flying.transform.position - new Vector3(-9.6f, 11f, -7.97f)).magnitude, 2);
-			WorldInput(22, flying.transform.position);
-			Tap();
-			EngineDriver.Frame();
-			Assert.False(flying);
-			Assert.Equal(5, Player.CountResource(GameResources.Apples));
-		}
-		finally { Manager.isMainMenu = true; }
+		int apples = Player.CountResource(GameResources.Apples);
+		EngineDriver.Frames(45);
+		Assert.Null(GameObject.Find("Stone(Clone)"));
+		Assert.True(EngineDriver.RunUntil(() => GameObject.Find("Stone(Clone)") != null, 10));
+		GameObject flying = GameObject.Find("Stone(Clone)");
+		Assert.Equal(40f, (flying.transform.position - new Vector3(-9.6f, 11f, -7.97f)).magnitude, 1);
+		EngineDriver.Frames(10);
+		Assert.NotEqual(40f, (flying.transform.position - new Vector3(-9.6f, 11f, -7.97f)).magnitude, 2);
+		ClickAt(flying.transform.position);
+		EngineDriver.Frame();
+		Assert.False(flying);
+		Assert.Equal(apples + 5, Player.CountResource(GameResources.Apples));
 	}
 
 	[Fact]
