@@ -21,7 +21,7 @@ public class DebugTests : System.IDisposable
 	[Fact]
 	public void DebugWindowSetsTheTypedQualityLevelAndTogglesItsScripts()
 	{
-		TestWorld.Play();
+		TestWorld.Play(debug: true);
 		EffectsEnable effects = TestWorld.Get<GameObject>(sWin.use, "panelDebugGUI").AddComponent<EffectsEnable>();
 		EngineDriver.Frame();
 		TestWorld.Set(effects, "text1", "3");

@@ -27,7 +27,7 @@ public class InputTests
 	[Fact]
 	public void WorldIconOpensItsWindowGuiButtonsShieldTheWorldAndTheCheatPanelPays()
 	{
-		TestWorld.Play();
+		TestWorld.Play(debug: true);
 		TestWorld.ClickGui("Ac_0");
 		Camera world = msCamera.world;
 		Box("Traider", world.transform.position + world.transform.forward * 10f, 21, null).AddComponent<mActiveWin>().indexWindowOpen = 7;

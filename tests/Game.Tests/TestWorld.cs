@@ -110,10 +110,12 @@ static class TestWorld
 		EngineDriver.Frame();
 	}
 
-	// The game started (again, on the same machine when the data folder is kept) up to the main menu.
-	public static string Boot(string keep = null)
+	// The game started (again, on the same machine when the data folder is kept) up to the main menu; with debug, its data
+	// folder holds the debug tools' key file (debug.dat) that the game GUI reads.
+	public static string Boot(string keep = null, bool debug = false)
 	{
 		string dir = Begin(keep);
+		if (debug) File.WriteAllBytes(Path.Combine(dir, "debug.dat"), BitConverter.GetBytes(31415926));
 		BootScene.Open();
 		EngineDriver.DeltaTime = 0.1f;
 		bool loaded = EngineDriver.RunUntil(() => Manager.isLoadingGame, 1000);
@@ -129,9 +131,9 @@ static class TestWorld
 	public static void ReadStory() { for (int i = 0; i < 100 && sWin.ShowWindow; i++) ClickGui("Ac_0"); }
 
 	// The game as a player starts it: the boot scene, a new profile, Play, the intro comic; returns in the game.
-	public static sWin Play()
+	public static sWin Play(bool debug = false)
 	{
-		Boot();
+		Boot(debug: debug);
 		Manager.MainMenuGUI.uiEnterName.text = "Ann";
 		ClickMenu("OkEn");
 		return PlayFromMenu();
@@ -151,9 +153,9 @@ static class TestWorld
 
 	// Battle 1 as a player enters it from the game: the story read, the teleport (as the world's teleport icon opens
 	// it), battle 1, the dragon, start; prepare sets up the player before.
-	public static Battle ToBattle(int dragon = 0, Action prepare = null)
+	public static Battle ToBattle(int dragon = 0, Action prepare = null, bool debug = false)
 	{
-		Play();
+		Play(debug);
 		prepare?.Invoke();
 		EngineDriver.DeltaTime = 0.1f;
 		ReadStory();
