@@ -292,12 +292,13 @@ public static class Player
         if (count < 0) count = Money;
         string m = count.ToString(), temp = string.Empty;
         int countI = m.Length;
-        // Walks the digits from the right and inserts a space before every third one: 1234567
-        // becomes "1 234 567". A negative count shows Money instead.
+        // Walks the digits from the right and inserts a space before every third one but the
+        // first digit: 1234567 becomes "1 234 567", 300000 "300 000". A negative count shows
+        // Money instead.
         for (int i = countI - 1; i > -1; i--)
         {
             temp = m[i] + temp;
-            if ((countI - i) % 3 == 0) temp = " " + temp;
+            if ((countI - i) % 3 == 0 && i > 0) temp = " " + temp;
         }
         return temp;
     }

@@ -12,8 +12,8 @@ public class HudTests
 	{
 		sWin gui = Play();
 		int stars = mSkills.CountStar;
-		Player.Money = 1234567;
-		Assert.Equal("1 234 567", Get<UILabel>(gui, "myMoneyTxt").text);
+		Player.Money = 300000;
+		Assert.Equal("300 000", Get<UILabel>(gui, "myMoneyTxt").text);
 		Player.Exp = 900;
 		Assert.Equal(1, Player.Level);
 		Player.Exp = 1500;
