@@ -332,12 +332,13 @@ public class Island : MonoBehaviour
             AnimIdle.Stop();
         yield return StartCoroutine(pCor.movedToPos2(cachedTransform, toPos, 1.15f, 0.005f, 0.35f, 0.15f, 0.05f, true));
         currentDragon.startoutAnim = false;
-        // The dragon is released only after the move finishes, then isConnectionProcess is cleared
-        // so Save and restore see docking as done.
+        // The dragon is released only after the move finishes, then the island is connected so
+        // Save and restore see docking as done ("6").
         currentDragon.UnFree();
         currentDragon.PlayEffect(0, true);
         currentDragon = null;
         isConnectionProcess = false;
+        isConnected = true;
         Destroy(rope.gameObject);
         IslandWorld.UpdateStoryLine(IslandWorld.TypeUpdateStoryLine.ConnectionIsland, NumberQueue);
         IslandWorld.UpdateStoryLine(IslandWorld.TypeUpdateStoryLine.QuestProcessing, 4, 1f);

@@ -95,9 +95,9 @@ public class IslandWorldTests
 	}
 
 	// The hatched dragon sent to an island, as the dialog's confirmation sends it: it lands, throws the host's rope, pulls the
-	// island in and the story line moves on.
+	// island in and the story line moves on. The profile keeps the island docked (6): the next start puts it in place.
 	[Fact]
-	public void DockedIslandIsPulledInOnTheRopeAndAdvancesTheStory()
+	public void DockedIslandIsPulledInOnTheRopeAdvancesTheStoryAndLoadsDocked()
 	{
 		TestWorld.Play();
 		EngineDriver.DeltaTime = 0.05f;
@@ -115,5 +115,14 @@ public class IslandWorldTests
 		Assert.True((island.transform.position - island.endPos).sqrMagnitude < 0.01f);
 		EngineDriver.Frame();
 		Assert.Null(island.transform.Find("Rope(Clone)"));
+		Assert.Equal("6", IslandWorld.Save);
+
+		Application.Quit();
+		Boot(Application.dataPath);
+		island = Isle(2);
+		island.endPos = new Vector3(-6, 0, -8);
+		PlayFromMenu();
+		Assert.Equal("6", IslandWorld.Save);
+		Assert.Equal(island.endPos, island.transform.position);
 	}
 }
