@@ -53,7 +53,7 @@ public struct InfoPlayer
 				//в главном интерфейсе игрока
 				
 				updateLabels(index, myResources[index].Count);
-				// Every change saves immediately.
+				// Every change arms the timed save (5 s ahead).
 				Player.Save(1);
 			}
 		}

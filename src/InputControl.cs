@@ -275,6 +275,9 @@ public class InputControl : MonoBehaviour
         // changed from the debug panel.
         currentTime = Time.realtimeSinceStartup;
 
+        // The save that Player.Save(type) arms is written when its time comes, paused or not.
+        if (Player.isWaitingSave && currentTime > Player.timeSave) Player.Save();
+
         if (sWin.Stopped || currentTime < BlockedTime) { return; }
 
         //------------------------------------------------------------------------------------------------

@@ -39,4 +39,19 @@ public class SaveTests
 		Assert.True(mOptions.isFullScreen);
 		Assert.Equal(0.5f, mOptions.volumeSound);
 	}
+
+	// In the game a change arms the save: the profile is written 5 s later, while the game runs.
+	[Fact]
+	public void AChangeInTheGameIsSavedFiveSecondsLater()
+	{
+		Play();
+		EngineDriver.DeltaTime = 0.1f;
+		Assert.True(EngineDriver.RunUntil(() => !Player.isWaitingSave, 60));
+		Player.Money = 777;
+		string path = DataGame.PathFile("Ann");
+		EngineDriver.Frames(49);
+		Assert.DoesNotContain("Resources:777,", File.ReadAllText(path));
+		EngineDriver.Frames(3);
+		Assert.Contains("Resources:777,", File.ReadAllText(path));
+	}
 }
