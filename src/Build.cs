@@ -81,7 +81,11 @@ public class Build : Fabric
             myOnIcon.Click(initPanelInfoBuild.infoUpgrade[initPanelInfoBuild.currentLevel].timeprocess, 0, null);
         }
         else if (initPanelInfoBuild != null)
+        {
+            // The house whose panel is open, which the panel's Upgrade and Sell act on.
+            InputControl.currentBuilding = this;
             sWin.enableInfoBuild(initPanelInfoBuild);
+        }
 
 
     }

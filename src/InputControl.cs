@@ -815,6 +815,13 @@ public class InputControl : MonoBehaviour
                 return true;
             }
 
+            if (infoTouch.Compare(PrefixTouch.InfoBuild))
+            {                     // Информация о характеристиках домика
+                SoundManager.PlayOneShot("GUISounds", "ClickButton");
+                mInfoBuild.Input = infoTouch.Suffix;
+                return true;
+            }
+
             if (infoTouch.Compare(PrefixTouch.ActiveGameElements))
             {          // Работа в магазине       
                 SoundManager.PlayOneShot("GUISounds", "ClickButton");

@@ -64,6 +64,26 @@ public class mInfoBuild : MonoBehaviour {
         use._init(_initdata);
     }
 
+    /// <summary>
+    /// The panel's buttons (Ib_N) in the order of heightsbut: 0 upgrades the house whose panel is
+    /// open for the level's price (refused without the money), 2 sells it for its sale price;
+    /// both close the panel. Move (1) does nothing.
+    /// </summary>
+    public static int Input {
+        set {
+            Fabric house = InputControl.currentBuilding;
+            if (value == 0) {
+                if (Player.Money < use.current.costupgrade) return;
+                Player.Money -= use.current.costupgrade;
+                house.ToState(BuildingState.Upgrade);
+            } else if (value == 2) {
+                Player.Money += house.costSell;
+                Destroy(house.gameObject);
+            } else return;
+            sWin.disableInfoBuild();
+        }
+    }
+
     void _init(initInfoBuild init) {
         if (!isLocalize) {
             isLocalize = true;
