@@ -411,6 +411,7 @@ namespace UnityEngine
 		public static void PressKey(KeyCode k) { if (Input.held.Add(k)) Input.pendDown.Add(k); }
 		public static void ReleaseKey(KeyCode k) { if (Input.held.Remove(k)) Input.pendUp.Add(k); }
 		public static void SetAxis(string name, float value) => Input.axes[name] = value;
+		public static void TypeText(string text) => Input.pendTyped += text;
 		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; Screen.currentResolution = new Resolution { width = width, height = height, refreshRate = 60 }; }
 		public static void Pause(bool paused) => World.SendAll("OnApplicationPause", paused);
 		public static GameObject NewPrefab(string path, string name)

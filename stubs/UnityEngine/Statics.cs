@@ -26,18 +26,23 @@ namespace UnityEngine
 		internal static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), pendDown = new HashSet<KeyCode>(), pendUp = new HashSet<KeyCode>();
 		internal static Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static Vector3 mouse, lastMouse, mouseDelta;
+		internal static string typed = "", pendTyped = "";
 		internal static void Reset()
 		{
 			held.Clear(); down.Clear(); up.Clear(); pendDown.Clear(); pendUp.Clear(); axes.Clear();
+			typed = pendTyped = "";
 			mouse = lastMouse = mouseDelta = Vector3.zero;
 		}
 		internal static void BeginFrame()
 		{
 			(down, pendDown) = (pendDown, down); pendDown.Clear();
 			(up, pendUp) = (pendUp, up); pendUp.Clear();
+			(typed, pendTyped) = (pendTyped, "");
 			mouseDelta = mouse - lastMouse; lastMouse = mouse;
 		}
 		public static Vector3 mousePosition => mouse;
+		// The characters typed in this frame; a backspace is '\b'.
+		public static string inputString => typed;
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
@@ -202,7 +207,12 @@ namespace UnityEngine
 		static bool Clicked(Rect position) => Input.GetMouseButtonDown(0) && position.Contains(Event.current.mousePosition);
 		public static bool Button(Rect position, string text) => Clicked(position);
 		public static void Label(Rect position, string text) { }
-		public static string TextField(Rect position, string text) => text;
+		// The field takes the characters typed in its frame, as Unity's focused field does; a backspace removes the last one.
+		public static string TextField(Rect position, string text)
+		{
+			foreach (char c in Input.inputString) text = c != '\b' ? text + c : text.Length > 0 ? text.Substring(0, text.Length - 1) : text;
+			return text;
+		}
 		public static bool Toggle(Rect position, bool value, string text) => Clicked(position) ? !value : value;
 		public static void DrawTexture(Rect position, Texture image) { }
 	}

@@ -24,7 +24,8 @@ public class DebugTests : System.IDisposable
 		TestWorld.Play(debug: true);
 		EffectsEnable effects = TestWorld.Get<GameObject>(sWin.use, "panelDebugGUI").AddComponent<EffectsEnable>();
 		EngineDriver.Frame();
-		TestWorld.Set(effects, "text1", "3");
+		EngineDriver.TypeText("5\b3");
+		EngineDriver.Frame();
 		Assert.NotEqual(3, QualitySettings.GetQualityLevel());
 		ClickGui(50, 77);
 		Assert.Equal(3, QualitySettings.GetQualityLevel());
