@@ -62,11 +62,11 @@ public static partial class BootScene
 
 	// Values that the prefabs hold in fields of plain types, by element index (arrays of plain types get their length above, with
 	// these values or blank): level thresholds rise, awards count to ten, a collection cell's labels are DefaultLoc's 7-12
-	// ("Title.Description" for the artefacts), an airship order costs 15.
+	// ("Title.Description" for the artefacts), an airship order costs 15, a storage cell's resource sells at 15.
 	static readonly Dictionary<string, Func<int, object>> values = new Dictionary<string, Func<int, object>>
 	{
 		{ "sWin.levelNewRank", i => 500f * i * (i - 1) }, { "mCellAward.requiredAmount", i => 10 }, { "mCellCollection.indexXML", i => 7 + i },
-		{ "mCellVehicle.Cost", i => 15 },
+		{ "mCellVehicle.Cost", i => 15 }, { "CellInfo.Name", i => "Resource" }, { "CellInfo.costBuy", i => 15 },
 	};
 
 	// Fields that hold prefabs (assets the scripts instantiate), not objects of the scene.
@@ -233,6 +233,7 @@ public static partial class BootScene
 		}
 		else if (name == "mOptions.sliders") ((UISlider)placeholder).functionName = index == 0 ? "OnSliderSoundChange" : "OnSliderMusicChange";
 		else if (name.StartsWith("ScrMainMenu_GUI.slider")) ((UISlider)placeholder).functionName = name.EndsWith("Sound") ? "OnSliderSoundChange" : "OnSliderMusicChange";
+		else if (name == "mStorage.cells") ((mCellStorage)placeholder).resourceType = (GameResources)index; // storage cell i holds resource i
 		else if (name == "cEffects.prefabsEffect" && index == 4) Add((GameObject)placeholder, typeof(ArrowHelp));
 		else if (name == "infoBattle.dragons")
 		{

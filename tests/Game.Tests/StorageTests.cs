@@ -4,27 +4,28 @@ using static TestWorld;
 
 public class StorageTests
 {
-	// Cell 4 holds ammunition at 30 (the prefab's content); selling all of it empties the cell, and the picker then has nothing to count.
+	// Cell 4 counts the player's ammunition; selling all of it through the picker pays the cell's price for each and empties the cell,
+	// and the picker then has nothing to count.
 	[Fact]
 	public void StorageSellsAllOfAResourceThroughThePicker()
 	{
 		Play();
 		ClickGui("Ac_0");
 		mCellStorage cell = Window<mStorage>(1).cells[4];
-		cell.resourceType = GameResources.Ammunition;
-		cell.infoData = new mXMLInfoSettings.CellInfo("Ammo", 30, 1, 0, 0);
-		Player.AddResource(GameResources.Ammunition, 5);
-		int money = Player.Money;
+		Player.AddResource(GameResources.Ammunition, 3);
+		int money = Player.Money, ammunition = Player.CountResource(GameResources.Ammunition), price = cell.infoData.costBuy;
 
 		ClickGui("Dp_2");
 		Assert.True(sWin.isActivePanel(1));
+		Assert.Equal("" + ammunition, Get<UILabel>(cell, "countTxt").text);
 		ClickGui("St_4");
 		Assert.False(sWin.isActivePanel(1));
 		Assert.True(sWin.isActivePanel(8));
 		ClickGui("Sa_4");
 		ClickGui("Sa_3");
 		Assert.Equal(0, Player.CountResource(GameResources.Ammunition));
-		Assert.Equal(money + 150, Player.Money);
+		Assert.True(price > 0);
+		Assert.Equal(money + price * ammunition, Player.Money);
 		Assert.True(sWin.isActivePanel(1));
 		Assert.False(Get<Collider[]>(cell, "myColBut")[0].enabled);
 
