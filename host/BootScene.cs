@@ -22,6 +22,26 @@ public static partial class BootScene
 	// A serializable record may keep its constructor private (AwardsInit); the engine makes it all the same.
 	const BindingFlags AnyCtor = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
+	// The SoundsManager's blocks: the block's name, then its clips' names as the scripts play them. Blocks 2-10 are found by index,
+	// the music blocks (one clip each) by name.
+	static readonly string[] soundBlocks =
+	{
+		"MainMenu", "Game",
+		"GUISounds ApplyWinBattle BuyShop ClickButton ClickCog ClickLabaratory ClickOkConnectIsland CloseWindow DragonGetIsland GetArtefact GetCollection SellStorage"
+			+ " OpenWindow ClickShop ClickStorage ShowDialog ClickSkill ClickTeleport ClickSwords GetLevel ShowHelp ClickAchiev GetAchiev",
+		"GUISoundsMine ActivateMultiColor AddValueKombo ChangeLayer ClickTile CounterMoney ExploseBomb GetWatch HitFireball HitLightning Match3 Match3More ReagentGet"
+			+ " RollSnow ShotVortex StartBird StartBomb StartLightning StartMultiColor StartSnow StartVortex StartWatch TimeOutLevel",
+		"GUISoundsBattle BreakCaveEnemy BreakStone BreakTeleport BreakWell CastFireball HitFireball HitGirl LastHitGirl SelectMagicSkill StartBattle StartWave",
+		"SoundsWorldIsland EmergenceLastTeleport ToTravel",
+		"Turrets Build Sell Snap Spawn",
+		"SkillDefenceUnit Slam Vengeance WarCry",
+		"SkillTurret Blade BrokeArmor HalfLife IceWave MissileHit MissileStart Net Poison SleepCast SleepMonster Stun",
+		"DragonBattle BoulderAttack BoulderHit CastBoulder CastHunterMinion CastMagicArrow ChainLightning CreateSoulshots DisappearHunterMinion Entangle ExplodeFrostMine"
+			+ " FierySoul HunterAttack Idle LightningAttack PointClick Ready ResourceStream ThunderSlam Vortex LevelUp LevelUp10",
+		"EnemyBattle EggBorn FireFly MinionShield VineJarHealed",
+		"Comics",
+	};
+
 	// Arrays that the scripts index and the prefabs would fill: "Type.field" -> length.
 	static readonly Dictionary<string, int> lengths = new Dictionary<string, int>
 	{
@@ -43,7 +63,7 @@ public static partial class BootScene
 		{ "UnitEnemy._audio", 6 },
 		{ "mTeleport.localizeTxtSDragon", 10 },
 		{ "ScrMainMenu_GUI.storyKadr", 4 },
-		{ "SoundManager.listInfoPlayedAudio", 11 },
+		{ "SoundManager.listInfoPlayedAudio", soundBlocks.Length },
 		{ "SoundManager.listAudioSources", Enum.GetValues(typeof(SoundManager.typeAudioSource)).Length },
 		{ "infoBattle.dragonBars", 2 },
 		{ "infoBattle.effectsGUI", 2 },
@@ -233,6 +253,22 @@ public static partial class BootScene
 		}
 		else if (name == "mOptions.sliders") ((UISlider)placeholder).functionName = index == 0 ? "OnSliderSoundChange" : "OnSliderMusicChange";
 		else if (name.StartsWith("ScrMainMenu_GUI.slider")) ((UISlider)placeholder).functionName = name.EndsWith("Sound") ? "OnSliderSoundChange" : "OnSliderMusicChange";
+		else if (name == "SoundManager.listInfoPlayedAudio")
+		{
+			// A blank clip under each name of the block (a music block's one clip under the block's name).
+			string[] names = soundBlocks[index].Split(' ');
+			Set(placeholder, "name", names[0]);
+			FieldInfo list = Field(placeholder, "listAudioClip");
+			Array clips = Array.CreateInstance(list.FieldType.GetElementType(), Math.Max(1, names.Length - 1));
+			for (int i = 0; i < clips.Length; i++)
+			{
+				string clip = names[Math.Min(i + 1, names.Length - 1)];
+				clips.SetValue(Activator.CreateInstance(clips.GetType().GetElementType()), i);
+				Set(clips.GetValue(i), "name", clip);
+				Set(clips.GetValue(i), "clip", new AudioClip { name = clip });
+			}
+			list.SetValue(placeholder, clips);
+		}
 		else if (name == "mStorage.cells") ((mCellStorage)placeholder).resourceType = (GameResources)index; // storage cell i holds resource i
 		else if (name == "cEffects.prefabsEffect" && index == 4) Add((GameObject)placeholder, typeof(ArrowHelp));
 		else if (name == "infoBattle.dragons")

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -147,13 +146,8 @@ public class MenuTests : IDisposable
 	{
 		Play();
 		ClickGui("Ac_0");
-		// The sound manager's first two blocks are the menu's and the game's music (prefab content).
-		SoundManager sound = Get<SoundManager>(typeof(SoundManager), "use");
-		Array blocks = Get<Array>(sound, "listInfoPlayedAudio");
-		Set(blocks.GetValue(0), "name", "MainMenu");
-		Set(blocks.GetValue(1), "name", "Game");
-		AudioSource music = Get<AudioSource[]>(sound, "listAudioSources")[(int)SoundManager.typeAudioSource.Musik];
-		Func<int, bool> plays = b => music.isPlaying && Get<Array>(blocks.GetValue(b), "listAudioClip").Cast<object>().Any(c => Get<AudioClip>(c, "clip") == music.clip);
+		AudioSource music = Get<AudioSource[]>(Get<SoundManager>(typeof(SoundManager), "use"), "listAudioSources")[(int)SoundManager.typeAudioSource.Musik];
+		Func<string, bool> plays = block => music.isPlaying && music.clip.name == block;
 		Player.Money = 4321;
 		mCollections.GetArtefact(mCollections.typeArtefactId.C1_1);
 		ClickGui("Dp_3");
@@ -162,7 +156,7 @@ public class MenuTests : IDisposable
 		ClickGui("Op_1");
 		Assert.True(EngineDriver.RunUntil(() => Manager.isMainMenu && !Manager.isChange, 1000));
 		Assert.True(sWin.Stopped && Manager.MainMenuGUI.enabled && Manager.MainMenuGUI.arWindows[5].active && Time.timeScale == 1f);
-		Assert.True(plays(0));
+		Assert.True(plays("MainMenu"));
 		string profile = File.ReadAllText(DataGame.PathFile("Ann"));
 		Assert.Contains("Resources:4321,", profile);
 		Assert.Contains("Artefacts:1,", profile);
@@ -178,7 +172,7 @@ public class MenuTests : IDisposable
 		Assert.False(Manager.isMainMenu || sWin.Stopped || Manager.MainMenuGUI.enabled || Manager.MainMenuGUI.myCamera.enabled);
 		Assert.Equal("Ann", Player.Name);
 		Assert.Equal(4321, Player.Money);
-		Assert.True(plays(1));
+		Assert.True(plays("Game"));
 	}
 
 	// In the menu, before the game GUI exists, a pause only freezes time.
