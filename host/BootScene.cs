@@ -269,6 +269,9 @@ public static partial class BootScene
 			}
 			list.SetValue(placeholder, clips);
 		}
+		// The main menu's windows and the tooltip window start closed: the scripts open them.
+		else if (name == "ScrMainMenu_GUI.arWindows" || name == "structHelpWin.parent") ((GameObject)placeholder).SetActiveRecursively(false);
+		else if (name == "ScrMainMenu_GUI.uiEnterName") owner.GetComponent<ScrMainMenu_GUI>().myInputName.label = (UILabel)placeholder; // the name box's label
 		else if (name == "mStorage.cells") ((mCellStorage)placeholder).resourceType = (GameResources)index; // storage cell i holds resource i
 		else if (name == "cEffects.prefabsEffect" && index == 4) Add((GameObject)placeholder, typeof(ArrowHelp));
 		else if (name == "infoBattle.dragons")

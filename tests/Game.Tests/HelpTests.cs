@@ -46,7 +46,7 @@ public class HelpTests
 		Assert.False(sWin.isActivePanel(20));
 	}
 
-	// The game's tooltip window shows a world object's tooltip after the delay under the mouse and hides on exit.
+	// The game's tooltip window, closed at first, shows a world object's tooltip after the delay under the mouse and hides on exit.
 	[Fact]
 	public void TooltipShowsAfterTheDelayUnderTheMouseAndHidesOnExit()
 	{
@@ -66,7 +66,7 @@ public class HelpTests
 		tip.param2Txt = tip.param3Txt = string.Empty;
 		EngineDriver.SetMousePosition(world.WorldToScreenPoint(target.transform.position));
 		EngineDriver.Frames(10);
-		Assert.False(parent.active && Get<UILabel>(win, "title").text == "Tower");
+		Assert.False(parent.active);
 		EngineDriver.Frames(10);
 		Assert.True(parent.active);
 		Assert.Equal("Tower", Get<UILabel>(win, "title").text);

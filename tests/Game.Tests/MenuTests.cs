@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -35,19 +36,21 @@ public class MenuTests : IDisposable
 		return DataGame.GetArray<string>("Profiles", true);
 	}
 
-	// First run: the name dialog; OK adds the profile, makes it current and writes Game.dat. Options: the fullscreen and cursor
-	// toggles and the sound slider apply at once; OK writes them to Game.dat and the profile's file. Deleting the profile (with a
-	// second one made) asks, then removes its file and its Game.dat entry.
+	// First run: only the name dialog is open; OK on the proposed name adds the profile, makes it current, writes Game.dat and opens
+	// the main window. Options: the fullscreen and cursor toggles and the sound slider apply at once; OK writes them to Game.dat and
+	// the profile's file. Deleting the profile (with a second one made) asks, then removes its file and its Game.dat entry.
 	[Fact]
 	public void FirstRunProfileKeepsItsOptionsUntilDeleted()
 	{
 		Boot();
 		ScrMainMenu_GUI menu = Manager.MainMenuGUI;
-		NewProfile("Ann");
-		Assert.Equal("Ann", menu.lblCurPlayer.text);
+		Assert.Equal(new[] { menu.arWindows[1] }, menu.arWindows.Where(w => w.active));
+		ClickMenu("OkEn");
+		Assert.Equal(new[] { menu.arWindows[5] }, menu.arWindows.Where(w => w.active));
+		Assert.Equal("Player", menu.lblCurPlayer.text);
 		Assert.True(DataGame.Load("Game", false, true).isCorrect);
-		Assert.Equal("Ann", DataGame.GetString("Current", true));
-		Assert.Equal(new[] { "Ann" }, Profiles());
+		Assert.Equal("Player", DataGame.GetString("Current", true));
+		Assert.Equal(new[] { "Player" }, Profiles());
 
 		Assert.True(Screen.fullScreen);
 		ClickMenu("BtnOptions");
@@ -62,7 +65,7 @@ public class MenuTests : IDisposable
 		Assert.Equal(ScrMainMenu_GUI.eWindow.Main, ScrMainMenu_GUI.curWindow);
 		DataGame.Load("Game", false, true);
 		Assert.Equal("False", DataGame.GetString("FullScreen", true));
-		string path = DataGame.PathFile("Ann");
+		string path = DataGame.PathFile("Player");
 		Assert.StartsWith(string.Join(DataGame.NewLine, "FullScreen:False", "GameCursor:False", "Volume:25,50"), File.ReadAllText(path));
 
 		ClickMenu("BtnCurPlayer");
