@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -32,22 +31,24 @@ public class DebugTests : System.IDisposable
 		Assert.False(effects.enabled);
 	}
 
-	// sWin's debug mode: always on without LoadDebugKey, else only with debug.dat starting with the key.
+	static int DebugTools() { return (TestWorld.Get<GameObject>(sWin.use, "panelDebugGUI") != null ? 1 : 0) + (sWin.use.GetComponent<FPS>() != null ? 1 : 0); }
+
+	// The debug panel and the FPS counter come in the game only when its data folder's debug.dat starts with the key: not with
+	// another number, nor without the file (the game started again on the same machine each time).
 	[Fact]
-	public void DebugModeNeedsTheKeyFileWhenAsked()
+	public void DebugToolsNeedTheKeyFile()
 	{
-		string data = TestWorld.Begin();
-		GameObject gui = new GameObject("MainGUI");
-		gui.active = false;
-		sWin win = gui.AddComponent<sWin>();
-		PropertyInfo key = typeof(sWin).GetProperty("DebugKey", TestWorld.All);
-		Assert.True((bool)key.GetValue(win));
-		TestWorld.Set(win, "LoadDebugKey", true);
-		Assert.False((bool)key.GetValue(win));
-		File.WriteAllBytes(data + "/debug.dat", System.BitConverter.GetBytes(31415926));
-		Assert.True((bool)key.GetValue(win));
+		TestWorld.Play(debug: true);
+		Assert.Equal(2, DebugTools());
+		string data = Application.dataPath;
 		File.WriteAllBytes(data + "/debug.dat", System.BitConverter.GetBytes(31415927));
-		Assert.False((bool)key.GetValue(win));
+		TestWorld.Boot(data);
+		TestWorld.PlayFromMenu();
+		Assert.Equal(0, DebugTools());
+		File.Delete(data + "/debug.dat");
+		TestWorld.Boot(data);
+		TestWorld.PlayFromMenu();
+		Assert.Equal(0, DebugTools());
 	}
 
 	[Fact]
