@@ -257,16 +257,15 @@ public static partial class BootScene
 		else if (name == "SoundManager.listInfoPlayedAudio")
 		{
 			// A blank clip under each name of the block (a music block's one clip under the block's name).
-			string[] names = soundBlocks[index].Split(' ');
+			string[] names = soundBlocks[index].Split(' '), clipNames = names.Length > 1 ? names[1..] : names;
 			Set(placeholder, "name", names[0]);
 			FieldInfo list = Field(placeholder, "listAudioClip");
-			Array clips = Array.CreateInstance(list.FieldType.GetElementType(), Math.Max(1, names.Length - 1));
+			Array clips = Array.CreateInstance(list.FieldType.GetElementType(), clipNames.Length);
 			for (int i = 0; i < clips.Length; i++)
 			{
-				string clip = names[Math.Min(i + 1, names.Length - 1)];
 				clips.SetValue(Activator.CreateInstance(clips.GetType().GetElementType()), i);
-				Set(clips.GetValue(i), "name", clip);
-				Set(clips.GetValue(i), "clip", new AudioClip { name = clip });
+				Set(clips.GetValue(i), "name", clipNames[i]);
+				Set(clips.GetValue(i), "clip", new AudioClip { name = clipNames[i] });
 			}
 			list.SetValue(placeholder, clips);
 		}
