@@ -36,19 +36,21 @@ public class MenuTests : IDisposable
 		return DataGame.GetArray<string>("Profiles", true);
 	}
 
-	// First run: the name dialog; OK adds the profile, makes it current and writes Game.dat. Options: the fullscreen and cursor
-	// toggles and the sound slider apply at once; OK writes them to Game.dat and the profile's file. Deleting the profile (with a
-	// second one made) asks, then removes its file and its Game.dat entry.
+	// First run: only the name dialog is open; OK on the proposed name adds the profile, makes it current, writes Game.dat and opens
+	// the main window. Options: the fullscreen and cursor toggles and the sound slider apply at once; OK writes them to Game.dat and
+	// the profile's file. Deleting the profile (with a second one made) asks, then removes its file and its Game.dat entry.
 	[Fact]
 	public void FirstRunProfileKeepsItsOptionsUntilDeleted()
 	{
 		Boot();
 		ScrMainMenu_GUI menu = Manager.MainMenuGUI;
-		NewProfile("Ann");
-		Assert.Equal("Ann", menu.lblCurPlayer.text);
+		Assert.Equal(new[] { menu.arWindows[1] }, menu.arWindows.Where(w => w.active));
+		ClickMenu("OkEn");
+		Assert.Equal(new[] { menu.arWindows[5] }, menu.arWindows.Where(w => w.active));
+		Assert.Equal("Player", menu.lblCurPlayer.text);
 		Assert.True(DataGame.Load("Game", false, true).isCorrect);
-		Assert.Equal("Ann", DataGame.GetString("Current", true));
-		Assert.Equal(new[] { "Ann" }, Profiles());
+		Assert.Equal("Player", DataGame.GetString("Current", true));
+		Assert.Equal(new[] { "Player" }, Profiles());
 
 		Assert.True(Screen.fullScreen);
 		ClickMenu("BtnOptions");
@@ -63,7 +65,7 @@ public class MenuTests : IDisposable
 		Assert.Equal(ScrMainMenu_GUI.eWindow.Main, ScrMainMenu_GUI.curWindow);
 		DataGame.Load("Game", false, true);
 		Assert.Equal("False", DataGame.GetString("FullScreen", true));
-		string path = DataGame.PathFile("Ann");
+		string path = DataGame.PathFile("Player");
 		Assert.StartsWith(string.Join(DataGame.NewLine, "FullScreen:False", "GameCursor:False", "Volume:25,50"), File.ReadAllText(path));
 
 		ClickMenu("BtnCurPlayer");
@@ -147,13 +149,8 @@ public class MenuTests : IDisposable
 	{
 		Play();
 		ClickGui("Ac_0");
-		// The sound manager's first two blocks are the menu's and the game's music (prefab content).
-		SoundManager sound = Get<SoundManager>(typeof(SoundManager), "use");
-		Array blocks = Get<Array>(sound, "listInfoPlayedAudio");
-		Set(blocks.GetValue(0), "name", "MainMenu");
-		Set(blocks.GetValue(1), "name", "Game");
-		AudioSource music = Get<AudioSource[]>(sound, "listAudioSources")[(int)SoundManager.typeAudioSource.Musik];
-		Func<int, bool> plays = b => music.isPlaying && Get<Array>(blocks.GetValue(b), "listAudioClip").Cast<object>().Any(c => Get<AudioClip>(c, "clip") == music.clip);
+		AudioSource music = Get<AudioSource[]>(Get<SoundManager>(typeof(SoundManager), "use"), "listAudioSources")[(int)SoundManager.typeAudioSource.Musik];
+		Func<string, bool> plays = block => music.isPlaying && music.clip.name == block;
 		Player.Money = 4321;
 		mCollections.GetArtefact(mCollections.typeArtefactId.C1_1);
 		ClickGui("Dp_3");
@@ -162,7 +159,7 @@ public class MenuTests : IDisposable
 		ClickGui("Op_1");
 		Assert.True(EngineDriver.RunUntil(() => Manager.isMainMenu && !Manager.isChange, 1000));
 		Assert.True(sWin.Stopped && Manager.MainMenuGUI.enabled && Manager.MainMenuGUI.arWindows[5].active && Time.timeScale == 1f);
-		Assert.True(plays(0));
+		Assert.True(plays("MainMenu"));
 		string profile = File.ReadAllText(DataGame.PathFile("Ann"));
 		Assert.Contains("Resources:4321,", profile);
 		Assert.Contains("Artefacts:1,", profile);
@@ -178,7 +175,7 @@ public class MenuTests : IDisposable
 		Assert.False(Manager.isMainMenu || sWin.Stopped || Manager.MainMenuGUI.enabled || Manager.MainMenuGUI.myCamera.enabled);
 		Assert.Equal("Ann", Player.Name);
 		Assert.Equal(4321, Player.Money);
-		Assert.True(plays(1));
+		Assert.True(plays("Game"));
 	}
 
 	// In the menu, before the game GUI exists, a pause only freezes time.
