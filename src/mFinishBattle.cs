@@ -167,9 +167,11 @@ public class mFinishBattle : MonoBehaviour
 					
 					mSkills.CountStar+=countWinStar;
 					
-					// The stored arena level only ever rises.
+					// The stored arena level only ever rises, and so do the passed levels that the teleport lists.
 					if(maxLevelWin > Stars[iArena])
 						Stars[iArena] = maxLevelWin;
+					if(mTeleport.selectBattleIndex > mTeleport.maxOpenLevel)
+						mTeleport.maxOpenLevel = mTeleport.selectBattleIndex;
 					
 					
 					use.hide = true;

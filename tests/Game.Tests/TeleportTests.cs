@@ -13,12 +13,7 @@ public class TeleportTests
 		mFinishBattle.Stars[1] = 1;
 		mSkills.isDiscoveredBoulder = true;
 		mTeleport.maxOpenLevel = openLevels;
-		Camera world = msCamera.world;
-		GameObject icon = new GameObject("Teleport") { layer = 21 };
-		icon.AddComponent<BoxCollider>();
-		icon.AddComponent<mActiveWin>().openTeleport = true;
-		icon.transform.position = world.transform.position + world.transform.forward * 10f;
-		Click(world.WorldToScreenPoint(icon.transform.position));
+		ClickIslandIcon(icon => icon.openTeleport = true);
 		return Window<mTeleport>(13);
 	}
 
@@ -63,5 +58,27 @@ public class TeleportTests
 		Assert.Equal(top + 4 * row, teleport.cells[5].Y);
 		Assert.Equal(top - row + 500f, teleport.cells[0].Y);
 		Assert.Equal(top + 5 * row - 500f, teleport.cells[6].Y);
+	}
+
+	// A new player's list of passed levels is empty; battle 1 won (the debug panel's win) and applied opens it there to play again.
+	[Fact]
+	public void AWonBattleOpensInTheListOfPassedLevelsToBePlayedAgain()
+	{
+		ToBattle(debug: true);
+		Assert.Equal(0, mTeleport.maxOpenLevel);
+		mFinishBattle finish = sWin.use.GetComponentsInChildren<mFinishBattle>(true)[0];
+		ClickGui("Db_13");
+		Assert.True(EngineDriver.RunUntil(() => finish.gameObject.active, 100));
+		ClickGui("Bt_21");
+		Assert.Equal(1, mTeleport.maxOpenLevel);
+		Assert.Equal(1, mFinishBattle.Stars[17]);
+
+		ClickIslandIcon(icon => icon.openTeleport = true);
+		Assert.True(Get<Collider>(Window<mTeleport>(13).cells[0], "buttonCol").enabled);
+		Assert.False(Get<Collider>(Window<mTeleport>(13).cells[1], "buttonCol").enabled);
+		ClickGui("Tl_0");
+		ClickGui("Tl_20");
+		ClickGui("Tl_40");
+		Assert.True(Battle.Starting && Battle.current.gameObject.active && Battle.current.name == "Battle0");
 	}
 }

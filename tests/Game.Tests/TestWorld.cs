@@ -151,16 +151,28 @@ static class TestWorld
 		return sWin.use;
 	}
 
-	// Battle 1 as a player enters it from the game: the story read, the teleport (as the world's teleport icon opens
-	// it), battle 1, the dragon, start; prepare sets up the player before.
+	// An icon of the missing island scene (a world icon on layer 21 with its collider) in front of the world camera, clicked
+	// through it and taken away again.
+	public static void ClickIslandIcon(Action<mActiveWin> set)
+	{
+		Camera world = msCamera.world;
+		GameObject icon = new GameObject("Icon") { layer = 21 };
+		icon.AddComponent<BoxCollider>();
+		set(icon.AddComponent<mActiveWin>());
+		icon.transform.position = world.transform.position + world.transform.forward * 10f;
+		Click(world.WorldToScreenPoint(icon.transform.position));
+		UnityEngine.Object.DestroyImmediate(icon);
+	}
+
+	// Battle 1 as a new player enters it: the story read, battle 1's island teleport (its select-dragon icon) clicked, the
+	// dragon, start; prepare sets up the player before.
 	public static Battle ToBattle(int dragon = 0, Action prepare = null, bool debug = false)
 	{
 		Play(debug);
 		prepare?.Invoke();
 		EngineDriver.DeltaTime = 0.1f;
 		ReadStory();
-		sWin.enabledTeleport = true;
-		ClickGui("Tl_0");
+		ClickIslandIcon(icon => { icon.openSelectDragon = true; icon.Value = 0; });
 		ClickGui("Tl_2" + dragon);
 		ClickGui("Tl_40");
 		return Battle.current;
