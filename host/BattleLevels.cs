@@ -59,6 +59,15 @@ static class BattleLevels
 
 	static void Script(GameObject g, Type type) { BootScene.Fill(BootScene.Add(g, type), g, 1); }
 
+	// A wave icon, clicked on the battle layer to start the next wave early.
+	static void WaveIcon(pSprite icon, Transform parent, Vector3 at)
+	{
+		icon.transform.parent = parent;
+		icon.transform.localPosition = at;
+		Box(icon.gameObject, BattleLayer);
+		icon.gameObject.AddComponent<BattleGUIIcon>();
+	}
+
 	static BoxCollider Box(GameObject g, int layer)
 	{
 		g.layer = layer;
@@ -110,7 +119,11 @@ static class BattleLevels
 		cave.currentLocation = location;
 		cave.updatePath(map, b.startIndex); // the cave's path, baked as the editor does
 		Get<Renderer>(cave, "myRend").gameObject.AddComponent<MeshFilter>();
-		Box(Get<pSprite>(cave, "iconStartWave").gameObject, BootScene.IgnoreRaycast);
+		// The cave's wave icon, above the gate's: BattleGUIIcon finds its cave two parents up, past the icon's holder.
+		Transform holder = new GameObject("IconHolder").transform;
+		holder.parent = cave.transform;
+		holder.localPosition = Vector3.zero;
+		WaveIcon(Get<pSprite>(cave, "iconStartWave"), holder, new Vector3(-2, 3, -3));
 		// Before the ground, out of the dragon's reach: a rock that hides a landing point for the dragon, and a well.
 		RockDragonPoint rock = Piece<RockDragonPoint>(t, new Vector3(4, 1, -0.5f));
 		Set(rock, "myCol", Box(rock.gameObject, BattleLayer));
@@ -119,10 +132,7 @@ static class BattleLevels
 		landing.AddComponent<Renderer>();
 		WellEnergy well = Piece<WellEnergy>(t, new Vector3(4, -1, -0.5f));
 		Set(b, "attackedFind", new ActiveBattleObject[] { cave, rock, well });
-		GameObject icon = Get<pSprite>(b, "iconStartWave").gameObject;
-		icon.transform.localPosition = new Vector3(-2, -3, 0);
-		Box(icon, BattleLayer);
-		icon.AddComponent<BattleGUIIcon>();
+		WaveIcon(Get<pSprite>(b, "iconStartWave"), t, new Vector3(-2, -3, 0));
 		ResourceBattle resource = Get<ResourceBattle[]>(b, "resourceobject")[0];
 		resource.transform.localPosition = new Vector3(0, 4, 1);
 		BootScene.Fill(Get<HealthBar>(resource, "healthBar"), resource.gameObject, 1);

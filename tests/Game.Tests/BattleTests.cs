@@ -28,4 +28,17 @@ public class BattleTests
 		Assert.Single(Battle.monstr, m => m.typeMonstres == Monsters.Prog);
 		Assert.Equal(100 - 8, infoBattle.balanceHealthPrincess);
 	}
+
+	[Fact]
+	public void AClickOnTheCavesWaveIconStartsTheCavesWaveEarlyForEnergy()
+	{
+		EnemiesCave cave = TestWorld.Get<EnemiesCave[]>(TestWorld.ToBattle(), "myCaveEnemy")[0];
+		pSprite icon = TestWorld.Get<pSprite>(cave, "iconStartWave");
+		Assert.True(EngineDriver.RunUntil(() => icon.enabled, 300));
+		int energy = infoBattle.energy;
+		TestWorld.Click(msCamera.world.WorldToScreenPoint(icon.transform.position));
+		Assert.False(icon.enabled);
+		Assert.Equal(1, cave.indexCurrentWave);
+		Assert.True(infoBattle.energy > energy);
+	}
 }
