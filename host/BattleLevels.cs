@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using static BootScene;
 using Object = UnityEngine.Object;
@@ -6,13 +7,23 @@ using Object = UnityEngine.Object;
 /// <summary>
 /// The battle part of the DataControl prefab, as blank as its scripts allow: each level placeholder is named as its
 /// settings row and laid out to run (route, turret spots with rally points, a cave, wave icons, ground for casts);
-/// the tower, enemy and pop-up prefabs are of the classes the scripts take them for.
+/// the tower, enemy, dragon, spell, drop and shot prefabs carry the scripts that lines of the scripts take from them.
 /// </summary>
 static class BattleLevels
 {
 	// Clicks on battle objects go through the world camera on this layer; spells are cast on the ground's.
 	const int BattleLayer = 29, GroundLayer = 30;
 	static readonly Type[] towers = { typeof(Lookout), typeof(ArcanePillar), typeof(Cannon) };
+
+	// The scripts that lines of the scripts take from infoBattle's prefabs, by index: the spells and consumables, the monsters'
+	// drops and the effects they play, the cannons' shots and the number pop-up.
+	static readonly Dictionary<int, Type> prefabs = new Dictionary<int, Type>
+	{
+		{ 2, typeof(RockToss) }, { 3, typeof(FireballScroll) }, { 6, typeof(Bomb) }, { 10, typeof(EggsSkill) }, { 12, typeof(JarHealth) },
+		{ 14, typeof(CloudDamage) }, { 15, typeof(CrystalofEvil) }, { 19, typeof(ParticleSystem) }, { 21, typeof(ParticleSystem) },
+		{ 24, typeof(ParticleSystem) }, { 37, typeof(HeavyMissile) }, { 38, typeof(CatapultUnit) }, { 41, typeof(Decay) },
+		{ 46, typeof(TurretUnit) }, { 47, typeof(TurretUnit) }, { 49, typeof(Vortex) }, { 50, typeof(pLabelNumber) },
+	};
 
 	public static object Dress(string name, int index, object placeholder)
 	{
@@ -27,24 +38,41 @@ static class BattleLevels
 			t.type = (Turret.listTurret)index;
 			t.subtype = (Turret.listSubTypeTurret)(index * 6);
 			t.register = true;
+			Clips(t.infoFiring);
 			Box(g, BattleLayer).enabled = false; // clicked once it stands
-			if (t is ArcanePillar pillar)
-			{
-				// The pillar's elemental, with the one clip its animation plays.
-				pillar.unit.subtype = TurretUnit.listType.ElementalMk1;
-				Box(pillar.unit.gameObject, BootScene.IgnoreRaycast);
-				InfoAnimUnitTurret anim = Get<InfoAnimUnitTurret>(pillar.unit, "anim");
-				Set(anim, "namePlayAnim", new[] { "Walk" });
-				Get<Animation>(anim, "anim").AddClip(new AnimationClip(), "Walk");
-			}
+			if (t is ArcanePillar pillar) Unit(pillar.unit, TurretUnit.listType.ElementalMk1);
 			return t;
 		}
-		else if (name == "infoBattle.details") Script((GameObject)placeholder, typeof(InfoFiringTurret));
-		else if (name == "infoBattle.prefabs" && index == 3) Script((GameObject)placeholder, typeof(FireballScroll));
-		else if (name == "infoBattle.prefabs" && index == 49) Script((GameObject)placeholder, typeof(Vortex));
-		else if (name == "infoBattle.prefabs" && index == 50) Script((GameObject)placeholder, typeof(pLabelNumber));
+		else if (name == "infoBattle.details") Clips((InfoFiringTurret)Script((GameObject)placeholder, typeof(InfoFiringTurret)));
+		else if (name == "infoBattle.prefabs" && prefabs.TryGetValue(index, out Type script))
+		{
+			Component made = Script((GameObject)placeholder, script);
+			// The hunter minion, the elemental scroll and the catapult's stone bring units cast for a time (their cast effects 5, 4, 39).
+			if (made is TurretUnit unit) Unit(unit, index == 46 ? TurretUnit.listType.HunterMinion : TurretUnit.listType.ElementalSkill).isSkillUnit = true;
+			if (made is CatapultUnit stone) Unit(Get<TurretUnit>(stone, "unit"), TurretUnit.listType.AssaultGolem).isSkillUnit = true;
+		}
+		else if (name == "infoBattle.dragons" && index == (int)typeDragon.Lightning)
+			Script(((GameObject)placeholder).GetComponent<battleDragon>().bullet, typeof(bulletChainLightning)); // its bolt
 		else if (name == "infoBattle.enemies") Get<Transform>(placeholder, "centrTarget").gameObject.AddComponent<Renderer>();
 		return placeholder;
+	}
+
+	// A turret model with the clips its firing plays: 0 the shot, 1 a skill's blend.
+	static void Clips(InfoFiringTurret firing)
+	{
+		firing.namePlayAnim = new[] { "Shot", "Skill" };
+		foreach (string clip in firing.namePlayAnim) firing.anim.AddClip(new AnimationClip(), clip);
+	}
+
+	// A defence unit of its type, its collider out of the rays, with the one clip its animation plays.
+	static TurretUnit Unit(TurretUnit unit, TurretUnit.listType type)
+	{
+		unit.subtype = type;
+		Box(unit.gameObject, BootScene.IgnoreRaycast);
+		InfoAnimUnitTurret anim = Get<InfoAnimUnitTurret>(unit, "anim");
+		Set(anim, "namePlayAnim", new[] { "Walk" });
+		Get<Animation>(anim, "anim").AddClip(new AnimationClip(), "Walk");
+		return unit;
 	}
 
 	static T Piece<T>(Transform level, Vector3 at) where T : ActiveBattleObject
@@ -57,7 +85,12 @@ static class BattleLevels
 		return piece;
 	}
 
-	static void Script(GameObject g, Type type) { BootScene.Fill(BootScene.Add(g, type), g, 1); }
+	static Component Script(GameObject g, Type type)
+	{
+		Component script = BootScene.Add(g, type);
+		BootScene.Fill(script, g, 1);
+		return script;
+	}
 
 	// A wave icon, clicked on the battle layer to start the next wave early.
 	static void WaveIcon(pSprite icon, Transform parent, Vector3 at)

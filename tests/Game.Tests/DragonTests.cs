@@ -1,29 +1,82 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class DragonTests
 {
+	static readonly Vector3 middle = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+
+	// Time left on the battle HUD's slots: 1 and 2 the dragon's skills, 4-7 the consumables.
+	static bool CoolingDown(params int[] slots) { return slots.All(s => TestWorld.Get<float[]>(typeof(infoBattle), "ready")[s] > Time.time); }
+
+	// The lightning and boulder dragons found as the game finds them: stars from the debug panel, spent in the skills window.
+	static void Unlock()
+	{
+		for (int i = 0; i < 6; i++) TestWorld.ClickGui("Db_16");
+		foreach (string button in new[] { "Dp_1", "Sk_37", "Sk_38", "Sk_32", "Cl_12" }) TestWorld.ClickGui(button);
+		Assert.True(mSkills.isDiscoveredLightning && mSkills.isDiscoveredBoulder);
+	}
+
 	[Fact]
 	public void QDragsTheLightningDragonsVortexAndAReleaseOnTheGroundCastsItOnTheMinionThere()
 	{
-		TestWorld.ToBattle(1);
+		TestWorld.ToBattle(1, Unlock, debug: true);
 		Assert.Equal(1, mTeleport.selectDragonIndex);
 		Assert.True(EngineDriver.RunUntil(() => Battle.monstr != null && Battle.monstr[0].pos.x > 1.8f, 400));
 		UnitEnemy minion = Battle.monstr[0];
 
+		int energy = infoBattle.energy;
 		TestWorld.Key(KeyCode.Q);
 		int cost = infoBattle.skillsDragon.Vortex.Cost;
 		Assert.True(infoBattle.skillSet && Battle.draggableSkillTrans != null);
-		Assert.Equal(300 - cost, infoBattle.energy);
+		Assert.Equal(energy - cost, infoBattle.energy);
 
 		TestWorld.Drop(msCamera.world.WorldToScreenPoint(minion.pos));
 		EngineDriver.Frames(4);
 		Assert.False(infoBattle.skillSet);
 		Assert.True(minion.health < minion.maxHealth && minion.isFreeze);
 
+		energy = infoBattle.energy;
 		TestWorld.Key(KeyCode.Q);
 		Assert.False(infoBattle.skillSet);
-		Assert.Equal(300 - cost, infoBattle.energy);
+		Assert.Equal(energy, infoBattle.energy);
+	}
+
+	// Each dragon: Q drags its first skill and a release on the ground casts it, W casts its second at once; both slots then cool down.
+	[Theory]
+	[InlineData(0)]
+	[InlineData(1)]
+	[InlineData(2)]
+	public void EachDragonCastsBothItsSkills(int dragon)
+	{
+		TestWorld.ToBattle(dragon, Unlock, debug: true);
+		Assert.Equal(dragon, mTeleport.selectDragonIndex);
+		TestWorld.ClickGui("Db_17");
+		TestWorld.Key(KeyCode.Q);
+		TestWorld.Drop(middle);
+		TestWorld.Key(KeyCode.W);
+		Assert.True(CoolingDown(1, 2));
+		if (dragon == 0) Assert.Contains(Battle.mans, u => u.subtype == TurretUnit.listType.HunterMinion);
+	}
+
+	// One of each consumable: D calls the elemental, F's fireball is dropped on the ground, G heals the dragon, S pours energy in,
+	// A switches soul shots on.
+	[Fact]
+	public void EachConsumableIsCastWithItsHotkey()
+	{
+		GameResources[] stock = { GameResources.Apples, GameResources.FireballScroll, GameResources.HealingSalve, GameResources.EnergyPoition, GameResources.Ammunition };
+		TestWorld.ToBattle(0, () => { foreach (GameResources r in stock) Player.AddResource((int)r, 1); });
+		TestWorld.Key(KeyCode.D);
+		Assert.Contains(Battle.mans, u => u.subtype == TurretUnit.listType.ElementalSkill);
+		TestWorld.Key(KeyCode.F);
+		TestWorld.Drop(middle);
+		TestWorld.Key(KeyCode.G);
+		int energy = infoBattle.energy;
+		TestWorld.Key(KeyCode.S);
+		TestWorld.Key(KeyCode.A);
+		Assert.True(CoolingDown(4, 5, 6, 7));
+		Assert.True(infoBattle.canAccessSoulShots);
+		Assert.True(EngineDriver.RunUntil(() => infoBattle.energy > energy, 20));
 	}
 
 	[Fact]

@@ -164,15 +164,15 @@ static class TestWorld
 		UnityEngine.Object.DestroyImmediate(icon);
 	}
 
-	// Battle 1 as a new player enters it: the story read, battle 1's island teleport (its select-dragon icon) clicked, the
-	// dragon, start; prepare sets up the player before.
-	public static Battle ToBattle(int dragon = 0, Action prepare = null, bool debug = false)
+	// A battle (1 unless asked) as a new player enters it: the story read, the battle's island teleport (its select-dragon icon)
+	// clicked, the dragon, start; prepare sets up the player before.
+	public static Battle ToBattle(int dragon = 0, Action prepare = null, bool debug = false, int battle = 1)
 	{
 		Play(debug);
-		prepare?.Invoke();
 		EngineDriver.DeltaTime = 0.1f;
 		ReadStory();
-		ClickIslandIcon(icon => { icon.openSelectDragon = true; icon.Value = 0; });
+		prepare?.Invoke();
+		ClickIslandIcon(icon => { icon.openSelectDragon = true; icon.Value = battle - 1; });
 		ClickGui("Tl_2" + dragon);
 		ClickGui("Tl_40");
 		return Battle.current;

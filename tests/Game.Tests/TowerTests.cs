@@ -82,4 +82,14 @@ public class TowerTests
 		Assert.True(EngineDriver.RunUntil(() => tower.unit.health < tower.unit.settings.Health, 1500));
 		Assert.Contains(Battle.monstr, m => m.isAttack);
 	}
+
+	[Fact]
+	public void ACannonsShellLandsOnTheMinionsAndHurtsThem()
+	{
+		TestWorld.ToBattle();
+		EngineDriver.DeltaTime = 0.02f; // the shells fly in steps short enough to land
+		Cannon cannon = Build<Cannon>(KeyCode.Alpha3, 0);
+		Assert.True(EngineDriver.RunUntil(() => TestWorld.Get<Turret.AttackedGunandBullet[]>(cannon, "one").Any(shell => shell.isTargetPos), 1500));
+		Assert.True(EngineDriver.RunUntil(() => Battle.monstr.Any(m => m.health < m.maxHealth), 10));
+	}
 }
