@@ -1,13 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Xml.Serialization;
 using UnityEngine;
 using static BootScene;
 using Object = UnityEngine.Object;
+using S = infoActiveObjectsSettings;
 
 /// <summary>
 /// The battle part of the DataControl prefab, as blank as its scripts allow: each level placeholder is named as its
 /// settings row and laid out to run (route, turret spots with rally points, a cave, wave icons, ground for casts);
-/// the tower, enemy, dragon, spell, drop and shot prefabs carry the scripts that lines of the scripts take from them.
+/// the tower, enemy, dragon, spell, drop and shot prefabs carry the scripts that lines of the scripts take from them,
+/// and an enemy has on the skills that the shipped settings name for its monster.
 /// </summary>
 static class BattleLevels
 {
@@ -23,6 +28,15 @@ static class BattleLevels
 		{ 14, typeof(CloudDamage) }, { 15, typeof(CrystalofEvil) }, { 19, typeof(ParticleSystem) }, { 21, typeof(ParticleSystem) },
 		{ 24, typeof(ParticleSystem) }, { 37, typeof(HeavyMissile) }, { 38, typeof(CatapultUnit) }, { 41, typeof(Decay) },
 		{ 46, typeof(TurretUnit) }, { 47, typeof(TurretUnit) }, { 49, typeof(Vortex) }, { 50, typeof(pLabelNumber) },
+	};
+
+	// The switch that each class of the monsters' skill settings turns on.
+	static readonly Dictionary<Type, string> skillSwitches = new Dictionary<Type, string>
+	{
+		{ typeof(S.smAura), "enabledAura" }, { typeof(S.smShield), "enabledShield" }, { typeof(S.smBloodLust), "enabledBloodLust" },
+		{ typeof(S.smLeaveMonsters), "enabledLeaveMonsters" }, { typeof(S.smEggs), "enabledLeaveEgges" }, { typeof(S.smJarHealth), "enabledLeaveJar" },
+		{ typeof(S.smLeaveSplashBomb), "enabledLeaveBomb" }, { typeof(S.smLeaveCrystals), "enabledLeaveCrystals" },
+		{ typeof(S.smTeleporting), "enabledTeleporting" }, { typeof(S.smTurretSwitchOff), "enabledTurretSwitchOff" }, { typeof(S.smGrowth), "enabledGrowth" },
 	};
 
 	public static object Dress(string name, int index, object placeholder)
@@ -53,8 +67,23 @@ static class BattleLevels
 		}
 		else if (name == "infoBattle.dragons" && index == (int)typeDragon.Lightning)
 			Script(((GameObject)placeholder).GetComponent<battleDragon>().bullet, typeof(bulletChainLightning)); // its bolt
-		else if (name == "infoBattle.enemies") Get<Transform>(placeholder, "centrTarget").gameObject.AddComponent<Renderer>();
+		else if (name == "infoBattle.enemies")
+		{
+			Get<Transform>(placeholder, "centrTarget").gameObject.AddComponent<Renderer>();
+			Skills((UnitEnemy)placeholder);
+		}
 		return placeholder;
+	}
+
+	// A monster's skills switched on as the shipped settings name them for it: each setting "Настройка_<monster>_<skill>" in the
+	// file (names that are no monster of the game, as Tortoise or Vine, switch on none).
+	static void Skills(UnitEnemy enemy)
+	{
+		object settings = new XmlSerializer(typeof(S.settingsSkillsMonsters)).Deserialize(new MemoryStream((Resources.Load("XML/BattleSkillsMonsters") as TextAsset).bytes));
+		object switches = Get<object>(enemy, "enabledSkill");
+		foreach (FieldInfo skill in typeof(S.settingsSkillsMonsters).GetFields())
+			if (skill.GetValue(settings) != null && skill.GetCustomAttribute<XmlElementAttribute>().ElementName.Split('_')[1] == enemy.typeMonstres.ToString())
+				Set(switches, skillSwitches[skill.FieldType], true);
 	}
 
 	// A turret model with the clips its firing plays: 0 the shot, 1 a skill's blend.

@@ -18,4 +18,14 @@ public class EnemyTests
 		Assert.Equal(energy + last.Award, infoBattle.energy);
 		Assert.Equal(1, infoBattle.countKillMonsters);
 	}
+
+	// Battle 3's poison spider, killed on its way, leaves its young behind as its settings say.
+	[Fact]
+	public void AKilledPoisonSpiderLeavesItsYoung()
+	{
+		TestWorld.ToBattle(battle: 3);
+		Assert.True(EngineDriver.RunUntil(() => Battle.monstr != null && Battle.monstr.Any(m => m.typeMonstres == Monsters.PoisonSpider && m.pos.x > 1f), 600));
+		Battle.monstr.First(m => m.typeMonstres == Monsters.PoisonSpider).Damage(TypeImpactInBattle.magical, new damageInfo(1000f, false));
+		Assert.True(EngineDriver.RunUntil(() => Battle.monstr.Count(m => m.typeMonstres == Monsters.PoisonSpiderLittle) >= 2, 10));
+	}
 }
