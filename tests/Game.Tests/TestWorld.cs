@@ -164,8 +164,8 @@ static class TestWorld
 		UnityEngine.Object.DestroyImmediate(icon);
 	}
 
-	// A battle (1 unless asked) as a new player enters it: the story read, the battle's island teleport (its select-dragon icon)
-	// clicked, the dragon, start; prepare sets up the player before.
+	// A battle (1 unless asked) as a new player enters it: the story read, prepare (which sets up the player), the battle's island
+	// teleport (its select-dragon icon) clicked, the dragon, start. A dragon other than 0 is clicked only once prepare found it.
 	public static Battle ToBattle(int dragon = 0, Action prepare = null, bool debug = false, int battle = 1)
 	{
 		Play(debug);
