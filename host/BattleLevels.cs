@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using System.Xml.Serialization;
 using UnityEngine;
@@ -75,11 +74,14 @@ static class BattleLevels
 		return placeholder;
 	}
 
+	// The monsters' skill settings, read once.
+	static object settings;
+
 	// A monster's skills switched on as the shipped settings name them for it: each setting "Настройка_<monster>_<skill>" in the
 	// file (names that are no monster of the game, as Tortoise or Vine, switch on none).
 	static void Skills(UnitEnemy enemy)
 	{
-		object settings = new XmlSerializer(typeof(S.settingsSkillsMonsters)).Deserialize(new MemoryStream((Resources.Load("XML/BattleSkillsMonsters") as TextAsset).bytes));
+		settings ??= Shipped(typeof(S.settingsSkillsMonsters), "XML/BattleSkillsMonsters");
 		object switches = Get<object>(enemy, "enabledSkill");
 		foreach (FieldInfo skill in typeof(S.settingsSkillsMonsters).GetFields())
 			if (skill.GetValue(settings) != null && skill.GetCustomAttribute<XmlElementAttribute>().ElementName.Split('_')[1] == enemy.typeMonstres.ToString())

@@ -193,7 +193,7 @@ public static partial class BootScene
 					else if (value as Object == null) field.SetValue(target, Dress(key, 0, Make(fieldType, Owner(type, field, owner, 0), field.Name, depth), owner, depth));
 				}
 				else if (shipped.TryGetValue(key, out string path))
-					field.SetValue(target, new XmlSerializer(fieldType).Deserialize(new MemoryStream((Resources.Load(path) as TextAsset).bytes)));
+					field.SetValue(target, Shipped(fieldType, path));
 				else if (Serializable(fieldType) && depth < MaxDepth)
 				{
 					if (value == null && fieldType.GetConstructor(AnyCtor, null, Type.EmptyTypes, null) != null) field.SetValue(target, value = Activator.CreateInstance(fieldType, true));
@@ -290,6 +290,9 @@ public static partial class BootScene
 		string name = type.Name + "." + field.Name;
 		return assets.Contains(name) ? EngineDriver.NewPrefab("Placeholders/" + name + "/" + index, field.Name) : owner;
 	}
+
+	// Data shipped under Assets/Resources in the XML form of its class.
+	internal static object Shipped(Type type, string path) { return new XmlSerializer(type).Deserialize(new MemoryStream((Resources.Load(path) as TextAsset).bytes)); }
 
 	// A field of the object's own class, public or not.
 	static FieldInfo Field(object o, string field) { return o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic); }
