@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -48,11 +49,24 @@ static class TestWorld
 
 	public static T Get<T>(object o, string field) { return (T)Field(o, field).GetValue(o is Type ? null : o); }
 
+	// What the game logs; the engine logs what a script throws.
+	static StringWriter log;
+	static int playing;
+
+	// Fails with what scripts threw since Play started the game (the world camera's known throw in the menu stays before it).
+	public static void NothingThrown()
+	{
+		string thrown = string.Join("\n", log.ToString().Substring(playing).Split('\n').Where(line => line.Contains("Exception")));
+		Xunit.Assert.True(thrown == "", thrown);
+	}
+
 	// Empty scene and fresh game statics; Application.dataPath is a fresh empty temp folder (or the given one, kept), Resources.Load
 	// reads the repo's Assets/Resources. Profiles outside the editor go to the user's application data: the test's own, in that folder.
 	public static string Begin(string keep = null)
 	{
 		EngineDriver.Reset();
+		Console.SetOut(log = new StringWriter());
+		playing = 0;
 		Restore();
 		string resources = Path.Combine(EngineDriver.DataPath, "Resources");
 		string dir = keep ?? Path.Combine(Path.GetTempPath(), "game-test-" + Path.GetRandomFileName());
@@ -148,6 +162,7 @@ static class TestWorld
 		bool started = EngineDriver.RunUntil(() => { if (++frame % 5 == 0 && Manager.MainMenuGUI.playStartStory) ClickMenu("Next_0"); return Manager.isStartingGame && !Manager.isChange; }, 1000);
 		EngineDriver.DeltaTime = 0.02f;
 		if (!started) throw new Exception("Play did not start the game");
+		playing = log.GetStringBuilder().Length;
 		return sWin.use;
 	}
 
