@@ -138,9 +138,10 @@ static class BattleLevels
 		return g.AddComponent<BoxCollider>();
 	}
 
-	// Level i behind the GUI camera, seen from positionCamera along z: the route runs from the gate (point 0) and the
-	// cave (point 2) to the princess (point 1) over the ground; the two turret spots lie above it and before it, clear
-	// of the line of sight to the two rally points on it that each spot has.
+	// Level i behind the GUI camera, on the plane y = 4 that skills drop on (the dragon flies at 4.6), seen from positionCamera
+	// down the world camera's view: the route runs over the ground from the gate (point 0) and the cave (point 2) to the princess
+	// (point 1); the two turret spots lie before it, nearer the camera, clear of the line of sight to the two rally points on it
+	// that each spot has.
 	static void Level(Battle b, int i)
 	{
 		GameObject level = b.gameObject;
@@ -148,8 +149,8 @@ static class BattleLevels
 		if (i == 0) Set(level.transform.parent.gameObject.AddComponent<MapRoutes>(), "list", new MotionMap[Enum.GetValues(typeof(MapRoutes.Location)).Length - 1]);
 		level.name = "Battle" + i;
 		Transform t = level.transform;
-		t.position = new Vector3(0, 0, -100);
-		b.positionCamera = t.position + new Vector3(2, 0, -10);
+		t.position = new Vector3(0, 4, -100);
+		b.positionCamera = t.position + new Vector3(2, 0, 0) - 7 * BootScene.View; // over the route's middle
 		MapRoutes.Location location = MapRoutes.Location.Battle0 + i;
 		Set(b, "currentLocation", location);
 		Vector3[] route = { Vector3.zero, new Vector3(4, 0, 0), new Vector3(0, 0, 3) };
@@ -166,7 +167,7 @@ static class BattleLevels
 		PointBattleObject[] spots = Get<PointBattleObject[]>(b, "points");
 		for (int s = 0; s < spots.Length; s++)
 		{
-			spots[s].transform.localPosition = new Vector3(1 + 2 * s, 1.5f, -1);
+			spots[s].transform.localPosition = new Vector3(1 + 2 * s, 0, -1.5f);
 			Box(spots[s].gameObject, BattleLayer);
 			Set(spots[s], "obj", spots[s].gameObject); // the spot shows and hides itself
 			RallyPoint[] rails = Get<RallyPoint[]>(spots[s], "RailPoints");
@@ -183,27 +184,28 @@ static class BattleLevels
 		cave.currentLocation = location;
 		cave.updatePath(map, b.startIndex); // the cave's path, baked as the editor does
 		Get<Renderer>(cave, "myRend").gameObject.AddComponent<MeshFilter>();
-		// The cave's wave icon, above the gate's: BattleGUIIcon finds its cave two parents up, past the icon's holder.
+		// The cave's wave icon before it: BattleGUIIcon finds its cave two parents up, past the icon's holder.
 		Transform holder = new GameObject("IconHolder").transform;
 		holder.parent = cave.transform;
 		holder.localPosition = Vector3.zero;
-		WaveIcon(Get<pSprite>(cave, "iconStartWave"), holder, new Vector3(-2, 3, -3));
-		// Before the ground, out of the dragon's reach: a rock that hides a landing point for the dragon, and a well.
-		RockDragonPoint rock = Piece<RockDragonPoint>(t, new Vector3(4, 1, -0.5f));
+		WaveIcon(Get<pSprite>(cave, "iconStartWave"), holder, new Vector3(-1, 0, -1));
+		// Out of the dragon's reach, by the princess and side by side across the camera's view: a rock that hides a landing point
+		// for the dragon, and a well.
+		RockDragonPoint rock = Piece<RockDragonPoint>(t, new Vector3(6, 0, -1));
 		Set(rock, "myCol", Box(rock.gameObject, BattleLayer));
 		GameObject landing = Get<PointTargetStayDragon>(rock, "pointDragon").gameObject;
 		Box(landing, BattleLayer);
 		landing.AddComponent<Renderer>();
-		WellEnergy well = Piece<WellEnergy>(t, new Vector3(4, -1, -0.5f));
+		WellEnergy well = Piece<WellEnergy>(t, new Vector3(4, 0, 1));
 		Set(b, "attackedFind", new ActiveBattleObject[] { cave, rock, well });
-		WaveIcon(Get<pSprite>(b, "iconStartWave"), t, new Vector3(-2, -3, 0));
+		WaveIcon(Get<pSprite>(b, "iconStartWave"), t, new Vector3(-1, 0, -1));
 		ResourceBattle resource = Get<ResourceBattle[]>(b, "resourceobject")[0];
-		resource.transform.localPosition = new Vector3(0, 4, 1);
+		resource.transform.localPosition = new Vector3(0, 0, 1);
 		BootScene.Fill(Get<HealthBar>(resource, "healthBar"), resource.gameObject, 1);
 		GameObject ground = new GameObject("Ground");
 		ground.transform.parent = t;
-		ground.transform.localPosition = new Vector3(2, 0, 0.5f);
-		Box(ground, GroundLayer).size = new Vector3(20, 20, 1);
+		ground.transform.localPosition = new Vector3(2, -0.5f, 0.5f); // its top at the level's height
+		Box(ground, GroundLayer).size = new Vector3(20, 1, 20);
 		// Inactive all the way down, as a level prefab is, until the teleport activates it.
 		level.SetActiveRecursively(false);
 	}

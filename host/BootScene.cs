@@ -19,6 +19,9 @@ public static partial class BootScene
 	const int DefaultLength = 32;
 	// The layer of the game GUI's buttons; blank colliders sit on Unity's "Ignore Raycast" layer, out of the rays.
 	public const int GuiLayer = 10, IgnoreRaycast = 2;
+	// The world camera is orthographic and looks down along (1, -1, 1): the battle moves a dragged skill along it onto the ground under
+	// the mouse (Battle.ActiveDraggedUpdate), and DragCamera keeps the camera in bounds turned 45 degrees in x/z.
+	public static readonly Vector3 View = new Vector3(1, -1, 1);
 	// A serializable record may keep its constructor private (AwardsInit); the engine makes it all the same.
 	const BindingFlags AnyCtor = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -118,6 +121,8 @@ public static partial class BootScene
 		// The island world's camera is the scene's own, with its DragCamera.
 		GameObject camera = Child(scene, "Camera");
 		Add(camera, typeof(Camera));
+		camera.transform.rotation = Quaternion.LookRotation(View);
+		camera.GetComponent<Camera>().orthographic = true;
 		DragCamera drag = (DragCamera)Add(camera, typeof(DragCamera));
 		Fill(drag, camera, 1);
 		drag.blockedMask = 1 << GuiLayer;

@@ -13,7 +13,9 @@ public class BattleObjectTests
 		WellEnergy well = objects.OfType<WellEnergy>().Single();
 		TestWorld.Key(KeyCode.F);
 		TestWorld.Drop(msCamera.world.WorldToScreenPoint((rock.pos + well.pos) / 2));
-		Assert.True(EngineDriver.RunUntil(() => rock.isDestroyed && well.isDestroyed, 50));
+		EngineDriver.DeltaTime = 0.02f; // the fireball falls in steps short enough to meet its target
+		Assert.True(EngineDriver.RunUntil(() => rock.isDestroyed && well.isDestroyed, 250));
+		EngineDriver.DeltaTime = 0.1f;
 		Assert.Equal(300 + 50 + 50, infoBattle.energy);
 		Assert.True(EngineDriver.RunUntil(() => infoBattle.energy == 400 + well.bonusEnergy, 200));
 

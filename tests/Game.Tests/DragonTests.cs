@@ -22,8 +22,9 @@ public class DragonTests
 	{
 		TestWorld.ToBattle(1, Unlock, debug: true);
 		Assert.Equal(1, mTeleport.selectDragonIndex);
-		Assert.True(EngineDriver.RunUntil(() => Battle.monstr != null && Battle.monstr[0].pos.x > 1.8f, 400));
-		UnitEnemy minion = Battle.monstr[0];
+		// A minion that walked on past the dragon's reach.
+		UnitEnemy minion = null;
+		Assert.True(EngineDriver.RunUntil(() => (minion = Battle.monstr?.FirstOrDefault(m => !m.isDead && m.pos.x > 2.6f)) != null, 400));
 
 		int energy = infoBattle.energy;
 		TestWorld.Key(KeyCode.Q);
@@ -90,5 +91,29 @@ public class DragonTests
 		infoBattle.Restart();
 		Assert.True(res.isVisible && res.gameObject.active);
 		Assert.Equal(300, infoBattle.energy);
+	}
+
+	// Alone on the field the hunter dragon, over the ground at its height, shoots battle 2's little compsognathi dead as they pass.
+	[Fact]
+	public void TheHunterDragonAloneKillsAMonster()
+	{
+		TestWorld.ToBattle(battle: 2);
+		EngineDriver.DeltaTime = 0.02f; // its shots fly in steps short enough to meet them
+		Assert.True(EngineDriver.RunUntil(() => infoBattle.countKillMonsters > 0, 1500));
+		TestWorld.NothingThrown();
+	}
+
+	// The lightning dragon's W: a monster within Decay's reach of the dragon loses Decay's share of its health at each tick.
+	[Fact]
+	public void DecayWearsDownAMonsterNearTheDragon()
+	{
+		TestWorld.ToBattle(1, Unlock, debug: true);
+		UnitEnemy minion = null;
+		Assert.True(EngineDriver.RunUntil(() => (minion = Battle.monstr?.FirstOrDefault(m => !m.isDead && Vector3.Distance(m.pos, battleDragon.pos) < 1)) != null, 400));
+		EngineDriver.DeltaTime = 0.02f;
+		TestWorld.Key(KeyCode.W);
+		float tick = battleDragon.skillDecay.valueDamage * minion.maxHealth, health = minion.health;
+		Assert.True(EngineDriver.RunUntil(() => { bool ticked = Mathf.Abs(health - minion.health - tick) < 0.001f; health = minion.health; return ticked; }, 20));
+		TestWorld.NothingThrown();
 	}
 }
