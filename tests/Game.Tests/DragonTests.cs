@@ -116,4 +116,21 @@ public class DragonTests
 		Assert.True(EngineDriver.RunUntil(() => { bool ticked = Mathf.Abs(health - minion.health - tick) < 0.001f; health = minion.health; return ticked; }, 20));
 		TestWorld.NothingThrown();
 	}
+
+	// Battle 12 makes the lightning dragon strong enough for chain lightning: then one of its bolts jumps from its target to another
+	// monster and hurts it.
+	[Fact]
+	public void TheLightningDragonsChainLightningJumpsToAnotherMonster()
+	{
+		TestWorld.ToBattle(1, Unlock, debug: true, battle: 12);
+		EngineDriver.DeltaTime = 0.02f;
+		string name = TestWorld.Get<GameObject>(battleDragon.current, "bullet").name + "(Clone)";
+		bulletChainLightning bolt = null;
+		Assert.True(EngineDriver.RunUntil(() => (bolt = GameObject.Find(name)?.GetComponent<bulletChainLightning>()) != null && TestWorld.Get<int>(bolt, "levelSkill") > -1, 4000));
+		Transform first = TestWorld.Get<Transform>(bolt, "target");
+		Assert.True(EngineDriver.RunUntil(() => TestWorld.Get<Transform>(bolt, "target") != first, 50));
+		UnitEnemy second = TestWorld.Get<Transform>(bolt, "target").GetComponent<UnitEnemy>();
+		Assert.True(second.health < second.maxHealth);
+		TestWorld.NothingThrown();
+	}
 }

@@ -92,4 +92,40 @@ public class TowerTests
 		Assert.True(EngineDriver.RunUntil(() => TestWorld.Get<Turret.AttackedGunandBullet[]>(cannon, "one").Any(shell => shell.isTargetPos), 1500));
 		Assert.True(EngineDriver.RunUntil(() => Battle.monstr.Any(m => m.health < m.maxHealth), 10));
 	}
+
+	// A cannon raised to CannonSuper and then Rockets opens its radial menu and buys Tactical Charge at the skill's first cost; the heavy
+	// missile it then fires bursts on the monsters, and those in its splash lose at least its least damage.
+	[Fact]
+	public void TheRocketsBuyTacticalChargeWhoseHeavyMissileBurstsOnTheMonsters()
+	{
+		TestWorld.ToBattle(debug: true);
+		TestWorld.ClickGui("Db_17"); // energy from the debug panel
+		Cannon cannon = Build<Cannon>(KeyCode.Alpha3, 0);
+		foreach (string side in new[] { "Bt_4", "Bt_7" })
+		{
+			TestWorld.Click(OnScreen(cannon));
+			TestWorld.ClickGui(side);
+		}
+		Assert.Equal(Turret.listSubTypeTurret.Rockets, cannon.subtype);
+		TestWorld.Click(OnScreen(cannon));
+		Assert.True(sWin.enabledRadialMenuTurret);
+		infoActiveObjectsSettings.stTacticalCharge charge = infoBattle.skillsTurret.rocketTacticalCharge;
+		int energy = infoBattle.energy;
+		TestWorld.ClickGui("Bt_18");
+		Assert.Equal(0, cannon.levelSkill.TacticalCharge);
+		Assert.Equal(energy - charge.cost[0], infoBattle.energy);
+
+		EngineDriver.DeltaTime = 0.02f; // the missile flies in steps short enough to land
+		string name = infoBattle.prefab(37).name + "(Clone)";
+		GameObject missile = null;
+		Assert.True(EngineDriver.RunUntil(() => (missile = GameObject.Find(name)) != null, 1500));
+		Vector3 burst = missile.transform.position;
+		Assert.True(EngineDriver.RunUntil(() => { if (missile) burst = missile.transform.position; return !missile; }, 250)); // within its 6 s
+		UnitEnemy[] splashed = Battle.monstr.Where(m => !m.isDead && Vector3.Distance(m.pos, burst) < charge.radiusSplash[0]).ToArray();
+		float[] before = splashed.Select(m => m.health).ToArray();
+		EngineDriver.Frames(6); // the blast reaches them 0.1 s later
+		Assert.NotEmpty(splashed);
+		for (int i = 0; i < splashed.Length; i++) Assert.True(before[i] - splashed[i].health >= System.Math.Min(before[i], charge.minDamage[0]));
+		TestWorld.NothingThrown();
+	}
 }
