@@ -86,11 +86,13 @@ public static partial class BootScene
 	// Values that the prefabs hold in fields of plain types, by element index (arrays of plain types get their length above, with
 	// these values or blank): level thresholds rise, awards count to ten, a collection cell's labels are DefaultLoc's 7-12
 	// ("Title.Description" for the artefacts), an airship order costs 15, a storage cell's resource sells at 15; the game GUI reads
-	// the debug tools' key file (debug.dat), so the debug tools come only with it.
+	// the debug tools' key file (debug.dat), so the debug tools come only with it; a thrown boulder eases along
+	// its flight at the rate it eases to its size (RockToss's 25), landing within a second or two.
 	static readonly Dictionary<string, Func<int, object>> values = new Dictionary<string, Func<int, object>>
 	{
 		{ "sWin.levelNewRank", i => 500f * i * (i - 1) }, { "mCellAward.requiredAmount", i => 10 }, { "mCellCollection.indexXML", i => 7 + i },
 		{ "mCellVehicle.Cost", i => 15 }, { "CellInfo.Name", i => "Resource" }, { "CellInfo.costBuy", i => 15 }, { "sWin.LoadDebugKey", i => true },
+		{ "RockToss.speedFly", i => 25f },
 	};
 
 	// Fields that hold prefabs (assets the scripts instantiate), not objects of the scene.

@@ -117,6 +117,24 @@ public class DragonTests
 		TestWorld.NothingThrown();
 	}
 
+	// The boulder dragon's Q dropped on one of battle 12's wizards: the rock flies there in well under a second, bursts and hurts it.
+	[Fact]
+	public void TheBoulderDroppedOnAMonsterLandsAndHurtsIt()
+	{
+		TestWorld.ToBattle(2, Unlock, debug: true, battle: 12);
+		UnitEnemy wizard = null;
+		Assert.True(EngineDriver.RunUntil(() => (wizard = Battle.monstr?.FirstOrDefault(m => !m.isDead && m.pos.x > 0.3f)) != null, 400));
+		TestWorld.Key(KeyCode.Q);
+		RockToss rock = Battle.draggableSkillTrans.GetComponent<RockToss>();
+		TestWorld.Drop(msCamera.world.WorldToScreenPoint(wizard.pos));
+		Assert.False(infoBattle.skillSet);
+		EngineDriver.DeltaTime = 0.02f;
+		float health = wizard.health;
+		Assert.True(EngineDriver.RunUntil(() => !TestWorld.Get<bool>(rock, "isStartUpdate"), 50));
+		Assert.True(wizard.health <= health - infoBattle.skillsDragon.RockToss.Damage);
+		TestWorld.NothingThrown();
+	}
+
 	// Battle 12 makes the lightning dragon strong enough for chain lightning: then one of its bolts jumps from its target to another
 	// monster and hurts it.
 	[Fact]
