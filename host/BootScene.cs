@@ -338,6 +338,7 @@ public static partial class BootScene
 			if (type.Assembly != typeof(Object).Assembly) Fill(component, child, depth + 1);
 			if (inactive.Contains(type)) child.SetActiveRecursively(false);
 			if (component is Collider) child.layer = IgnoreRaycast;
+			if (component is effectScaleColor) child.AddComponent<Renderer>(); // it colours its own renderer
 			// A widget's event receiver is the object whose script holds the widget.
 			FieldInfo receiver = type.GetField("eventReceiver");
 			if (receiver != null && receiver.FieldType == typeof(GameObject)) receiver.SetValue(component, owner);

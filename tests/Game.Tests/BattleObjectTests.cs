@@ -23,6 +23,7 @@ public class BattleObjectTests
 		TestWorld.Click(msCamera.world.WorldToScreenPoint(rock.pos));
 		Vector3 above = landing.position + Vector3.up * (battleDragon.pos.y - landing.position.y);
 		Assert.True(EngineDriver.RunUntil(() => (battleDragon.pos - above).sqrMagnitude < 0.01f, 100));
+		TestWorld.NothingThrown(); // the landing point's effect colours its own renderer
 
 		infoBattle.Restart();
 		Assert.True(well.isVisible && rock.isVisible);
