@@ -224,8 +224,12 @@ public static partial class BootScene
 		{
 			// A window's script is on the window, which starts closed.
 			GameObject window = Get<GameObject>(placeholder, "myParent");
-			// The battle's losing window (slot 4) is a part of its result window (slot 3).
-			if (index == 4) Set(placeholder, "myParent", window = Get<GameObject>(owner.GetComponentsInChildren<mFinishBattle>(true)[0], "losingWin"));
+			// The battle's losing window (slot 4) is the result window's (slot 3) losingWin, a window beside it.
+			if (index == 4)
+			{
+				Set(placeholder, "myParent", window = Get<GameObject>(owner.GetComponentsInChildren<mFinishBattle>(true)[0], "losingWin"));
+				window.transform.parent = owner.transform;
+			}
 			else window.name = "Window" + index;
 			object made = windows.TryGetValue(index, out Type script) ? Make(script, window, script.Name, depth) : null;
 			Set(placeholder, "myScript", made);

@@ -4,7 +4,8 @@ using Xunit;
 
 public class FinishBattleTests
 {
-	// Battle 1 entered by a player holding 3 fireball scrolls, who casts one on the ground; the result window is the game GUI's.
+	// Battle 1 entered by a player holding 3 fireball scrolls, who casts one on the ground; the result window is the game GUI's, with
+	// the losing window beside it.
 	static mFinishBattle Enter()
 	{
 		TestWorld.ToBattle(0, () => Player.AddResource((int)GameResources.FireballScroll, 3));
@@ -20,6 +21,7 @@ public class FinishBattleTests
 		mFinishBattle finish = Enter();
 		int money = Player.Money;
 		Assert.True(EngineDriver.RunUntil(() => finish.gameObject.active, 2000));
+		Assert.False(TestWorld.Get<GameObject>(finish, "losingWin").active); // the result window alone
 		Assert.InRange(infoBattle.balanceHealthPrincess, 1, 99);
 		UISprite[] stars = TestWorld.Get<UISprite[]>(finish, "awardStars");
 		UILabel[] awards = TestWorld.Get<UILabel[]>(finish, "awardsInfo");
@@ -32,6 +34,7 @@ public class FinishBattleTests
 		Assert.Equal(1, mFinishBattle.Stars[0]);
 		Assert.Equal(money + 100, Player.Money);
 		Assert.Equal(3 - 1, Player.CountResource(GameResources.FireballScroll));
+		TestWorld.NothingThrown();
 	}
 
 	[Fact]
@@ -52,5 +55,6 @@ public class FinishBattleTests
 		Assert.Equal(0, mFinishBattle.Stars[0]);
 		Assert.Equal(money, Player.Money);
 		Assert.Equal(2, Player.CountResource(GameResources.FireballScroll));
+		TestWorld.NothingThrown();
 	}
 }
