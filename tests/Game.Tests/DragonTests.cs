@@ -109,7 +109,7 @@ public class DragonTests
 	{
 		TestWorld.ToBattle(1, Unlock, debug: true);
 		UnitEnemy minion = null;
-		Assert.True(EngineDriver.RunUntil(() => (minion = Battle.monstr?.FirstOrDefault(m => !m.isDead && Vector3.Distance(m.pos, battleDragon.pos) < 1)) != null, 400));
+		Assert.True(EngineDriver.RunUntil(() => (minion = Battle.monstr?.FirstOrDefault(m => !m.isDead && Vector3.Distance(m.pos, battleDragon.pos) < battleDragon.skillDecay.radius)) != null, 400));
 		EngineDriver.DeltaTime = 0.02f;
 		TestWorld.Key(KeyCode.W);
 		float tick = battleDragon.skillDecay.valueDamage * minion.maxHealth, health = minion.health;
