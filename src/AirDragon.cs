@@ -468,6 +468,7 @@ public class AirDragon : MonoBehaviour{
 								holdstateOverStoppedProcess=false;
 								holdstateOverWorkProcess=false;
 								UpStart=true;
+								Free=true;
 								return;
 							}
 							WaitingDelay=true;
