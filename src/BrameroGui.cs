@@ -398,9 +398,7 @@ public class BrameroGui : MonoBehaviour {
 				} else { //Последнее появление
 					tcHint.color = scrButton_hint.defaultColor;
 					scrButton_hint.gameObject.layer = 15;
-					// HintSpiritOn stays true here, so each frame after restoring the button
-					// resets colour and layer again.
-					HintSpiritOn = true;
+					HintSpiritOn = false;
 				}
 			}
 		}
@@ -426,7 +424,7 @@ public class BrameroGui : MonoBehaviour {
 					// The scroll icon is restored together with the button, undoing the dimming
 					// done when a scroll is spent.
 					IconFlameScroll.alpha = 1;
-					TurSpiritOn = true;
+					TurSpiritOn = false;
 				}
 			}
 		}
