@@ -125,7 +125,7 @@ public class BrameroScores : MonoBehaviour {
 		   	arSprites[i].spriteName = "num_" + _ost;
 		   }
 	
-		if (_NeedPlus) arSprites[_arstNumbers.Length - 1].spriteName = "num_+";
+		if (_NeedPlus && _arstNumbers.Length > 0) arSprites[_arstNumbers.Length - 1].spriteName = "num_+";
 	}
 
 	/// <summary>
