@@ -9,7 +9,7 @@ public class BrameroTurret : MonoBehaviour
 	/// <summary>
 	/// Закреплено ли здание
 	/// </summary>
-	bool statebuild = true;
+	bool statebuild = false;
     float time = 1f;
 	/// <summary>
 	/// Скорость летящих камней
@@ -79,9 +79,11 @@ public class BrameroTurret : MonoBehaviour
 	{
 		// While the building is not fixed, StayFixed is polled only every 3 s and the turret
 		// neither targets, fires, nor pulls stones.
-		if (!statebuild && Time.time > time) {
-		    statebuild = build.StayFixed;
-				time = Time.time + 3f;
+		if (!statebuild) {
+			if (Time.time > time) {
+			    statebuild = build.StayFixed;
+					time = Time.time + 3f;
+			}
 			return;
 		}
 		SearchTarget();

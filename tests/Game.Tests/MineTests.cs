@@ -197,6 +197,8 @@ public class MineTests
 		Assert.False(StaticMethods.use.Minigame_GUI.active);
 	}
 
+	// The turret stands on a house: while the house is being built it does nothing, and once the house stands (polled every 3 s) it
+	// shoots.
 	[Fact]
 	public void TurretShootsAFlyingStoneInReachAndPullsItInForItsResources()
 	{
@@ -209,6 +211,9 @@ public class MineTests
 		BrameroTurret turret = g.AddComponent<BrameroTurret>();
 		turret.scrBullit = bullet;
 		TestWorld.Set(turret, "FirePoint", g.transform);
+		Build house = g.AddComponent<Build>();
+		house.currentState = BuildingState.Build;
+		TestWorld.Set(turret, "build", house);
 		GameObject stone = new GameObject("Stone");
 		stone.transform.position = new Vector3(7000, 0, 6);
 		Envir envir = stone.AddComponent<Envir>();
@@ -216,7 +221,11 @@ public class MineTests
 		TestWorld.Set(envir, "resources", new[] { new mInfoResource { resource = GameResources.Reagent, count = 2 } });
 		g.active = true;
 
-		Assert.True(EngineDriver.RunUntil(() => GameObject.Find("Bullet(Clone)"), 5));
+		EngineDriver.Frames(200);
+		Assert.True(stone);
+		Assert.Null(GameObject.Find("Bullet(Clone)"));
+		house.currentState = BuildingState.Stay;
+		Assert.True(EngineDriver.RunUntil(() => GameObject.Find("Bullet(Clone)"), 160));
 		Assert.True(EngineDriver.RunUntil(() => !stone, 300));
 		Assert.Equal(2, Player.Reagent);
 		Assert.Null(GameObject.Find("Bullet(Clone)"));
