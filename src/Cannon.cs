@@ -363,7 +363,8 @@ public class Cannon : Turret {
 			// primed for the next frame.
 			delete = allIsEmpty;
 			allIsEmpty = true;
-		}
+		} else
+			delete = true;
 	}
 	void Update(){ 
 		// Until the tower is placed, bullets are not driven either, since the whole Update returns

@@ -449,7 +449,8 @@ public class Lookout : Turret
 			// deleted turret may destroy itself.
 			delete = allIsEmpty;
 			allIsEmpty = true;
-		}
+		} else
+			delete = true;
 	}
 
     void Update()

@@ -60,6 +60,7 @@ public class TowerTests
 		Assert.Equal(120 + tower.settings.sell, infoBattle.energy);
 		Assert.True(tower.isDelete);
 		Assert.True(TestWorld.Get<PointBattleObject[]>(Battle.current, "points")[0].Free);
+		Assert.True(EngineDriver.RunUntil(() => !tower, 5)); // it had not fired yet
 	}
 
 	[Fact]
