@@ -37,14 +37,14 @@ public class CleanEffects : MonoBehaviour
     }
 
     /// <summary>
-    /// Lists cached from the editor are reused, and a null list is collected at runtime. Tweens are
+    /// Lists cached from the editor are reused, and a null or empty list is collected at runtime. Tweens are
     /// destroyed, but button effects are only disabled.
     /// </summary>
     void Awake()
     {
         if (Manager.LightQulity)
         {
-            if (_tweenPosition == null)
+            if (_tweenPosition == null || _tweenPosition.Length == 0)
             {
                 _tweenPosition = this.GetComponentsInChildren<TweenPosition>(true);
             }
@@ -55,7 +55,7 @@ public class CleanEffects : MonoBehaviour
                     DestroyImmediate(twnPos);
                 }
             }
-            if (_buttonColors == null)
+            if (_buttonColors == null || _buttonColors.Length == 0)
             {
                 _buttonColors = this.GetComponentsInChildren<UIButtonColor>(true);
             }
@@ -66,7 +66,7 @@ public class CleanEffects : MonoBehaviour
                     btn.enabled = false;
                 }
             }
-            if (_buttonOffsets == null)
+            if (_buttonOffsets == null || _buttonOffsets.Length == 0)
             {
                 _buttonOffsets = this.GetComponentsInChildren<UIButtonOffset>(true);
             }
