@@ -203,8 +203,8 @@ public class Cloud : MonoBehaviour {
 		if (addHeap) {
 			addHeap = false;
 			// Old pieces are removed before the cloud is rebuilt.
-			foreach (Transform child in myTrans)
-				DestroyImmediate (child.gameObject);
+			for (int c = myTrans.childCount - 1; c >= 0; c--)
+				DestroyImmediate (myTrans.GetChild(c).gameObject);
 		}
 		
 		if (!startInit) {
