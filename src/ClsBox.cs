@@ -556,7 +556,7 @@ public class ClsBox {
                                 // horizontal and a vertical line. The shared tile is added last,
                                 // so BonusCombination treats it as the centre.
                                 if (lstAllClsGorizontBoxes[Gorizont][GorizontIn].myPos == lstAllClsVerticalBoxes[Vertical][VerticalIn].myPos) {
-                                    lstBuf.Clear();
+                                    lstBuf = new List<ClsBox>();
                                     ClsBox clsBoxBuf = lstAllClsGorizontBoxes[Gorizont][GorizontIn];
                                     lstAllClsGorizontBoxes[Gorizont][GorizontIn] = null;
                                     lstAllClsVerticalBoxes[Vertical][VerticalIn] = null;
@@ -668,7 +668,7 @@ public class ClsBox {
         // is empty sinks to the lowest empty cell in its column, and the cell it leaves becomes
         // empty for the tiles above it.
         for (int i = arClsBoxes.Length - 1 - 8; i > -1; i--) {
-            if (arClsBoxes[i + 8].bNeedNewBox) {
+            if (arClsBoxes[i + 8].bNeedNewBox && !arClsBoxes[i].bNeedNewBox) {
                 index = i + 8;
                 // Slides index down while the next cell is still empty and inside the 64-cell
                 // board; for example with i = 3 and cells 11, 19 and 27 empty, the tile at 3 lands
@@ -715,6 +715,7 @@ public class ClsBox {
         eGroupBoxes CurGroup = eGroupBoxes.BoxZero;
         for (int stolb = 0; stolb < 8; stolb++) {
             CurGroup = eGroupBoxes.BoxZero;
+            lstVertical = new List<ClsBox>();
             for (int iIndex = stolb; iIndex < arClsBoxes.Length; iIndex += 8) {
                 ScrBox checkScrBox = arClsBoxes[iIndex].scrBox;
                 if (checkScrBox == null || checkScrBox.MyGroup != CurGroup || iIndex == stolb ||
