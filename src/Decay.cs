@@ -17,9 +17,9 @@ public class Decay : MonoBehaviour {
             skillOpt.valueDamage * mCollections.kefAdd(mCollections.typeId.C13), TypeImpactInBattle.magical, 
             transform.position, 0.15f));
 
-	    // The object lives for the base period plus 0.25 s, without the C11 factor, so a C11
-	    // factor above 1 can end the effect early.
-	    Destroy(gameObject, period + 0.25f);
+	    // The object lives for the period with the C11 factor applied, plus 0.25 s, so the
+	    // effect runs its full length.
+	    Destroy(gameObject, period * mCollections.kefAdd(mCollections.typeId.C11) + 0.25f);
         isStartUpdate = true;
 	}
 
