@@ -555,7 +555,7 @@ public class DragCamera : MonoBehaviour {
 	/// is true when the step is applied negated, as inertia does.
 	/// </summary>
 	void CorrectOffset(ref Vector3 off, bool sign){
-		Vector3 oldPos = sign ? myTrans.position + myTrans.TransformDirection(-off) : myTrans.position + myTrans.TransformDirection(off);
+		Vector3 oldPos = sign ? myTrans.position - off : myTrans.position + off;
 		Vector2 curPos = new Vector2(oldPos.x - oldPos.z, oldPos.x + oldPos.z) * trkef;
 		if(curPos.x < MinX || curPos.x > MaxX)
 			off.x = 0;
