@@ -148,6 +148,7 @@ public class InfoFiringTurret : MonoBehaviour {
 	/// ends, so Play refuses a new shot from it before then.
 	/// </summary>
 	IEnumerator StartPlayFiring(int index){
+		int slot = index;
 		if(index > namePlayAnim.Length-1) index = 0;
 
 		 anim[namePlayAnim[index]].wrapMode = WrapMode.Once;
@@ -156,7 +157,7 @@ public class InfoFiringTurret : MonoBehaviour {
 		yield return new WaitForSeconds(anim[namePlayAnim[index]].length * 0.25f);
 		showBullet(index, false);
 		yield return new WaitForSeconds(anim[namePlayAnim[index]].length * 0.75f);
-		startPlay[index] = false;
+		startPlay[slot] = false;
 		yield return null;
 	}
 
