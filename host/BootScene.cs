@@ -143,7 +143,7 @@ public static partial class BootScene
 		InputControl input = root.GetComponent<InputControl>();
 		if (input != null)
 		{
-			// The GUI ray's mask (its float is the ray's length) and the world layers that the world click switches on.
+			// The GUI ray's mask and the world layers that the world click switches on.
 			input.maskNGUI = 1 << GuiLayer;
 			input.maskInput = 1 << 8 | 1 << 19 | 1 << 21 | 1 << 22 | 1 << 23 | 1 << 25 | 1 << 28 | 1 << 29;
 			// The button prefixes the prefab sets (Cl_N closes window N).

@@ -185,9 +185,9 @@ public class InputControl : MonoBehaviour
                 // world camera.
                 _ray = msCamera.GetRay(posCursor);
 
-                // The float cast of maskNGUI lands in the maxDistance parameter of this Raycast
-                // overload.
-                if (Physics.Raycast(_ray, out _infoHit, (float)maskNGUI))
+                // maskNGUI is passed as the layer mask of this Raycast, with no distance
+                // limit.
+                if (Physics.Raycast(_ray, out _infoHit, Mathf.Infinity, maskNGUI))
                 {
                     string buttonName = _infoHit.collider.name;
 
@@ -417,8 +417,8 @@ public class InputControl : MonoBehaviour
 
         bool _activeEvent = false;
 
-        // The float cast of maskNGUI lands in the maxDistance parameter of this Raycast overload.
-        if (Physics.Raycast(_ray, out _infoHit, (float)maskNGUI))
+        // maskNGUI is passed as the layer mask of this Raycast, with no distance limit.
+        if (Physics.Raycast(_ray, out _infoHit, Mathf.Infinity, maskNGUI))
         {
             // MyInfo is a struct field. Add changes it in place, and InputGUIElements then
             // receives a copy.
