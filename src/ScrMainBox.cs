@@ -545,7 +545,7 @@ public class ScrMainBox : MonoBehaviour
                             i--;
                             continue;
                         }
-                        else
+                        else if (ScrBonus.lstMultiColor[i] == _scrBonus)
                         {
                             int ChansToSpear = 100;
                             // A powered rainbow hits every box of the target colour; otherwise
