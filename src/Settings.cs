@@ -132,9 +132,9 @@ public class Settings : MonoBehaviour
 		// it holds only the new cells.
 		mControlShop.cells = new mCellShop[InfoSettings.cells.Length];
 
-		// With maxCount 3 only Page1 and Page2 are removed; any Page3 or higher from an earlier,
+		// Pages from Page1 up to the current child count are removed, so no page from an earlier,
 		// longer build stays in the scene.
-		ChildClear("Page", mControlShop.transform, 3);
+		ChildClear("Page", mControlShop.transform, mControlShop.transform.childCount + 1);
 		var width = InfoSettings.infoWindow.mainCell.WindowWidth;
 		var height = InfoSettings.infoWindow.mainCell.WindowHeight;
 
@@ -214,7 +214,7 @@ public class Settings : MonoBehaviour
 		int count = InfoSettings.cells.Length;
 		mControlSkills.cells = new mCellSkill[count];
 
-		ChildClear("Page", mControlSkills.transform, 3);
+		ChildClear("Page", mControlSkills.transform, mControlSkills.transform.childCount + 1);
 		var width = InfoSettings.infoWindow.mainCell.WindowWidth;
 		var height = InfoSettings.infoWindow.mainCell.WindowHeight;
 
@@ -295,7 +295,7 @@ public class Settings : MonoBehaviour
 
 		int count = InfoSettings.cells.Length;
 		mControlAwards.cells = new mCellAward[count];
-		ChildClear("Page", mControlAwards.transform, 3);
+		ChildClear("Page", mControlAwards.transform, mControlAwards.transform.childCount + 1);
 
 		var width = InfoSettings.infoWindow.mainCell.WindowWidth;
 		var height = InfoSettings.infoWindow.mainCell.WindowHeight;
@@ -382,7 +382,7 @@ public class Settings : MonoBehaviour
 		int count = InfoSettings.cells.Length;
 		mControlCollection.cells = new mCellCollection[count];
 		// maxCount 5 clears Page1 to Page4.
-		ChildClear("Page", mControlCollection.transform, 5);
+		ChildClear("Page", mControlCollection.transform, mControlCollection.transform.childCount + 1);
 
 		var width = InfoSettings.infoWindow.mainCell.WindowWidth;
 		var height = InfoSettings.infoWindow.mainCell.WindowHeight;
@@ -469,7 +469,7 @@ public class Settings : MonoBehaviour
 		int count = InfoSettings.cells.Length;
 		mControlTeleport.cells = new mCellTeleport[count];
 
-		ChildClear("Page", mControlTeleport.transform, 3);
+		ChildClear("Page", mControlTeleport.transform, mControlTeleport.transform.childCount + 1);
 		var width = InfoSettings.infoWindow.mainCell.WindowWidth; 
 		var height = InfoSettings.infoWindow.mainCell.WindowHeight; 
 		
@@ -553,7 +553,7 @@ public class Settings : MonoBehaviour
 		int count = InfoSettings.cells.Length;
 		mControlKitchen.kitchenCells = new mCellKitchen[count];
 		
-		ChildClear("Page", mControlKitchen.transform, 3);
+		ChildClear("Page", mControlKitchen.transform, mControlKitchen.transform.childCount + 1);
 		var width = InfoSettings.infoWindow.mainCell.WindowWidth; 
 		var height = InfoSettings.infoWindow.mainCell.WindowHeight; 
 		
@@ -652,7 +652,7 @@ public class Settings : MonoBehaviour
 		int count = InfoSettings.cells.Length;
 		mControlVehicle.vehicleCells = new mCellVehicle[count];
 
-		ChildClear("Page", mControlVehicle.transform, 3);
+		ChildClear("Page", mControlVehicle.transform, mControlVehicle.transform.childCount + 1);
 		var width = InfoSettings.infoWindow.mainCell.WindowWidth; 
 		var height = InfoSettings.infoWindow.mainCell.WindowHeight; 
 		
