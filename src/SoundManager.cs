@@ -374,6 +374,8 @@ public class SoundManager : MonoBehaviour
 		VolumeMusik = mOptions.volumeMusic;
 		VolumeSound = mOptions.volumeSound;
 		
+		StopAllCoroutines();
+		
 		for(int i = 0; i < count;i++)
 		{
 			if(listInfoPlayedAudio[i].name.Equals(currentPlayedAudio))

@@ -252,6 +252,7 @@ namespace UnityEngine
 			return e == null ? null : World.StartCoroutine(this, e, methodName);
 		}
 		public void StopCoroutine(string methodName) => World.StopCoroutines(this, methodName);
+		public void StopAllCoroutines() => World.StopCoroutines(this, null);
 		public void Invoke(string methodName, float time) => World.invokes.Add(new World.Invocation { target = this, method = methodName, at = World.time + Math.Max(time, 0), repeat = -1 });
 		public void CancelInvoke() => World.invokes.RemoveAll(i => i.target == (object)this);
 		public void CancelInvoke(string methodName) => World.invokes.RemoveAll(i => i.target == (object)this && i.method == methodName);
