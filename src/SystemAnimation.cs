@@ -18,8 +18,8 @@ public class SystemAnimation : MonoBehaviour
     /// </summary>
     public InfoOneAnim returnAnimation(int glIndex, int locIndex)
     {
-        // glIndex is only checked from above, so 0 or below throws.
-        if (locIndex > 0 && glIndex - 1 < arrayAnimation.Length && locIndex - 1 < arrayAnimation[glIndex - 1].infoAnim.Length)
+        // glIndex is checked from both sides, so 0 or below returns null.
+        if (locIndex > 0 && glIndex > 0 && glIndex - 1 < arrayAnimation.Length && locIndex - 1 < arrayAnimation[glIndex - 1].infoAnim.Length)
             return arrayAnimation[glIndex - 1].infoAnim[locIndex - 1];
 
         return null;
