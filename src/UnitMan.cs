@@ -424,7 +424,7 @@ public class UnitMan : MonoBehaviour {
 		bool pth = currentLocation != MapRoutes.Location.IslandWorld;
 		int finishPath = pth ? targetFinishBattleIndex:lastToTargetIndex;
 		float timerepeat = pth ? 0.5f:0.15f;
-		if(finishPath<0)pth=false;
+		pth = finishPath>=0;
 		
 		int[] pathpoint = !pth ? MapRoutes.Path(
 		targetPoint,
