@@ -543,10 +543,12 @@ public class battleDragon : MonoBehaviour {
 	
 	public void Damage(float value, TypeImpactInBattle impact)
 	{
-		effectDamage.Emit(10);
+		currenthealth -= valueDamage(value, impact);
+		setIndicatorHealth = currenthealth / maxHealth;
+		if(value > 0) effectDamage.Emit(10);
 		// A hit stuns only when no stun is already running and invulnerability is off. Attack
-		// period becomes ×1.7 and flight speed ×0.3 for 5 s. The value argument isn't used here.
-		if(!isDamage && !isInvulnerableActivate)
+		// period becomes ×1.7 and flight speed ×0.3 for 5 s. A zero or negative value only changes health.
+		if(value > 0 && !isDamage && !isInvulnerableActivate)
 		{
 			timeEndDamage = currentTime + 5f;
 			isDamage = true;
@@ -1301,8 +1303,8 @@ public class battleDragon : MonoBehaviour {
 			
 			if(currentTime > lastTimeDamage && !isCorrectFoundEnemy && !isCorrectFoundResource && !isCorrectFoundAttackedTarget && currenthealth < maxHealth*0.99f)
 			{
-				// Out-of-combat regeneration goes through Damage with a negative value, so every
-				// call also emits hit particles and can start a stun unless one is already active.
+				// Out-of-combat regeneration goes through Damage with a negative value, which
+				// restores health without hit particles or a stun.
 				Damage(-0.01f * maxHealth * Time.smoothDeltaTime, TypeImpactInBattle.none);
 			}
 			

@@ -93,6 +93,19 @@ public class DragonTests
 		Assert.Equal(300, infoBattle.energy);
 	}
 
+	// A hit takes its damage off the dragon's health bar on the battle HUD; out of a fight the dragon then heals back a little each second.
+	[Fact]
+	public void AHitTakesItsDamageOffTheDragonsHealthWhichHealsBackOutOfAFight()
+	{
+		TestWorld.ToBattle();
+		pFilledS bar = TestWorld.Get<pFilledS[]>(TestWorld.Get<infoBattle>(typeof(infoBattle), "use"), "dragonBars")[0];
+		battleDragon.current.Damage(60f, TypeImpactInBattle.none);
+		float hurt = bar.fillAmount;
+		Assert.True(hurt < 1f);
+		Assert.True(EngineDriver.RunUntil(() => bar.fillAmount > hurt, 100));
+		TestWorld.NothingThrown();
+	}
+
 	// Alone on the field the hunter dragon, over the ground at its height, shoots battle 2's little compsognathi dead as they pass.
 	[Fact]
 	public void TheHunterDragonAloneKillsAMonster()
