@@ -111,9 +111,9 @@ public class bulletChainLightning : MonoBehaviour
         {
             count--;
 
-            // Storing the near distance stops the next frame's distance from being read as an
+            // Resetting the stored distance stops the next leg's distance from being read as an
             // overshot.
-            lastnear = near;
+            lastnear = 10000;
 
             if (count < 0)
             {
