@@ -115,6 +115,20 @@ public class effectScaleColor : MonoBehaviour
 		isPlay = false;
 	}
 	
+	void OnDisable()
+	{
+		if(isPlay)
+		{
+			isPlay = false;
+			
+			if(initData)
+			{
+				current.localScale = startScale;
+				material.SetColor("_Color",startColor);
+			}
+		}
+	}
+	
 	public bool Play
 	{
 		set
