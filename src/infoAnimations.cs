@@ -194,7 +194,7 @@ public class infoAnimations : MonoBehaviour {
 
                 if (listAnimations[t].listEntityAnim[h].name.Equals(entity))
                 {
-                    int d = listAnimations[t].listEntityAnim[h].countAnimations;
+                    int d = Mathf.Min(listAnimations[t].listEntityAnim[h].countAnimations, listAnimations[t].listEntityAnim[h].listAnim.Length);
 
                     for (int k = 0; k < d; k++)
                     {
