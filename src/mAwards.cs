@@ -231,14 +231,14 @@ public class mAwards : MonoBehaviour {
 	}
 
 	void UpOnClick(){
-		// numberOfSteps is difCountCells + 1, so with 6 and 5 a step is 0.5 of the slider range.
-		float step = 1F/slider.numberOfSteps;
+		// numberOfSteps is difCountCells + 1, so with 6 and 5 a step is the whole slider range.
+		float step = 1F/(slider.numberOfSteps - 1);
 		if(slider.sliderValue > 0F)
 			slider.sliderValue -= step;
 	}
 
 	void DownOnClick(){
-		float step = 1F/slider.numberOfSteps;
+		float step = 1F/(slider.numberOfSteps - 1);
 		if(slider.sliderValue < 1F)
 			slider.sliderValue += step;
 	}

@@ -614,13 +614,13 @@ public class mCollections : MonoBehaviour
 	private void UpOnClick()
 	{
 		// One click moves the slider by exactly one of its steps.
-		float speed = 1f/slider.numberOfSteps;
+		float speed = 1f/(slider.numberOfSteps - 1);
 		if(slider.sliderValue > 0)
 			slider.sliderValue-=speed;
 	}
 	private void DownOnClick()
 	{
-		float speed = 1f/slider.numberOfSteps;
+		float speed = 1f/(slider.numberOfSteps - 1);
 		if(slider.sliderValue < 1)
 			slider.sliderValue+=speed;
 	}

@@ -292,14 +292,14 @@ public class mTeleport : MonoBehaviour
 	private void UpOnClick()
 	{
 		// One wheel notch moves the slider by exactly one slider step.
-		float addVal = 1f/slider.numberOfSteps;
+		float addVal = 1f/(slider.numberOfSteps - 1);
 
 		if (slider.sliderValue>0) slider.sliderValue-=addVal;
 	}
 
 	private void DownOnClick()
 	{
-		float addVal = 1f/slider.numberOfSteps;
+		float addVal = 1f/(slider.numberOfSteps - 1);
 
 		if (slider.sliderValue<1f) slider.sliderValue+=addVal;
 	}
