@@ -389,6 +389,9 @@ public class mCollections : MonoBehaviour
 				SoundManager.PlayOneShot("GUISounds", "GetCollection");
 			}
 			
+			else
+				SoundManager.PlayOneShot("GUISounds", "GetArtefact");
+			Player.Save(3);
 			return (typeId)Icollection;
 		}
 
