@@ -282,7 +282,8 @@ public class mFinishBattle : MonoBehaviour
 		
 		// Only the first reward is scaled by collection C4, for example 100 × 1.3 = 130 once that
 		// set is complete.
-		bonusWinBattle[0].count = Mathf.RoundToInt(bonusWinBattle[0].count * mCollections.kefAdd(mCollections.typeId.C4));
+		if(countAwards > 0)
+			bonusWinBattle[0].count = Mathf.RoundToInt(bonusWinBattle[0].count * mCollections.kefAdd(mCollections.typeId.C4));
 		
 		for(int i = 0; i < countAwards; i++ )
 		{
