@@ -333,7 +333,7 @@ public class mSkills : MonoBehaviour
                 index = 17;
                 break;
             case "Immolate":
-                index = 12;
+                index = 10;
                 break;
             case "Catapult":
                 index = 14;
@@ -449,6 +449,7 @@ public class mSkills : MonoBehaviour
                         {
                             tempCountStar += use.countStarTrainHunter;
                             use.levelUpgradeHunter--;
+                            use.buttons[0].Show = true;
                         }
                     }
                     else if (indexCell == 35)
@@ -457,6 +458,7 @@ public class mSkills : MonoBehaviour
                         {
                             tempCountStar += use.countStarTrainBoulder;
                             use.levelUpgradeBoulder--;
+                            use.buttons[1].Show = true;
                         }
                     }
                     else if (indexCell == 36)
@@ -465,6 +467,7 @@ public class mSkills : MonoBehaviour
                         {
                             tempCountStar += use.countStarTrainLightning;
                             use.levelUpgradeLightning--;
+                            use.buttons[2].Show = true;
                         }
                     }
 
