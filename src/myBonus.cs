@@ -138,7 +138,7 @@ public class myBonus : MonoBehaviour {
 			}
 			
 			// Еще знаки добавили до кого-то и это плюс 
-			if (ShowSign && Num > 0) {
+			if (ShowSign && Num > 0 && startIndex > 0) {
 				// The plus sign takes the slot just left of the first digit, and the animation
 				// loops then include it.
 				startIndex--;
@@ -254,7 +254,7 @@ public class myBonus : MonoBehaviour {
 			
 			countSp = myNumInit.Length;
 			
-			ShowNumber = true;
+			ShowNumber = count <= 6;
 			
 		}
 	}
@@ -270,7 +270,7 @@ public class myBonus : MonoBehaviour {
 		set {
 			iconBonus.enabled = value;
 			for (int i = 0; i < myNumInit.Length; i++)
-				myNumInit[i].enabled = false;
+				myNumInit[i].enabled = value;
 		}
 	}
 
