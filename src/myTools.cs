@@ -93,7 +93,7 @@ public static int IntParse(string value) {
 }
 /// <summary>
 /// Reads a fixed 4-digit head, or 5 characters when a minus is present, e.g. "-0012&lt;3-4" gives
-/// {-12, 3, 4}. Extra values after '&lt;' are dash-separated. Only strings longer than 6 get room
+/// {-12, 3, 4}. Extra values after '&lt;' are dash-separated. Any input with '&lt;' gets room
 /// for 5 extras, so more extras throw.
 /// </summary>
 public static int?[] ParseInfo(string parse) {
@@ -102,7 +102,7 @@ public static int?[] ParseInfo(string parse) {
 	int index = 0;
 	int return_index = 4;
 	bool IsMinus = false;
-	// A short input gets a single slot, which only the head value fills.
+	// A short input gets a single slot, which is widened when extra values follow.
 	int?[] mass = Length > 6 ? new int?[6] : new int?[1];
 	if(parse[0].Equals('-')) {
 		index = 1;
@@ -117,6 +117,7 @@ public static int?[] ParseInfo(string parse) {
 		if(parse[return_index].Equals('<')) {
 			string cut = parse.Substring(return_index+1, Length - (return_index+1));
 			string[] massiveStr = cut.Split('-');
+			if(mass.Length == 1) System.Array.Resize(ref mass, 6);
 			int Lengthb = massiveStr.Length;
 			for(int i = 0; i < Lengthb; i++) {
 				mass[i+1] = ValueParse(massiveStr[i]);
