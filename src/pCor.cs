@@ -62,6 +62,7 @@ public class pCor : MonoBehaviour
 			direct = (toPos - trans.position);			
 			val = direct.sqrMagnitude;
 			direct = direct.normalized*speed;
+			if (resetheight) direct.y = 0;
 			
 			if (val < mindistanlowdown && kef > minkefspeed) {
 				kef-= Time.smoothDeltaTime*slowdown;
@@ -119,9 +120,9 @@ public class pCor : MonoBehaviour
 		float curSpeed = 0;
 		float val = 0;
 		
-		// Runs for at least 2 seconds, then until the rotation is almost opposite toRotate, since
-		// the Dot of the two quaternions approaches -1.
-		while (Time.time < startMoved || dot > -0.999f) {
+		// Runs for at least 2 seconds, then until the rotation is almost toRotate, since
+		// the Dot of the two quaternions approaches 1 or -1.
+		while (Time.time < startMoved || Mathf.Abs(dot) < 0.999f) {
 			val = Time.smoothDeltaTime;
 			if (curSpeed < 2) curSpeed += val*0.5f;
 			if (curSpeedRot < 0.75f) curSpeedRot += val*0.078f;
