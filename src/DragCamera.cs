@@ -522,25 +522,25 @@ public class DragCamera : MonoBehaviour {
 		// Rotates world x/z by 45 degrees into the map's diagonal axes; trkef is sqrt(2)/2, so (1,
 		// 0) maps to about (0.707, 0.707).
 		Vector2 curPos = new Vector2(oldPos.x - oldPos.z, oldPos.x + oldPos.z) * trkef;		
-		bool motherfucker = false;
+		bool clamped = false;
 		
 		if(curPos.x <= MinX){
 			curPos.x = MinX + 0.05f;
-			motherfucker = true;
+			clamped = true;
 		}else if(curPos.x >= MaxX){
 			curPos.x = MaxX - 0.05f;
-			motherfucker = true;
+			clamped = true;
 		}		
 		
 		if(curPos.y <= MinY){
 			curPos.y = MinY + 0.05f;
-			motherfucker = true;
+			clamped = true;
 		}else if(curPos.y >= MaxY){
 			curPos.y = MaxY - 0.05f;
-			motherfucker = true;
+			clamped = true;
 		}		
 		
-		if(motherfucker){
+		if(clamped){
 			// Inverse of the 45-degree rotation: z = k(y - x), x = k(y + x), with k = sqrt(2)/2,
 			// restoring world x/z.
 			oldPos.z = _trkef * (curPos.y - curPos.x);
