@@ -134,7 +134,7 @@ public class Settings : MonoBehaviour
 
 		// Pages from Page1 up to the current child count are removed, so no page from an earlier,
 		// longer build stays in the scene.
-		ChildClear("Page", mControlShop.transform, mControlShop.transform.childCount + 1);
+		ChildClear("Page", mControlShop.transform);
 		var width = InfoSettings.infoWindow.mainCell.WindowWidth;
 		var height = InfoSettings.infoWindow.mainCell.WindowHeight;
 
@@ -214,7 +214,7 @@ public class Settings : MonoBehaviour
 		int count = InfoSettings.cells.Length;
 		mControlSkills.cells = new mCellSkill[count];
 
-		ChildClear("Page", mControlSkills.transform, mControlSkills.transform.childCount + 1);
+		ChildClear("Page", mControlSkills.transform);
 		var width = InfoSettings.infoWindow.mainCell.WindowWidth;
 		var height = InfoSettings.infoWindow.mainCell.WindowHeight;
 
@@ -295,7 +295,7 @@ public class Settings : MonoBehaviour
 
 		int count = InfoSettings.cells.Length;
 		mControlAwards.cells = new mCellAward[count];
-		ChildClear("Page", mControlAwards.transform, mControlAwards.transform.childCount + 1);
+		ChildClear("Page", mControlAwards.transform);
 
 		var width = InfoSettings.infoWindow.mainCell.WindowWidth;
 		var height = InfoSettings.infoWindow.mainCell.WindowHeight;
@@ -382,7 +382,7 @@ public class Settings : MonoBehaviour
 		int count = InfoSettings.cells.Length;
 		mControlCollection.cells = new mCellCollection[count];
 		// maxCount 5 clears Page1 to Page4.
-		ChildClear("Page", mControlCollection.transform, mControlCollection.transform.childCount + 1);
+		ChildClear("Page", mControlCollection.transform);
 
 		var width = InfoSettings.infoWindow.mainCell.WindowWidth;
 		var height = InfoSettings.infoWindow.mainCell.WindowHeight;
@@ -469,7 +469,7 @@ public class Settings : MonoBehaviour
 		int count = InfoSettings.cells.Length;
 		mControlTeleport.cells = new mCellTeleport[count];
 
-		ChildClear("Page", mControlTeleport.transform, mControlTeleport.transform.childCount + 1);
+		ChildClear("Page", mControlTeleport.transform);
 		var width = InfoSettings.infoWindow.mainCell.WindowWidth; 
 		var height = InfoSettings.infoWindow.mainCell.WindowHeight; 
 		
@@ -553,7 +553,7 @@ public class Settings : MonoBehaviour
 		int count = InfoSettings.cells.Length;
 		mControlKitchen.kitchenCells = new mCellKitchen[count];
 		
-		ChildClear("Page", mControlKitchen.transform, mControlKitchen.transform.childCount + 1);
+		ChildClear("Page", mControlKitchen.transform);
 		var width = InfoSettings.infoWindow.mainCell.WindowWidth; 
 		var height = InfoSettings.infoWindow.mainCell.WindowHeight; 
 		
@@ -652,7 +652,7 @@ public class Settings : MonoBehaviour
 		int count = InfoSettings.cells.Length;
 		mControlVehicle.vehicleCells = new mCellVehicle[count];
 
-		ChildClear("Page", mControlVehicle.transform, mControlVehicle.transform.childCount + 1);
+		ChildClear("Page", mControlVehicle.transform);
 		var width = InfoSettings.infoWindow.mainCell.WindowWidth; 
 		var height = InfoSettings.infoWindow.mainCell.WindowHeight; 
 		
@@ -737,8 +737,9 @@ public class Settings : MonoBehaviour
 	/// Looks up children named nameChild1 up to nameChild(maxCount - 1); names that are missing are
 	/// ignored.
 	/// </summary>
-	private void ChildClear(string nameChild, Transform par, int maxCount)
+	private void ChildClear(string nameChild, Transform par)
 	{
+		int maxCount = par.childCount + 1;
 		for(int i = 1; i < maxCount; i ++)
 		{
 			var tr = par.Find(nameChild+i);
