@@ -159,10 +159,13 @@ public class sWin : MonoBehaviour
 
     private void SetStatePanel (int indexPanel, bool state)
     {
+        // Panels 20 and 1 are overlays: they leave the camera drag, side panels and the ShowWindow
+        // flag alone, and closing them never dequeues a waiting window.
+        bool isOverlay = indexPanel == 20 || indexPanel == 1;
         // Opening a non-overlay window while another is shown queues it instead; each index is
         // queued at most once, and the queue is drained one entry per close at the end of this
         // method.
-        if (ShowWindow && state)
+        if (ShowWindow && state && !isOverlay)
         {
             if (!delayedIndexWindowOpen.Contains(indexPanel))
                 delayedIndexWindowOpen.Enqueue(indexPanel);
@@ -175,9 +178,6 @@ public class sWin : MonoBehaviour
             isPauseWorld = false;
             return;
         }
-        // Panels 20 and 1 are overlays: they leave the camera drag, side panels and the ShowWindow
-        // flag alone, and closing them never dequeues a waiting window.
-        bool isOverlay = indexPanel == 20 || indexPanel == 1;
         if (!isOverlay)
         {
             DragCamera.ShowWindow = state;

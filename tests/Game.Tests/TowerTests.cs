@@ -35,6 +35,18 @@ public class TowerTests
 		Assert.True(EngineDriver.RunUntil(() => Battle.monstr != null && Battle.monstr.Any(m => m.health < m.maxHealth), 600));
 	}
 
+	// In the third battle (Battle2) the first tower built opens its hint window, and the help over it.
+	[Fact]
+	public void TheFirstTowerOfBattleTwoShowsItsHintWithTheHelpOverIt()
+	{
+		TestWorld.ToBattle(battle: 3);
+		TestWorld.ClickGui("Cl_20");
+		TestWorld.ClickGui("Cl_29");
+		Assert.False(sWin.ShowWindow);
+		Build<Lookout>(KeyCode.Alpha1, 0);
+		Assert.True(sWin.isActivePanel(30) && sWin.isActivePanel(20) && mHelp.isShow);
+	}
+
 	[Fact]
 	public void TheRadialMenuUpgradesTheLookoutUpItsLineWhileEnergyLastsAndSellsIt()
 	{
