@@ -784,13 +784,13 @@ public class sWin : MonoBehaviour
     int exp)
     {
         // Returns the first index from 1 whose threshold is at least exp; exp above every
-        // threshold also returns 1.
+        // threshold returns the bracket past the last one.
         for (int count = levelNewRank.Length, i = 1; i < count; i++)
         {
             if (exp <= levelNewRank[i])
                 return i;
         }
-        return 1;
+        return levelNewRank.Length;
     }
 
     private int _txtExp

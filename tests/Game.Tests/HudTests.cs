@@ -29,6 +29,8 @@ public class HudTests
 		Assert.Equal("3", Get<UILabel[]>(Window<mLevelInfo>(16), "localizeTxt")[6].text);
 		ClickGui("Cl_16");
 		Assert.False(sWin.atLeastOneShow || sWin.ShowWindow || DragCamera.ShowWindow);
+		Player.Exp = 500000; // past the last threshold
+		Assert.Equal(31, Player.Level);
 	}
 
 	[Fact]
