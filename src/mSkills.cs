@@ -564,13 +564,10 @@ public class mSkills : MonoBehaviour
                         }
                         break;
                     case 37:
-                        // Case 37 charges countStarDiscovBoulder but sets tempDiscoveredLightning,
-                        // whose setter works on the Boulder widgets. Case 38 is the mirror of
-                        // this.
                         if (tempCountStar >= use.countStarDiscovBoulder)
                         {
                             tempCountStar -= use.countStarDiscovBoulder;
-                            use.tempDiscoveredLightning = true;
+                            use.tempDiscoveredBoulder = true;
                             isChanged = true;
                         }
                         else {
@@ -581,7 +578,7 @@ public class mSkills : MonoBehaviour
                         if (tempCountStar >= use.countStarDiscovLightning)
                         {
                             tempCountStar -= use.countStarDiscovLightning;
-                            use.tempDiscoveredBoulder = true;
+                            use.tempDiscoveredLightning = true;
                             isChanged = true;
                         }
                         else {
@@ -821,7 +818,7 @@ public class mSkills : MonoBehaviour
     /// Staged state lives only in button visibility: hidden buttons[3] means discovered. The setter
     /// switches the Boulder train button and widgets, and slotsUpgradeBoulder needs 10 entries.
     /// </summary>
-    bool tempDiscoveredLightning
+    bool tempDiscoveredBoulder
     {
         get {
             return !buttons[3].Show;
@@ -839,7 +836,7 @@ public class mSkills : MonoBehaviour
         }
     }
 
-    bool tempDiscoveredBoulder
+    bool tempDiscoveredLightning
     {
         get
         {

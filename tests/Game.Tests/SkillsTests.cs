@@ -42,6 +42,17 @@ public class SkillsTests
 		Assert.Equal("1,1,0", mSkills.Save.Substring(0, 5));
 	}
 
+	// The boulder's discovery, at its price, finds the boulder dragon and not the lightning one.
+	[Fact]
+	public void DiscoveringTheBoulderFindsTheBoulderDragon()
+	{
+		Skills(25);
+		ClickGui("Sk_37");
+		Assert.Equal(0, mSkills.tempCountStar);
+		ClickGui("Sk_32");
+		Assert.True(mSkills.isDiscoveredBoulder && !mSkills.isDiscoveredLightning);
+	}
+
 	// A right click on a line takes back its last unapplied step; applied steps stay.
 	[Fact]
 	public void RightClickRefundsOnlyUnappliedStepsFromTheTipOfTheLine()
