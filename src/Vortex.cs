@@ -22,10 +22,6 @@ public class Vortex : MonoBehaviour
 
 		float addtime=mCollections.kefAdd(mCollections.typeId.C11);
 
-		// A multiplier above 1 keeps only its fractional part here, so 1.3 adds 0.3 of the base
-		// duration rather than 30% more.
-		if(addtime>1f) addtime--;
-
 		period=curSkillsDragons.duration*addtime;
 
 		damage=curSkillsDragons.Damage*(1+mSkills.powerAdd)*mCollections.kefAdd(mCollections.typeId.C11)*mCollections.kefAdd(mCollections.typeId.C13);

@@ -657,9 +657,9 @@ public class battleDragon : MonoBehaviour {
 			if(currentTime > startTimeSkill1Passive)
 			{
 				if(timePeriodSkill1Passive < 0) {
-					// A C14 multiplier above 1 is reduced by 1. For example 1.2 becomes 0.2, which
+					// A C14 multiplier above 1 is mirrored around 1, so 1.2 becomes 0.8, which
 					// shortens the Entangle period.
-					float _kef = mCollections.kefAdd(mCollections.typeId.C14);if(_kef > 1) _kef--;
+					float _kef = mCollections.kefAdd(mCollections.typeId.C14);if(_kef > 1) _kef = 2 - _kef;
 					timePeriodSkill1Passive = infoBattle.skillsDragon.Entangle.timePeriod * _kef;
 				}
 				startTimeSkill1Passive = currentTime + timePeriodSkill1Passive;

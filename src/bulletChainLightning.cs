@@ -59,11 +59,8 @@ public class bulletChainLightning : MonoBehaviour
 
             damage = skill.Damage(levelSkill);
 
-            // A bonus factor above 1 is reduced to its fractional part, so 1.25 becomes 0.25
-            // before scaling the kept share.
+            // The bonus factor scales the kept share, so 1.25 keeps a quarter more.
             float k = mCollections.kefAdd(mCollections.typeId.C14);
-            if (k > 1)
-                k -= 1;
 
             // Share of damage kept per jump. Out-of-range values fall back to 0, which drops
             // damage to the floor of 1 after the first hit.

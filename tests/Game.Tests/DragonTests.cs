@@ -43,6 +43,20 @@ public class DragonTests
 		Assert.Equal(energy, infoBattle.energy);
 	}
 
+	// The magic collection (C11) lengthens the vortex by its 1.3: 0.3 s become 0.39 s, so it outlasts three frames of 0.1 s.
+	[Fact]
+	public void TheMagicCollectionLengthensTheVortex()
+	{
+		TestWorld.ToBattle(1, () => { Unlock(); for (int i = 0; i < 4; i++) mCollections.GetArtefact(mCollections.typeArtefactId.C11_1 + i); }, debug: true);
+		TestWorld.Key(KeyCode.Q);
+		TestWorld.Drop(middle);
+		GameObject vortex = GameObject.Find(infoBattle.prefab(49).name + "(Clone)");
+		Assert.NotNull(vortex);
+		EngineDriver.Frames(3);
+		Assert.True(vortex);
+		TestWorld.NothingThrown();
+	}
+
 	// Each dragon: Q drags its first skill and a release on the ground casts it, W casts its second at once; both slots then cool down.
 	[Theory]
 	[InlineData(0)]
@@ -149,15 +163,17 @@ public class DragonTests
 	}
 
 	// Battle 12 makes the lightning dragon strong enough for chain lightning: then one of its bolts jumps from its target to another
-	// monster and hurts it.
+	// monster and hurts it. With the dragons' collection (C14) a bolt keeps 1.4 times its share of damage at each jump.
 	[Fact]
 	public void TheLightningDragonsChainLightningJumpsToAnotherMonster()
 	{
-		TestWorld.ToBattle(1, Unlock, debug: true, battle: 12);
+		TestWorld.ToBattle(1, () => { Unlock(); for (int i = 0; i < 4; i++) mCollections.GetArtefact(mCollections.typeArtefactId.C14_1 + i); }, debug: true, battle: 12);
 		EngineDriver.DeltaTime = 0.02f;
 		string name = TestWorld.Get<GameObject>(battleDragon.current, "bullet").name + "(Clone)";
 		bulletChainLightning bolt = null;
 		Assert.True(EngineDriver.RunUntil(() => (bolt = GameObject.Find(name)?.GetComponent<bulletChainLightning>()) != null && TestWorld.Get<int>(bolt, "levelSkill") > -1, 4000));
+		int level = TestWorld.Get<int>(bolt, "levelSkill");
+		Assert.Equal((1f - infoBattle.skillsDragon.ChainLightning.loseDamage[level]) * 1.4f, TestWorld.Get<float>(bolt, "losePower"), 4);
 		Transform first = TestWorld.Get<Transform>(bolt, "target");
 		Assert.True(EngineDriver.RunUntil(() => TestWorld.Get<Transform>(bolt, "target") != first, 50));
 		UnitEnemy second = TestWorld.Get<Transform>(bolt, "target").GetComponent<UnitEnemy>();
