@@ -4,6 +4,7 @@ using System.Collections;
 public class EffectEnergy : MonoBehaviour {
 	
 	public float timerestore = 10f;
+	public int bonusEnergy = 25;
 	private bool collect;
 	[SerializeField]
 	private ParticleSystem[] effectparticle;
@@ -91,6 +92,7 @@ public class EffectEnergy : MonoBehaviour {
 			  posInstBonus.z -= 0.5f;
 			  posInstBonus.y += 0.65f;
 		  }
+		 infoBattle.Energy(bonusEnergy, posInstBonus);
 		 StartCoroutine(restore());		 
 		}
 	}
