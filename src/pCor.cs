@@ -305,9 +305,10 @@ public class pCor : MonoBehaviour
 	public static IEnumerator positionToLocal(Transform trans, Vector3 toPos, float speed, GameObject destrObj) {
 	
 		Vector3 direct = (toPos - trans.position).normalized*speed;
-		// Height is dropped from the direction, so a target at another height never comes within
-		// 0.05 and the loop keeps going.
+		// Height is dropped from the direction, and from the target, so the move and the distance
+		// check both stay in the object's plane.
 		direct.y = 0;
+		toPos.y = trans.position.y;
 		
 		while ((toPos - trans.position).sqrMagnitude > 0.05f) {
 			trans.Translate(direct*Time.smoothDeltaTime, Space.World);
