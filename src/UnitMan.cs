@@ -165,14 +165,13 @@ public class UnitMan : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// True if any of the given points lies on the path from index currentPoint onward. Note that
-	/// currentPoint is used here as an index into path.
+	/// True if any of the given points lies on the path from the point the unit left onward.
 	/// </summary>
 	public bool isDependence(int[] points){		
-		int pathl = path.Length;
-		if(currentPoint<pathl){
+		int pathl = path.Length, from = targetIndexPath>0 ? targetIndexPath-1 : 0;
+		if(from<pathl){
 			for(int p = points.Length,i=0;i<p;i++){
-				for(int x=currentPoint;x<pathl;x++){
+				for(int x=from;x<pathl;x++){
 					if(points[i]==path[x])return true;
 				}
 			}
