@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -16,6 +17,9 @@ public class DragonTests
 		foreach (string button in new[] { "Dp_1", "Sk_37", "Sk_38", "Sk_32", "Cl_12" }) TestWorld.ClickGui(button);
 		Assert.True(mSkills.isDiscoveredLightning && mSkills.isDiscoveredBoulder);
 	}
+
+	// Unlock, with the collection whose four artefacts begin at first gathered too.
+	static Action UnlockWith(mCollections.typeArtefactId first) { return () => { Unlock(); for (int i = 0; i < 4; i++) mCollections.GetArtefact(first + i); }; }
 
 	[Fact]
 	public void QDragsTheLightningDragonsVortexAndAReleaseOnTheGroundCastsItOnTheMinionThere()
@@ -47,7 +51,7 @@ public class DragonTests
 	[Fact]
 	public void TheMagicCollectionLengthensTheVortex()
 	{
-		TestWorld.ToBattle(1, () => { Unlock(); for (int i = 0; i < 4; i++) mCollections.GetArtefact(mCollections.typeArtefactId.C11_1 + i); }, debug: true);
+		TestWorld.ToBattle(1, UnlockWith(mCollections.typeArtefactId.C11_1), debug: true);
 		TestWorld.Key(KeyCode.Q);
 		TestWorld.Drop(middle);
 		GameObject vortex = GameObject.Find(infoBattle.prefab(49).name + "(Clone)");
@@ -167,7 +171,7 @@ public class DragonTests
 	[Fact]
 	public void TheLightningDragonsChainLightningJumpsToAnotherMonster()
 	{
-		TestWorld.ToBattle(1, () => { Unlock(); for (int i = 0; i < 4; i++) mCollections.GetArtefact(mCollections.typeArtefactId.C14_1 + i); }, debug: true, battle: 12);
+		TestWorld.ToBattle(1, UnlockWith(mCollections.typeArtefactId.C14_1), debug: true, battle: 12);
 		EngineDriver.DeltaTime = 0.02f;
 		string name = TestWorld.Get<GameObject>(battleDragon.current, "bullet").name + "(Clone)";
 		bulletChainLightning bolt = null;
